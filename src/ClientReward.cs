@@ -1,0 +1,18 @@
+using UnityEngine;
+/// <summary>
+/// A reward as kept on the client; collecting it grants only currency rewards.
+/// </summary>
+public struct ClientReward {
+	public RewardType type;
+	public int rewardEnum, amount;
+	public ClientReward(RewardType t, int e, int a){
+		type = t;
+		rewardEnum = e;
+		amount = a;
+	}
+	
+	public void collect(){
+		if(type == RewardType.Currency)
+			DragoonSave.earnCurrency((InGameCurrency)rewardEnum, amount);
+	}
+}

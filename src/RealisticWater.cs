@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class RealisticWater : MonoBehaviour
+{
+	public float scrollSpeedX = 0.005f;
+
+	public float scrollSpeedY = 0.005f;
+
+	private void Start()
+	{
+	}
+
+	private void FixedUpdate()
+	{
+		// Offset derives from elapsed time, so both maps always share one scroll position.
+		float num = Time.time * this.scrollSpeedX;
+		float num2 = Time.time * this.scrollSpeedY;
+		base.GetComponent<Renderer>().material.SetTextureOffset("_MainTex", new Vector2(num, num2));
+		base.GetComponent<Renderer>().material.SetTextureOffset("_BumpMap", new Vector2(num, num2));
+	}
+}
