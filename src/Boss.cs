@@ -496,11 +496,11 @@ public class Boss : Mob
         // Poison is applied in addition to the direct damage below.
         if (damage.effect == DamageEffect.poison) TakePoison(damage);
 
-        if (damage.type != DamageType.physical) //if physical, no damage modifier
+        if (damage.type != DamageType.basic) //if physical, no damage modifier
         {
             // A boss whose own element is physical takes 1.5x from every non-physical hit, so 100
             // damage becomes 150.
-            if (element == DamageType.physical) { damageValue *= 1.5f; } //normal fighter takes 50% more damage from energy projectiles
+            if (element == DamageType.basic) { damageValue *= 1.5f; } //normal fighter takes 50% more damage from energy projectiles
             else //for elemental type reaction
             {
                 // Elements are compared by their enum values. A difference of -1 or 2 means the

@@ -122,9 +122,9 @@ public class BossPart : Mob
 		
 		if(damage.effect == DamageEffect.poison) TakePoison(damage);
 		
-		if(damage.type != ElementType.none)
+		if(damage.type != DamageType.basic)
 		{
-			if(element == ElementType.none)
+			if(element == DamageType.basic)
 			{
 				trauma*=1.5f;
 			}

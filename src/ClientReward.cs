@@ -12,7 +12,7 @@ public struct ClientReward {
 	}
 	
 	public void collect(){
-		if(type == RewardType.Currency)
+		if(type == RewardType.currency)
 			DragoonSave.earnCurrency((InGameCurrency)rewardEnum, amount);
 	}
 }

@@ -89,7 +89,7 @@ public class Dragoon : Actor
 	/// </summary>
 	public void GoToBattle()
 	{
-		switch (DragoonSave.instance.selectedChar)
+		switch ((Protagonist)(int)DragoonSave.instance.selectedChar)
 		{
 			case Protagonist.Dragoon:
 				// Skill levels scale linearly. For example, skill[0] = 4 gives 4 * 0.25 = 1 extra

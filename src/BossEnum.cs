@@ -1,0 +1,7 @@
+public enum BossEnum {
+	fairy,
+	whelp,
+	serpent,
+	golem,
+	dragon
+}

@@ -1,0 +1,3 @@
+public delegate void GenericCallback<T>(T arg);
+
+public delegate void GenericTrigger();

@@ -1,0 +1,4 @@
+public class HatchlingStats {
+	public float rof, power;
+	public AttackMode attack;
+}

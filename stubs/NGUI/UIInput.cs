@@ -1,0 +1,56 @@
+// Stand-in for NGUI's input field, slider, scroll bar, button and text list: values only, no drawing.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIInput : MonoBehaviour {
+	public UILabel label;
+	public bool isSelected;
+	public string mValue = "";
+
+	// As in NGUI, the label shows what was typed.
+	public string value {
+		get { return mValue; }
+		set {
+			mValue = value;
+			if (label != null) label.text = value;
+		}
+	}
+}
+
+public class UISlider : MonoBehaviour {
+	public float value;
+}
+
+public class UIScrollBar : UISlider {
+}
+
+public class UIButtonColor : MonoBehaviour {
+	public enum State { Normal, Disabled }
+	public State state;
+
+	public void SetState (State state, bool instant) {
+		this.state = state;
+	}
+}
+
+public class UIButton : UIButtonColor {
+}
+
+public class UITextList : MonoBehaviour {
+	public UILabel textLabel;
+	public List<string> paragraphs = new List<string>();
+
+	public void Clear () {
+		paragraphs.Clear();
+		Rebuild();
+	}
+
+	public void Add (string text) {
+		paragraphs.Add(text);
+		Rebuild();
+	}
+
+	void Rebuild () {
+		if (textLabel != null) textLabel.text = string.Join("\n", paragraphs);
+	}
+}

@@ -1,0 +1,20 @@
+// Stand-in for UnityEngine's enums and script attributes that the scripts name.
+using System;
+
+namespace UnityEngine {
+	public enum SystemLanguage { Chinese, English, Japanese, ChineseSimplified, ChineseTraditional }
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum KeyCode { None = 0, Escape = 27 }
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute {
+		public AddComponentMenu(string menuName) { }
+	}
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute {
+		public RequireComponent(Type type) { }
+	}
+}
