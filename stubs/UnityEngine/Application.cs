@@ -81,7 +81,9 @@ namespace UnityEngine {
 		public static void Log(object message) { Console.Error.WriteLine(message); }
 		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-		public static void LogException(Exception e) { Console.Error.WriteLine("Exception: " + e); }
+		public static void LogException(Exception e) { exceptions.Add(e); Console.Error.WriteLine("Exception: " + e); }
+		/// <summary>Host check: the exceptions the scripts threw since the last EngineHost.Reset.</summary>
+		public static readonly List<Exception> exceptions = new List<Exception>();
 	}
 
 	// Keys the host presses: GetKeyDown and GetKeyUp hold for the next frame only.

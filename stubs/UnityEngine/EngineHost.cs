@@ -41,6 +41,7 @@ namespace UnityEngine {
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
 			Input.Clear();
+			Debug.exceptions.Clear();
 			Application.ResetSettings();
 			Resources.cache.Clear();
 			QuitRequested = false;
