@@ -73,9 +73,10 @@ public class Altar : MonoBehaviour
     }
 
     /// <summary>
-    /// The result flag is ignored, so the query is sent whatever the confirmation callback passes.
+    /// Sends the query only when the player confirmed.
     /// </summary>
     void ConfirmSac(bool result){
+        if(!result) return;
         Loading.Show();
         PlayerProfile.breedQuery(new BuildQuery(BuildAction.destroy, BuildController.LastBuilding.id, breedableRam[ramIdx].sheepID, 0), OnSacrifice);
     }

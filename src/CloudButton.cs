@@ -19,6 +19,7 @@ public class CloudButton : MonoBehaviour {
 	    		mySprite.color = Color.grey;
 	    	}else{
 				MasterAudio.PlaySoundAndForget("Click");
+				SystemSettings.SettingData.instance.cloudSave = on ? 1 : 0;
 	    	}
     }
 }

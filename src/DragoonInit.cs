@@ -168,8 +168,9 @@ public class DragoonInit : MonoBehaviour {
 		}
 		
 		// The game only goes on when both the texts and the server time loaded. Either failure
-		// shows the offline alert.
+		// shows the offline alert and hides the loading overlay.
 		if(textLoading<0 || !timeLoaded){
+			Loading.Hide ();
 			offlineAlert.SetActive(true);
 		}else{
 			DragoonSave.UpdateStats(ZallaDexLogin.PlayerProfile.playerStats);

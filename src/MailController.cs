@@ -18,6 +18,8 @@ public class MailController : MonoBehaviour {
 		if( ZallaDexLogin.PlayerProfile.Mail.Length == 0)
 		{
 			buttonTemplate.SetActive(false);
+			scrollView.gameObject.SetActive(true);
+			panel.SetActive(false);
 			return ;
 		}
 		scrollView.gameObject.SetActive(true);

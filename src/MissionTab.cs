@@ -17,7 +17,7 @@ public class MissionTab : MonoBehaviour {
         replayButtons[5].SetActive(SaveData.instance.tutorialStage >= 12);
         // With no mission, the text follows the tutorial stage; stage 0 and stages above 11 leave
         // it empty.
-        if (SaveData.instance.currentMission == MissionType.None)
+        if (SaveData.instance.currentMission == ShepherdMissionEnum.none)
         {
             missionText.text = string.Empty;
             switch (SaveData.instance.tutorialStage)
@@ -65,13 +65,13 @@ public class MissionTab : MonoBehaviour {
         else
         {
             string type;
-            // Mission groups depend on enum order: up to CoinC is coin, up to Feed grow, up to
-            // FluffyC product, and anything after is breed.
-            if (SaveData.instance.currentMission <= MissionType.CoinC)
+            // Mission groups depend on enum order: up to coin5k is coin, up to evolve15 grow, up to
+            // sellCheese5 product, and anything after is breed.
+            if (SaveData.instance.currentMission <= ShepherdMissionEnum.coin5k)
                 type = "coinMission";
-            else if (SaveData.instance.currentMission <= MissionType.Feed)
+            else if (SaveData.instance.currentMission <= ShepherdMissionEnum.evolve15)
                 type = "growMission";
-            else if (SaveData.instance.currentMission <= MissionType.FluffyC)
+            else if (SaveData.instance.currentMission <= ShepherdMissionEnum.sellCheese5)
                 type = "productMission";
             else
                 type = "breedMission";

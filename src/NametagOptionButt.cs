@@ -18,6 +18,7 @@ public class NametagOptionButt : MonoBehaviour {
 	    		mySprite.color = Color.grey;
 	    	}else{
 				MasterAudio.PlaySoundAndForget("Click");
+				SystemSettings.SettingData.instance.nametag = on;
 	    	}
     }
 }

@@ -100,12 +100,12 @@ public class ReplayButton : MonoBehaviour {
 				break;
 			case ReplayEnum.questlog:
                 // The quest log replays only with an active mission.
-                if (SaveData.instance.currentMission != MissionType.None)
+                if (SaveData.instance.currentMission != ShepherdMissionEnum.none)
                 {
                     string missionType = "growMission";
-                    // This uses only two groups: coin up to CoinC, and grow for every other
+                    // This uses only two groups: coin up to coin5k, and grow for every other
                     // mission.
-                    if (SaveData.instance.currentMission <= MissionType.CoinC)
+                    if (SaveData.instance.currentMission <= ShepherdMissionEnum.coin5k)
                         missionType = "coinMission";
                     DialogWindow.Add(TextLocalization.Language.dialog("A059", TextLocalization.Language.text(missionType)));
                     DialogWindow.Add(TextLocalization.Language.dialog("A060", TextLocalization.Language.text(SaveData.instance.currentMission.ToString())));

@@ -656,7 +656,8 @@ public class SaveData
 			if(jsonObject["nametag"] != null)
 				SystemSettings.SettingData.instance.nametag = jsonObject["nametag"].AsInt;
 			instance.tutorialStage = jsonObject["tutorialStage"].AsInt;
-			instance.saveJSON = jsonObject;
+			// The rest of the farm (items, events, missions, revenue, timeStamp) is restored as a cloud load does.
+			instance.OnCloudLoadComplete(null, jsonObject.ToString());
 		}
 	}
 }

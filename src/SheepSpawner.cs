@@ -433,7 +433,7 @@ public class SheepSpawner : MBehaviour {
 		
 		FarmController.instance.UpdateLocalNotifications();
 		// A new mission is generated only once none is active and the tutorial is past stage 11.
-		if(SaveData.instance.tutorialStage > 11 && SaveData.instance.currentMission == ShepherdMission.MissionType.none) {
+		if(SaveData.instance.tutorialStage > 11 && SaveData.instance.currentMission == ShepherdMissionEnum.none) {
 			SaveData.instance.currentMission = ShepherdMission.Generate();
 			SaveData.instance.missionProgress = 0;
 		}

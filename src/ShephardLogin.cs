@@ -31,25 +31,35 @@ public class ShephardLogin : MonoBehaviour {
     				parentPanel.SetActive(false);
     				registerPanel.SetActive(true);
     			}else {
-    				// With a name already saved and no network, the game starts offline; when the
-    				// network is reachable nothing further happens here.
+    				// With a name already saved and no network, the game starts offline; with a
+    				// network the saved name signs in.
     				if(Application.internetReachability == NetworkReachability.NotReachable){  
 						parentPanel.SetActive(false);
     					ShephardInit.OfflineStart("No Internet");
+					}else{
+						parentPanel.SetActive(false);
+						Loading.Show();
+						ZallaDexLogin.PlayerProfile.login(SaveData.instance.playerName, SystemSettings.SettingData.instance.language, loginFinished);
 					}
     			}
     		}
 			if(type == LoginType.FB){
     			if(SaveData.instance.playerName == null || SaveData.instance.playerName.Length < 1){
-    				// Facebook and Google sign-in only give an empty name the placeholder "Player"
-    				// so later screens always have something to show.
+    				// Facebook and Google sign-in give an empty name the placeholder "Player"
+    				// so later screens always have something to show, then sign in.
     				SaveData.instance.playerName = "Player";
     			}
+				parentPanel.SetActive(false);
+				Loading.Show();
+				ZallaDexLogin.PlayerProfile.loginFB(SystemSettings.SettingData.instance.language, loginFinished);
 			}
 			if(type == LoginType.Google){
 				if(SaveData.instance.playerName == null || SaveData.instance.playerName.Length < 1){
     				SaveData.instance.playerName = "Player";
     			}
+				parentPanel.SetActive(false);
+				Loading.Show();
+				ZallaDexLogin.PlayerProfile.loginGoogle(SystemSettings.SettingData.instance.language, loginFinished);
 			}
     	}
     }

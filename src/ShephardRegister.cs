@@ -22,11 +22,15 @@ public class ShephardRegister : MonoBehaviour {
 				return;
 			}
 			// Offline, the typed name is saved locally and the game starts without a server
-			// account.
+			// account; online, the typed name signs in.
 			if(Application.internetReachability == NetworkReachability.NotReachable){
 				SaveData.instance.playerName = nameInput.value;
 				parentPanel.SetActive(false);
     			ShephardInit.OfflineStart("No internet");
+			}else{
+				parentPanel.SetActive(false);
+				Loading.Show();
+				ZallaDexLogin.PlayerProfile.login(nameInput.value, SystemSettings.SettingData.instance.language, loginFinished);
 			}
     	}
     }

@@ -5,6 +5,9 @@ using TextLocalization;
 /// </summary>
 public class ShepherdMission
 {
+    // Completed missions whose A061 reward dialog is still queued, oldest first.
+    static System.Collections.Generic.Queue<ShepherdMissionEnum> completed = new System.Collections.Generic.Queue<ShepherdMissionEnum>();
+
     public ShepherdMission()
     {
 
@@ -17,6 +20,9 @@ public class ShepherdMission
     public static ShepherdMissionEnum Generate()
     {
         ShepherdMissionEnum mission = ShepherdMissionEnum.none;
+        // On completion the caller has not replaced currentMission yet: keep it for Rewarded.
+        if (SaveData.instance.currentMission != ShepherdMissionEnum.none)
+            completed.Enqueue(SaveData.instance.currentMission);
 
         var isValid = false;
         // Rejection loop. A draw below 15 that is not one of the four sell missions is always
@@ -313,12 +319,12 @@ public class ShepherdMission
     }
 
     /// <summary>
-    /// Pays according to currentMission as it stands when this runs. A mission missing from the
-    /// switch pays nothing. Each pair here is (xp, coins) and must match the A062 strings.
+    /// Pays for the completed mission whose dialog this is, not the one Generate put in its place.
+    /// A mission missing from the switch pays nothing. Each pair here is (xp, coins) and must match the A062 strings.
     /// </summary>
     static void Rewarded(bool result)
     {
-        switch (SaveData.instance.currentMission)
+        switch (completed.Dequeue())
         {
             case ShepherdMissionEnum.coin1k:
                 GetReward(10, 50);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -47,5 +48,56 @@ public class TouchBackground : MonoBehaviour {
 			if(GestureHorizontal != null)
 				GestureHorizontal(stroke.x > 0f);
 		}
+	}
+
+	// The farm's draggables that others may not be dropped on, and the sorting layer of a held one.
+	static List<Draggable> nonStackables = new List<Draggable>();
+	public static int TopLayer = 1;
+	// Closer than this, two objects overlap.
+	const float Spacing = 1f;
+
+	public static void AddNonStackable(Draggable d){
+		nonStackables.Add(d);
+	}
+
+	public static void RemoveNonStackable(Draggable d){
+		nonStackables.Remove(d);
+	}
+
+	// Stackable objects may lie anywhere.
+	public static Vector3 ClosestMovableCanStack(Draggable d, Vector3 pos, float radius, bool spawning){
+		return pos;
+	}
+
+	/// <summary>
+	/// pos if no other non-stackable object lies there, else the first of tries random points within
+	/// radius that is free; pos when none is.
+	/// </summary>
+	public static Vector3 ClosestMovableNonStack(Draggable d, Vector3 pos, float radius, int tries, bool spawning){
+		Vector3 p = pos;
+		for(int i = 0; i <= tries; i++){
+			if(IsFree(d, p))
+				return p;
+			Vector2 r = Random.insideUnitCircle * radius;
+			p = new Vector3(pos.x + r.x, pos.y + r.y, pos.z);
+		}
+		return pos;
+	}
+
+	static bool IsFree(Draggable d, Vector3 p){
+		foreach(Draggable other in nonStackables){
+			if(other == null || other == d)
+				continue;
+			Vector3 o = other.transform.position;
+			if((o.x - p.x) * (o.x - p.x) + (o.y - p.y) * (o.y - p.y) < Spacing * Spacing)
+				return false;
+		}
+		return true;
+	}
+
+	// Where the touch is in the world, at depth z.
+	public static Vector3 WorldPoint(float z){
+		Camera cam = Camera.main;
+		return cam.ScreenToWorldPoint(new Vector3(UICamera.lastTouchPosition.x, UICamera.lastTouchPosition.y, z - cam.transform.position.z));
 	}
 }

@@ -34,8 +34,8 @@ public class TrophyPanel : MonoBehaviour {
 	}
 	
 	void flipDown(){
-		// Stops near the end of the list; the +8 margin is one more than the seven rows.
-		if(start+8 >= PlayerProfile.Trophy.Length)
+		// Stops once the last of the seven rows shows the last trophy.
+		if(start+7 >= PlayerProfile.Trophy.Length)
 			return;
 		start++;
 		Start();

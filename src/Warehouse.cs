@@ -84,9 +84,8 @@ public class Warehouse : MonoBehaviour
 
         for (int i = 0; i < 8; i++)
         {
-            // Positions at or beyond maxStack are drawn as locked. The same value serves here as
-            // the pallet count and in UpdateSize as the per-pallet quantity cap.
-            if (page * 8 + i >= maxStack)
+            // Positions at or beyond maxSlot, the pallet count, are drawn as locked.
+            if (page * 8 + i >= maxSlot)
             {
                 //locked
                 pallet[i].HidePallet();

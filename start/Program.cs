@@ -1,9 +1,89 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
 
-/// <summary>The host: starts a game by name.</summary>
-static class Program {
+/// <summary>
+/// The host: builds a game's first scene, runs the engine loop on the commands read from standard input (tap NAME,
+/// type NAME TEXT, swipe NAME DX DY, wait SECONDS, quit) and prints, after each, the active labels and the tappable objects.
+/// </summary>
+public static class Program {
 	static int Main (string[] args) {
-		Console.Error.WriteLine("usage: dotnet run --project start -- shooter|farm");
-		return 1;
+		Action build = null;
+		if (args.Length > 0 && args[0] == "shooter") build = ShooterScene.Build;
+		if (args.Length > 0 && args[0] == "farm") build = FarmScene.Build;
+		if (build == null) {
+			Console.Error.WriteLine("usage: dotnet run --project start -- shooter|farm");
+			return 1;
+		}
+		build();
+		EngineHost.Step();
+		Print();
+		string line;
+		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null) {
+			string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0) continue;
+			Console.WriteLine("> " + line.Trim());
+			string error = Run(w);
+			if (error != null) Console.WriteLine(error);
+			Print();
+		}
+		return 0;
+	}
+
+	static string Run (string[] w) {
+		switch (w[0]) {
+		case "quit":
+			EngineHost.QuitRequested = true;
+			return null;
+		case "wait":
+			float seconds;
+			if (w.Length < 2 || !float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) return "usage: wait SECONDS";
+			EngineHost.RunSeconds(seconds);
+			return null;
+		case "tap":
+			GameObject target = w.Length > 1 ? Tappable(w[1]) : null;
+			return target != null && UICamera.Tap(target) ? null : "nothing to tap called " + (w.Length > 1 ? w[1] : "");
+		case "type":
+			UIInput input = w.Length > 2 ? Array.Find(UnityEngine.Object.FindObjectsOfType<UIInput>(), i => i.name == w[1]) : null;
+			if (input == null) return "usage: type NAME TEXT (an active input field)";
+			input.value = string.Join(" ", w, 2, w.Length - 2);
+			return null;
+		case "swipe":
+			float dx, dy;
+			if (w.Length < 4 || !float.TryParse(w[2], NumberStyles.Float, CultureInfo.InvariantCulture, out dx) || !float.TryParse(w[3], NumberStyles.Float, CultureInfo.InvariantCulture, out dy)) return "usage: swipe NAME DX DY";
+			// The object that catches the touches nothing else takes (UICamera.fallThrough) is swiped by its name too.
+			GameObject go = Tappable(w[1]);
+			if (go == null && (UICamera.fallThrough == null || UICamera.fallThrough.name != w[1])) return "nothing to swipe called " + w[1];
+			UICamera.Swipe(go, new Vector2(dx, dy));
+			return null;
+		}
+		return "commands: tap NAME, type NAME TEXT, swipe NAME DX DY, wait SECONDS, quit";
+	}
+
+	/// <summary>The first active object with an enabled collider called name, or null.</summary>
+	public static GameObject Tappable (string name) {
+		foreach (GameObject go in Tappables()) if (go.name == name) return go;
+		return null;
+	}
+
+	/// <summary>The active objects with an enabled collider: what a player can tap.</summary>
+	public static List<GameObject> Tappables () {
+		List<GameObject> found = new List<GameObject>();
+		foreach (Collider c in UnityEngine.Object.FindObjectsOfType<Collider>()) if (c.enabled && !found.Contains(c.gameObject)) found.Add(c.gameObject);
+		return found;
+	}
+
+	/// <summary>The texts of the active labels that show something.</summary>
+	public static List<string> Labels () {
+		List<string> found = new List<string>();
+		foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>()) if (!string.IsNullOrEmpty(l.text)) found.Add(l.text);
+		return found;
+	}
+
+	static void Print () {
+		Console.WriteLine("labels: " + string.Join(" | ", Labels()).Replace("\n", " / "));
+		List<string> names = Tappables().ConvertAll(go => go.name);
+		Console.WriteLine("tap: " + string.Join(", ", names));
 	}
 }

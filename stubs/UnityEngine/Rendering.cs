@@ -29,9 +29,11 @@ namespace UnityEngine {
 		public Material() { }
 		public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; }
 
-		// Shader properties are not kept: nothing is drawn.
+		// Nothing is drawn: only texture offsets are kept (scrolling water is seen by them).
+		readonly System.Collections.Generic.Dictionary<string, Vector2> offsets = new System.Collections.Generic.Dictionary<string, Vector2>();
 		public void SetFloat(string propertyName, float value) { }
-		public void SetTextureOffset(string propertyName, Vector2 offset) { }
+		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
+		public Vector2 GetTextureOffset(string propertyName) { return offsets.TryGetValue(propertyName, out Vector2 offset) ? offset : Vector2.zero; }
 		public void SetTextureScale(string propertyName, Vector2 scale) { }
 	}
 

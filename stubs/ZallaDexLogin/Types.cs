@@ -27,6 +27,15 @@ namespace ZallaDexLogin {
 		public int id;
 		public string type;
 		public int level, xp;
+		public int gender, status;
+		public System.DateTime cooldown1, cooldown2;
+	}
+
+	/// <summary>A farm building: upgrade > 0 while building until upgradeFinish; task > 0 while a workshop job runs until taskFinish.</summary>
+	public class Build {
+		public int id, rank, upgrade, status, task, rID;
+		public string type;
+		public System.DateTime upgradeFinish, taskFinish;
 	}
 
 	/// <summary>rewardType 0 is a currency (rewardEnum an InGameCurrency), another type an item; below 0, none.</summary>
@@ -70,8 +79,10 @@ namespace ZallaDexLogin {
 		public int pay;
 	}
 
-	public enum ItemAction { buy, use }
-	public enum PetAction { updateStatus }
+	public enum ItemAction { buy, use, sell }
+	public enum PetAction { updateStatus, updateType }
+	public enum BuildAction { complete, upgrade, cancel, destroy, task, comtask }
+	public enum StatsAction { set, earn, spend }
 	public enum MailAction { SetRead, Delete, CollectAttachment }
 	public enum TrophyAction { collect }
 
@@ -85,6 +96,24 @@ namespace ZallaDexLogin {
 	public class PetQuery {
 		public PetAction action;
 		public int id, value;
+		public string type;
 		public PetQuery (PetAction action, int id, int value) { this.action = action; this.id = id; this.value = value; }
+		public PetQuery (PetAction action, int id, string type) { this.action = action; this.id = id; this.type = type; }
+	}
+
+	/// <summary>arg is a building type, a recipe id or a sheep id; n a gem count or a quantity.</summary>
+	public class BuildQuery {
+		public BuildAction action;
+		public int id, n;
+		public string arg;
+		public BuildQuery (BuildAction action, int id, int n) { this.action = action; this.id = id; this.n = n; }
+		public BuildQuery (BuildAction action, int id, string arg, int n) { this.action = action; this.id = id; this.arg = arg; this.n = n; }
+	}
+
+	public class StatsQuery {
+		public StatsAction action;
+		public string key;
+		public int value;
+		public StatsQuery (StatsAction action, string key, int value) { this.action = action; this.key = key; this.value = value; }
 	}
 }

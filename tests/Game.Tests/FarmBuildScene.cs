@@ -1,0 +1,181 @@
+using System;
+using SimpleJSON;
+using UnityEngine;
+using Xunit;
+using ZallaDexLogin;
+
+/// <summary>
+/// The farm with the panels its plots open (home, build, building, warehouse, workshop, altar), their parts set as the scene
+/// sets them; buttons call their panel's handler as NGUI's onClick does (ClickEvent).
+/// </summary>
+public abstract class FarmBuildScene : TestHost {
+	static readonly Color[] Rarity = { Color.white, Color.green, Color.blue, Color.red, Color.yellow, Color.white };
+
+	/// <summary>Signs Bob in, lets change alter his account on the server, then starts the farm again on it and builds the panels.</summary>
+	protected static void StartFarm (Action<JSONNode> change) {
+		Launch();
+		Tap("Guest");
+		Program.Tappable("NameInput").GetComponent<UIInput>().value = "Bob";
+		Tap("OK");
+		EngineHost.RunSeconds(2);
+		change(LocalServer.Account);
+		Launch();
+		Tap("Guest");
+		EngineHost.RunSeconds(2);
+		BuildPanels();
+	}
+
+	static void Launch () {
+		EngineHost.Reset();
+		SetStatic(typeof(SaveData), "_instance", null);
+		Warehouse.sizeChecked = false;
+		FarmScene.Build();
+		EngineHost.RunSeconds(0.5f);
+	}
+
+	/// <summary>Puts a finished building of type and rank on plot n (1-based).</summary>
+	protected static void Plot (JSONNode account, int n, string type, int rank) {
+		account["buildings"][n - 1] = JSONNode.Parse("{\"id\":" + n + ",\"type\":\"" + type + "\",\"rank\":" + rank + ",\"status\":1}");
+	}
+
+	protected static string Coins { get { return GameObject.Find("Coins").GetComponent<UILabel>().text; } }
+	protected static JSONNode Building (int n) { return LocalServer.Account["buildings"][n - 1]; }
+
+	/// <summary>Runs frames until a label shows text (queued messages wait their turn).</summary>
+	protected static void Sees (string text) {
+		for (int i = 0; i < 900 && !Program.Labels().Contains(text); i++) EngineHost.Step();
+		Assert.Contains(text, Program.Labels());
+	}
+
+	/// <summary>Taps, then lets a frame pass as between a player's taps.</summary>
+	protected static new void Tap (string name) {
+		TestHost.Tap(name);
+		EngineHost.RunFrames(1);
+	}
+
+	protected static void Confirm (string button, bool yes = true) {
+		Tap(button);
+		Tap(yes ? "yes" : "no");
+		EngineHost.RunFrames(5);
+	}
+
+	static void BuildPanels () {
+		BuildController bc = BuildController.instance;
+		GameObject p = bc.homePanel;
+		ShepherdProfile home = p.AddComponent<ShepherdProfile>();
+		home.playerStats = Label("PlayerStats", p);
+		home.farmStats = Label("FarmStats", p);
+		home.sheepSprite = Obj("Sheep", p).AddComponent<SheepSprite>();
+		home.profilePic = Obj("ProfilePic", p).AddComponent<MeshRenderer>();
+		home.buildingDesc = Label("Description", p);
+		home.upgradePrice = Label("Price", p);
+		home.upgradeDuration = Label("Time", p);
+		home.upgradeButton = Button("Upgrade", p, home, "Upgrade");
+		home.gemSpeedButton = Button("SpeedUp", p, home, "SpeedUp");
+		Button("Cancel", home.gemSpeedButton, home, "CxlOperation");
+		Button("ShareFB", p, home, "shareFB");
+		Button("ShareG", p, home, "shareG");
+		Button("Invite", p, home, "reqFB");
+
+		p = bc.buildPanel;
+		BuyBuildingTab tab = p.AddComponent<BuyBuildingTab>();
+		tab.priceLabel = Label("Price", p);
+		tab.timeLabel = Label("Time", p);
+		tab.itemDescription = Label("Description", p);
+		for (int i = 2; i <= 11; i++) Button("BD" + i.ToString("00"), p, null, null).AddComponent<BuyBuildingButt>().type = "BD" + i.ToString("00");
+		Button("Buy", p, tab, "confirmBuy");
+
+		p = bc.genericBuilding;
+		GenericBuildingPanel g = p.AddComponent<GenericBuildingPanel>();
+		g.buildingSprite = new UISprite[10];
+		for (int i = 0; i < 10; i++) g.buildingSprite[i] = Obj("Sprite" + i, p).AddComponent<UISprite>();
+		g.title = Label("Title", p);
+		g.message = Label("Message", p);
+		g.priceLabel = Label("Price", p);
+		g.timeLabel = Label("Time", p);
+		g.upgradeButton = Button("Upgrade", p, g, "Upgrade");
+		g.destroyButton = Button("Demolish", p, g, "Demolish");
+		g.gemSpeedButton = Button("SpeedUp", p, g, "SpeedUp");
+		Button("Cancel", g.gemSpeedButton, g, "CxlOperation");
+		g.enterButton = Button("Enter", p, g, "Enter");
+		g.sheepbarnButton = Button("Barn", p, g, "EnterBarn");
+		g.breedButton = Button("Breed", p, null, null);
+
+		// Item templates: product art (wool, milk, fine wool, yarn, cheese, other) whose colours are the rarities E..A.
+		p = bc.warehouse;
+		Warehouse w = p.AddComponent<Warehouse>();
+		GameObject art = Obj("Templates", p, false);
+		string[] names = { "wool", "milk", "fineWool", "yarn", "cheese", "other" };
+		for (int i = 0; i < 6; i++) {
+			w.itemTemplate[i] = Obj(names[i], art).AddComponent<UISprite>();
+			w.itemTemplate[i].spriteName = names[i];
+			w.itemTemplate[i].color = Rarity[i];
+		}
+		for (int i = 0; i < 8; i++) {
+			WarehousePallet pallet = w.pallet[i] = Button("Pallet" + (i + 1), p, null, null).AddComponent<WarehousePallet>();
+			pallet.mySprite = pallet.GetComponent<UISprite>();
+			pallet.itemSprite = Obj("Item", pallet.gameObject).AddComponent<UISprite>();
+		}
+		w.prev = Button("Prev", p, w, "PageUp");
+		w.next = Button("Next", p, w, "PageDown");
+		Button("Sell", p, w, "Sell");
+		Button("Upgrade", p, w, "Upgrade");
+
+		p = bc.workshop;
+		Workshop ws = p.AddComponent<Workshop>();
+		Array.Copy(w.itemTemplate, ws.itemTemplate, 5);
+		for (int i = 0; i < 5; i++) {
+			WorkshopProduct product = ws.products[i] = Button("Product" + (i + 1), p, null, null).AddComponent<WorkshopProduct>();
+			product.mySprite = product.GetComponent<UISprite>();
+			product.mySprite.color = Rarity[i];
+		}
+		ws.workshopName = Label("Name", p);
+		ws.price = Label("Price", p);
+		ws.duration = Label("Time", p);
+		ws.selectedProduct = Obj("Selected", p).AddComponent<UISprite>();
+		ws.workshopStatus = Label("Status", p);
+		ws.productSwithcer = Button("Switch", p, ws, "SwitchProducts");
+		ws.producebuttons = Obj("Produce", p);
+		Button("MakeOne", ws.producebuttons, ws, "MakeOne");
+		Button("MakeTen", ws.producebuttons, ws, "MakeTen");
+		Button("MakeAll", ws.producebuttons, ws, "MakeAll");
+		ws.collectbuttons = Obj("Collecting", p);
+		Button("Collect", ws.collectbuttons, ws, "Collect");
+		Button("Upgrade", p, ws, "Upgrade");
+
+		p = bc.altar;
+		Altar altar = p.AddComponent<Altar>();
+		altar.noRam = Label("NoRam", p);
+		altar.noRam.text = "No ram to offer";
+		altar.ramName = Label("RamName", p);
+		altar.ramBreed = Label("RamBreed", p);
+		for (int i = 0; i < 5; i++) altar.ramStars[i] = Obj("Star" + (i + 1), p).AddComponent<UISprite>();
+		altar.maleSwitcher = Button("NextRam", p, altar, "ChangeRam");
+		altar.observePanel = Obj("Observe", p, false);
+		Button("Sacrifice", p, altar, "Collect");
+		Button("Upgrade", p, altar, "Upgrade");
+	}
+
+	static GameObject Obj (string name, GameObject parent, bool active = true) {
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.SetActive(active);
+		return go;
+	}
+
+	static UILabel Label (string name, GameObject parent) {
+		return Obj(name, parent).AddComponent<UILabel>();
+	}
+
+	static GameObject Button (string name, GameObject parent, MonoBehaviour target, string method) {
+		GameObject go = Obj(name, parent);
+		go.AddComponent<UISprite>();
+		go.AddComponent<BoxCollider>();
+		if (target != null) {
+			ClickEvent click = go.AddComponent<ClickEvent>();
+			click.target = target;
+			click.method = method;
+		}
+		return go;
+	}
+}

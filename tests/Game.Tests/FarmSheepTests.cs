@@ -1,0 +1,241 @@
+using System;
+using System.Linq;
+using SimpleJSON;
+using UnityEngine;
+using Xunit;
+using ZallaDexLogin;
+
+/// <summary>The farm's sheep jobs (shop, selling, feed, missions, gallery, dragging), each driven as the player would.</summary>
+public class FarmSheepTests : TestHost {
+	static GameObject observe;
+	static GalleryPanel gallery;
+
+	public FarmSheepTests () {
+		SetStatic(typeof(SaveData), "_instance", null);
+	}
+
+	/// <summary>
+	/// Signs Bob in on a fresh farm; with a setup of his account or pets ("AA02001:1" = breed:status, ids 101...), makes
+	/// those changes on the server and starts the farm again.
+	/// </summary>
+	static void Start (Action<JSONNode> setup = null, params string[] pets) {
+		Restart();
+		SignIn("Bob");
+		if (setup == null && pets.Length == 0) return;
+		for (int i = 0; i < pets.Length; i++) {
+			string[] p = pets[i].Split(':');
+			LocalServer.Account["pets"][i] = JSONNode.Parse("{\"id\":" + (101 + i) + ",\"type\":\"" + p[0] + "\",\"gender\":0,\"status\":" + p[1] + "}");
+		}
+		if (setup != null) setup(LocalServer.Account);
+		Restart();
+		SignIn(null);
+	}
+
+	static void Restart () {
+		EngineHost.Reset();
+		SetStatic(typeof(SaveData), "_instance", null);
+		FarmScene.Build();
+		BuildPanels(ShephardInit.instance.farm);
+		EngineHost.RunSeconds(0.5f);
+	}
+
+	static void SignIn (string name) {
+		Tap("Guest");
+		if (name != null) {
+			Program.Tappable("NameInput").GetComponent<UIInput>().value = name;
+			Tap("OK");
+		}
+		EngineHost.RunSeconds(2);
+	}
+
+	/// <summary>This part's panels under the farm's root, as the scene sets them: each inactive with a Close button, most opened by a HUD button.</summary>
+	static void BuildPanels (GameObject farm) {
+		GameObject sold = Panel(farm, "SoldPanel", null);
+		sold.AddComponent<SoldPanel>().priceLabel = Label(sold, "Price");
+		observe = Panel(farm, "ObservePanel", null);
+		observe.AddComponent<ObservePanel>().info = Label(observe, "Info");
+		Button(observe, "Sell").AddComponent<SellSheepButton>().soldPanel = sold;
+		GameObject shop = Panel(farm, "ShopPanel", "Shop");
+		string[] offers = { "Buy400", "Buy1200", "BuyGem" };
+		for (int i = 0; i < 3; i++) {
+			BuySheepButton b = Button(shop, offers[i]).AddComponent<BuySheepButton>();
+			b.type = (BuySheepButton.BuySheepEnum)i;
+			b.observePanel = observe;
+			b.mySprite = b.GetComponent<UISprite>();
+			b.myLabel = Label(b.gameObject, "Label");
+			b.couponCount = Label(b.gameObject, "Count");
+		}
+		Obj(shop, "Showcase").AddComponent<RandomSheepSprite>();
+		GameObject missions = Panel(farm, "MissionPanel", "Missions");
+		MissionTab tab = missions.AddComponent<MissionTab>();
+		tab.missionText = Label(missions, "MissionText");
+		for (int i = 0; i < 7; i++) {
+			tab.replayButtons[i] = Button(missions, i < 6 ? "Replay" + (i + 1) : "QuestLog");
+			tab.replayButtons[i].AddComponent<ReplayButton>().type = (ReplayEnum)i;
+		}
+		GameObject galleryPanel = Panel(farm, "GalleryPanel", "Gallery");
+		gallery = galleryPanel.AddComponent<GalleryPanel>();
+		gallery.myPanel = Obj(galleryPanel, "Slots").AddComponent<UIPanel>();
+		gallery.myPanel.baseClipRegion = new Vector4(0, 0, 480, 480);
+		for (int i = 0; i < 16; i++) {
+			GameObject slot = Button(gallery.myPanel.gameObject, "Slot" + (i + 1));
+			slot.transform.localPosition = new Vector3(-180 + 120 * (i % 4), 180 - 120 * (i / 4), 0);
+			slot.AddComponent<SheepSprite>();
+			gallery.sheeps[i] = slot.AddComponent<GallerySheep>();
+		}
+	}
+
+	static GameObject Panel (GameObject farm, string name, string opener) {
+		GameObject panel = Obj(farm, name, false);
+		Button(panel, "Close").AddComponent<OpenPanelButton>();
+		if (opener != null) Button(farm, opener).AddComponent<OpenPanelButton>().panel = panel;
+		return panel;
+	}
+
+	static GameObject Obj (GameObject parent, string name, bool active = true) {
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.SetActive(active);
+		return go;
+	}
+
+	static UILabel Label (GameObject parent, string name) { return Obj(parent, name).AddComponent<UILabel>(); }
+
+	static GameObject Button (GameObject parent, string name) {
+		GameObject go = Obj(parent, name);
+		go.AddComponent<UISprite>();
+		go.AddComponent<BoxCollider>();
+		return go;
+	}
+
+	/// <summary>Looks at the sheep, as a tap on it in the field would; SellSheepButton sells it.</summary>
+	static void Observe (Sheep sheep) {
+		ObservePanel.subject = sheep;
+		OpenPanelButton.Open(observe);
+	}
+
+	static void Sell (Sheep sheep) {
+		Observe(sheep);
+		EngineHost.RunFrames(1);
+		Tap("Sell");
+		Tap("yes");
+		EngineHost.RunFrames(5);
+	}
+
+	static string Dialog { get { return GameObject.Find("DialogWindow").GetComponent<UILabel>().text; } }
+	static JSONNode Stats { get { return LocalServer.Stats; } }
+
+	[Fact]
+	public void BuyingASheepUsesATicketFirstAndOpensTheNewborn () {
+		Start(a => a["stats"]["tickC"].AsInt = 1);
+		Tap("Shop");
+		Assert.Contains("Coin egg tickets：1", Program.Labels());
+		Tap("Buy400");
+		Tap("yes");
+		EngineHost.RunFrames(3);
+		Sheep lamb = SaveData.instance.Sheeps.Single();
+		Assert.Same(lamb, ObservePanel.subject);
+		Assert.Contains(lamb.sheepName + "\n" + TextLocalization.Language.text(lamb.breedName), Program.Labels());
+		Assert.NotNull(Program.Tappable("ZZ00001(Clone)"));
+		Assert.Contains((string)LocalServer.Account["pets"][0]["type"], new[] { "AA01001", "AA02001" });
+		Assert.Equal(new[] { 0, 1000, 0, 1 }, new[] { Stats["tickC"].AsInt, Stats["coin"].AsInt, (int)SaveData.instance.ticketC, SaveData.instance.tutorialStage });
+
+		Tap("Shop");
+		Assert.Contains("Buy", Program.Labels());
+		Tap("Buy1200");
+		Assert.Contains("Not enough coins", Program.Labels());
+		Assert.Null(GameObject.Find("ConfirmationWindow"));
+		Tap("BuyGem");
+		Tap("yes");
+		EngineHost.RunFrames(3);
+		Assert.Equal(2, SaveData.instance.Sheeps.Count);
+		Assert.Equal(new[] { 0, 0 }, new[] { Stats["gem"].AsInt, (int)SaveData.instance.gem });
+	}
+
+	[Fact]
+	public void SellingAnAdultPaysItsPriceHalvedUnderACurse () {
+		Start(null, "AA02001:1", "AA02001:1");
+		for (int i = 0; i < 2; i++) {
+			SaveData.instance.curse = i;
+			Sell(SaveData.instance.Sheeps[0]);
+			Assert.Contains(i == 0 ? "900" : "450", Program.Labels());
+		}
+		Assert.Empty(SaveData.instance.Sheeps);
+		Assert.Null(GameObject.Find("AA02001(Clone)"));
+		Assert.Equal(0, LocalServer.Account["pets"].Count);
+		Assert.Equal(2, LocalServer.Account["gallery"]["AA02001"].AsInt);
+		Assert.Equal(new[] { 2350, 2350, 10, 2, 1, 1350 }, new[] { Stats["coin"].AsInt, (int)SaveData.instance.coin, Stats["xp"].AsInt,
+			Stats["sheepSold"].AsInt, Stats["sheepUnlocked"].AsInt, Stats["dailyRevenue"].AsInt });
+	}
+
+	[Fact]
+	public void BuyingFeedDropsItOnTheFieldForItsPrice () {
+		Start();
+		Tap("Feed3");
+		Assert.Contains("Buy this?\n50 coins", Program.Labels());
+		Tap("yes");
+		EngineHost.RunFrames(2);
+		Assert.Equal(3, Program.Tappable("F003(Clone)").GetComponent<Feed>().id);
+		Assert.Contains("950", Program.Labels());
+		Assert.Equal(950, Stats["coin"].AsInt);
+	}
+
+	[Fact]
+	public void AMissionCountsCoinsPaysTheCompletedMissionsRewardAndTutorialsReplay () {
+		Start(a => a["stats"]["tutorialStage"].AsInt = 12, "AA03001:1");
+		SaveData.instance.currentMission = ShepherdMissionEnum.coin1k;
+		Tap("Missions");
+		Assert.Contains("[000000]【Coin mission】\nEarn 1,000 coins\n(0/1,000)", Program.Labels());
+		Sell(SaveData.instance.Sheeps[0]);
+		while (Dialog != "Mission complete!") Tap("close");
+		Tap("close");
+		EngineHost.RunFrames(3);
+		Assert.Equal("Reward: 10 XP and 50 coins", Dialog);
+		Assert.Equal(new[] { 1000 + 1500 + 50, 8 + 10 }, new[] { Stats["coin"].AsInt, Stats["xp"].AsInt });
+		Tap("Missions");
+		Assert.EndsWith("\n(0/" + ShepherdMission.ProgressTotal + ")", GameObject.Find("MissionText").GetComponent<UILabel>().text);
+
+		EngineHost.RunFrames(1);
+		Tap("Replay1");
+		Tap("yes");
+		while (Dialog != "Welcome to your farm, shepherd!") Tap("close");
+	}
+
+	[Fact]
+	public void TheGalleryShowsEachStarsBreedsInColourOnceSoldAndTheShopARandomSheep () {
+		Start(a => a["gallery"]["AA01001"].AsInt = 3);
+		Tap("Gallery");
+		EngineHost.RunSeconds(0.5f);
+		Assert.Equal(Color.white, GameObject.Find("AA01001(Clone)").GetComponent<SpriteRenderer>().color);
+		Assert.Null(Program.Tappable("Slot2"));
+		Tap("Slot1");
+		Assert.Equal("Meadow Sheep\nSold: 3", UITooltip.shownText);
+		gallery.SetPanel(1);
+		EngineHost.RunSeconds(0.5f);
+		Assert.Equal(Color.black, GameObject.Find("AA02001(Clone)").GetComponent<SpriteRenderer>().color);
+		Assert.Null(GameObject.Find("AA01001(Clone)"));
+
+		Tap("Shop");
+		Transform showcase = GameObject.Find("Showcase").transform;
+		Assert.EndsWith("(Clone)", showcase.GetChild(0).name);
+		Tap("Close");
+		EngineHost.RunFrames(1);
+		Assert.Equal(0, showcase.childCount);
+	}
+
+	[Fact]
+	public void DraggingASheepOrFeedMovesItTowardTheFinger () {
+		Start(null, "AA01001:1");
+		Tap("Feed1");
+		Tap("yes");
+		EngineHost.RunFrames(2);
+		foreach (string name in new[] { "AA01001(Clone)", "F001(Clone)" }) {
+			// Under the finger, which a swipe puts down at the screen's centre, then 300 px (4.2 units) to the right.
+			GameObject go = Program.Tappable(name);
+			go.transform.position = Vector3.zero;
+			Assert.True(UICamera.Swipe(go, new Vector2(300, 0)));
+			Assert.InRange(go.transform.position.x, 0.2f, 4.2f);
+		}
+		Assert.Equal(0, GameObject.Find("F001(Clone)").GetComponent<SpriteRenderer>().sortingLayerID);
+	}
+}

@@ -1,0 +1,284 @@
+using System.Linq;
+using DarkTonic.MasterAudio;
+using SimpleJSON;
+using SystemSettings;
+using UnityEngine;
+using Xunit;
+using ZalladexIAP;
+using ZallaDexLogin;
+
+public class PanelTests : PanelScene {
+	static DragoonTown Town { get { return DragoonTown.instance; } }
+
+	/// <summary>Taps the town button that opens the panel; its buttons wake up on the next frame.</summary>
+	static void Open (string panel) {
+		Tap(panel);
+		EngineHost.Step();
+	}
+
+	/// <summary>Taps the button, then the confirmation's "yes", and lets the server answer.</summary>
+	static void Confirm (string button) {
+		Tap(button);
+		Tap("yes");
+		EngineHost.RunSeconds(0.1f);
+	}
+
+	[Fact]
+	public void GemsBuyCoinsAtTheServersRate () {
+		Build();
+		Open("CoinShop");
+		Tap("Coins50");
+		Confirm("BuyCoins");
+		Assert.Equal(new[] { "1,000", "10" }, new[] { Town.coinLabel.text, Town.gemLabel.text });
+		Assert.DoesNotContain("Loading...", Program.Labels());
+		Tap("Coins10");
+		Confirm("BuyCoins");
+		Assert.Equal(new[] { "2,000", "0", "2000" }, new string[] { Town.coinLabel.text, Town.gemLabel.text, LocalServer.Stats["coin"] });
+	}
+
+	[Fact]
+	public void AGemPackIsGrantedOnlyWhenTheStoreReportsItPaid () {
+		Build();
+		Open("GemShop");
+		Assert.Contains("$0.99", Program.Labels());
+		Tap("Gems300");
+		Assert.Contains("$19.99", Program.Labels());
+		Tap("BuyGems");
+		EngineHost.RunSeconds(0.1f);
+		Assert.Equal("10", Town.gemLabel.text);
+		IapController.AllowNextPurchase();
+		Tap("BuyGems");
+		EngineHost.RunSeconds(0.1f);
+		Assert.Equal("340", Town.gemLabel.text);
+		Assert.Contains("Preparing to Purchase", Program.Labels());
+	}
+
+	[Fact]
+	public void TheItemShopSellsAtTheServersPricesAndTurnsItsButtonOffWhenThePlayerRunsShort () {
+		Build();
+		Open("ItemShop");
+		Assert.Equal(new[] { "600", "0", "Buy" }, new[] { "price", "owned", "buttonLabel" }.Select(Shown));
+		Confirm("Buy");
+		Assert.Equal(new[] { "600", "1", "Low coins" }, new[] { "price", "owned", "buttonLabel" }.Select(Shown));
+		Assert.Null(Program.Tappable("Buy"));
+		Assert.Equal("400", Town.coinLabel.text);
+		Assert.Equal(new[] { "400", "1" }, new string[] { LocalServer.Stats["coin"], LocalServer.Player["items"]["CONSUM002C"] });
+		Tap("CONSUM002A");
+		Assert.Equal(new[] { "8", "Buy" }, new[] { "price", "buttonLabel" }.Select(Shown));
+		Assert.NotNull(Program.Tappable("Buy"));
+	}
+
+	static string Shown (string label) {
+		return Object.FindObjectsOfType<UILabel>().First(l => l.name == label).text;
+	}
+
+	[Fact]
+	public void TheEnergyRefillIsUsedOnTheServerAndTheCoinDoublersExcludeEachOther () {
+		Build();
+		foreach (string item in new[] { "CONSUM008C", "CONSUM002A", "CONSUM002C" }) LocalServer.Player["items"][item].AsInt = 1;
+		LocalServer.UseEnergy(3);
+		// The account as the next sign-in loads it.
+		LocalServer.Fetch();
+		DragoonSave.UpdateStats(PlayerProfile.playerStats);
+		Open("Items");
+		Tap("CONSUM008C");
+		Confirm("Use");
+		Assert.Equal("5 / 5", Town.ergLabel.text);
+		Assert.Equal(new[] { "5", "0" }, new string[] { LocalServer.Stats["erg1"], LocalServer.Player["items"]["CONSUM008C"] });
+		Assert.Contains("None left", Program.Labels());
+		Assert.Null(Program.Tappable("Use"));
+		Tap("CONSUM002A");
+		Confirm("Use");
+		Tap("CONSUM002C");
+		Confirm("Use");
+		Assert.Equal(new[] { "CONSUM002C" }, useTab.items);
+		Assert.Equal(new[] { false, true }, new[] { useTab.CONSUM002A.inUse.enabled, useTab.CONSUM002C.inUse.enabled });
+	}
+
+	[Fact]
+	public void MailIsReadItsGemsCollectedAndDeletingTheLastOneLeavesTheEmptyList () {
+		Build();
+		Open("Mail");
+		Assert.Equal("Welcome", Shown("Subject"));
+		Assert.True(mailList.buttonTemplate.GetComponent<MailButton>().readLabel.enabled);
+		Tap("MailButton");
+		EngineHost.RunSeconds(0.1f);
+		string date = LocalServer.Player["mail"][0]["date"];
+		Assert.Equal("From: Dragoon\nSubject: Welcome\nDate: " + date.Substring(0, 10) + "\n\nHere are some gems to start.", Shown("Body"));
+		Assert.Equal("Attachment:\ngems 10", Shown("attachmentLabel"));
+		Assert.True(LocalServer.Player["mail"][0]["isRead"].AsBool);
+		Tap("Collect");
+		EngineHost.RunSeconds(0.1f);
+		Assert.Equal(new[] { "20", "Collected", "20" }, new string[] { Town.gemLabel.text, Shown("collectLabel"), LocalServer.Stats["gem"] });
+		Assert.Null(Program.Tappable("Collect"));
+		Tap("Back");
+		Assert.False(mailList.buttonTemplate.GetComponent<MailButton>().readLabel.enabled);
+		Tap("MailButton");
+		Confirm("Delete");
+		Assert.Empty(PlayerProfile.Mail);
+		Assert.Equal(0, LocalServer.Player["mail"].Count);
+		Assert.Equal(new[] { false, true }, new[] { mailList.panel.activeSelf, mailList.scrollView.gameObject.activeSelf });
+		Assert.Null(Program.Tappable("MailButton"));
+	}
+
+	[Fact]
+	public void TheRankingListsTheServersAccountsByEachStatAndItsRowsScroll () {
+		Build();
+		for (int i = 1; i <= 12; i++)
+			LocalServer.Accounts["9" + i] = JSONNode.Parse("{\"pid\": \"9" + i + "\", \"nick\": \"Rival" + i + "\", \"stats\": {\"playerLvl\": " + (i + 1) + ", \"score\": " + i * 100 + ", \"distance\": " + i * 10 + "}}");
+		Town.GetLeaderboard();
+		EngineHost.RunSeconds(0.1f);
+		Open("Ranking");
+		Assert.Equal(new[] { "Level ranking", "No.13", "Lv1" }, new[] { ranking.boardName.text, ranking.myRank.text, ranking.myScore.text });
+		Assert.Equal(new[] { "[000000]No.8[-]", "[000000]Rival5[-]", "[000000]6[-]" }, Row(0));
+		Assert.Equal(new[] { "[FF0000]No.13[-]", "[FF0000]" + DragoonSave.instance.playerName + "[-]", "[FF0000]1[-]" }, Row(5));
+		Assert.False(ranking.rows[6].gameObject.activeSelf);
+
+		Tap("top");
+		Assert.Equal("[000000]Rival12[-]", Row(0)[1]);
+		// The player drags the list up by 75.
+		ranking.panelTrans.localPosition += new Vector3(0, 75, 0);
+		EngineHost.Step();
+		Assert.Equal("[000000]No.2[-]", Row(0)[0]);
+		Assert.False(ranking.rows[9].gameObject.activeSelf);
+		Tap("score");
+		Assert.Equal(new[] { "Score ranking", "[000000]1200[-]" }, new[] { ranking.boardName.text, Row(0)[2] });
+		Tap("friend");
+		Assert.Equal("[FF0000]No.13[-]", Row(0)[0]);
+		Assert.False(ranking.rows[1].gameObject.activeSelf);
+
+		// Opened again, its default button presses the nearby board.
+		Open("Ranking");
+		Assert.Equal("[000000]No.8[-]", Row(0)[0]);
+		Assert.Equal(Color.white, Program.Tappable("friend").GetComponent<UISprite>().color);
+	}
+
+	string[] Row (int i) {
+		LeaderBoardRow row = ranking.rows[i];
+		return new[] { row.rank.text, row.playerName.text, row.score.text };
+	}
+
+	[Fact]
+	public void TheSupportChatKeepsTheThreadOnTheServer () {
+		Build();
+		Open("Support");
+		EngineHost.RunSeconds(0.1f);
+		UIInput input = Program.Tappable("ChatInput").GetComponent<UIInput>();
+		input.value = "[b]My ship is stuck[/b]";
+		// The keyboard's return key: the input's On Submit list calls BugReportInput.OnSubmit.
+		input.SendMessage("OnSubmit");
+		EngineHost.RunSeconds(0.1f);
+		string line = DragoonSave.instance.playerName + ": My ship is stuck";
+		Assert.Equal(new[] { "[FF0000]Tell us about any problem[-][000000]", line, "[FF0000]Thanks, we will reply soon[-]" }, chat.textList.paragraphs);
+		Assert.Equal("", input.value);
+		Open("Support");
+		EngineHost.RunSeconds(0.1f);
+		Assert.Equal(new[] { "[FF0000]Tell us about any problem[-][000000]", line }, chat.textList.paragraphs);
+	}
+
+	[Fact]
+	public void TheProfileShowsTheStatsAndItsSharesAreKeptNotSent () {
+		Build();
+		Open("Profile");
+		Assert.Equal("Name: \n   " + DragoonSave.instance.playerName + "\nLevel\n   1\nXP\n   0/100\nTop score\n   0\nTop distance\n   0 M\n", Shown("Stats"));
+		Tap("ShareFB");
+		Tap("ShareGoogle");
+		Tap("Invite");
+		EngineHost.RunSeconds(0.1f);
+		Assert.Equal(new[] { "fb", "google" }, PlayerProfile.Shared.Select(s => s[0]));
+		Assert.Equal("Level1,Top score0,Top distance0", PlayerProfile.Shared[0][4]);
+	}
+
+	[Fact]
+	public void RenamingKeepsTheNickTheServerAccepts () {
+		Build();
+		Open("Rename");
+		UIInput input = Program.Tappable("NameInput").GetComponent<UIInput>();
+		Assert.Equal(DragoonSave.instance.playerName, input.value);
+		input.value = "  Rin ";
+		Confirm("RenameOK");
+		Assert.Equal(new[] { "Rin", "Rin" }, new[] { DragoonSave.instance.playerName, (string)LocalServer.Player["nick"] });
+		Assert.Null(Program.Tappable("RenameOK"));
+	}
+
+	[Fact]
+	public void SettingsApplyAndSaveVolumesSensitivityAndLanguageAndTheCloudAndNametagButtonsSetTheirOptions () {
+		Build();
+		Open("Settings");
+		// The player drags the sliders.
+		settings.soundBar.value = 0.2f;
+		settings.musicBar.value = 0.6f;
+		settings.senseBar.value = 0.9f;
+		Tap("jp");
+		Tap("CloudOn");
+		Tap("NametagOff");
+		Assert.Equal(new[] { 1, 0 }, new[] { SettingData.instance.cloudSave, SettingData.instance.nametag });
+		Tap("Apply");
+		EngineHost.RunSeconds(0.1f);
+		Assert.Equal(new[] { 0.2f, 0.6f }, new[] { MasterAudio.MasterVolumeLevel, MasterAudio.PlaylistMasterVolume });
+		Assert.Equal("ドラグーンへようこそ！", TextLocalization.Language.text("serverNews"));
+		Assert.NotEqual("Buy", TextLocalization.Language.text("buy"));
+		Assert.Equal("jp", (string)LocalServer.Player["lang"]);
+		Assert.Null(Program.Tappable("Apply"));
+		SettingData.instance = new SettingData();
+		DragoonSave.load();
+		Assert.Equal(new object[] { 0.2f, 0.6f, 0.9f, "jp" }, new object[] { SettingData.instance.sfxVolume, SettingData.instance.musicVolume, SettingData.instance.sensitivity, SettingData.instance.language });
+	}
+
+	[Fact]
+	public void TheBackKeyOpensTheQuitDialogAndYesQuits () {
+		AndroidQuitDialog.SetActive(true);
+		foreach (AndroidDialogResult answer in new[] { AndroidDialogResult.NO, AndroidDialogResult.YES }) {
+			Input.SetKey(KeyCode.Escape, true);
+			EngineHost.Step();
+			Input.SetKey(KeyCode.Escape, false);
+			EngineHost.Step();
+			Assert.Equal("quitTitle", AndroidDialog.current.title);
+			Assert.False(EngineHost.QuitRequested);
+			AndroidDialog.Answer(answer);
+		}
+		Assert.True(EngineHost.QuitRequested);
+	}
+
+	[Fact]
+	public void TheSmallHelpersFitTheViewportLoadASceneAfterADelayBlinkAndStopTheDoor () {
+		Transform root = new GameObject("Helpers").transform;
+		root.gameObject.SetActive(false);
+		Part<Camera>(root, "Main Camera").gameObject.tag = "MainCamera";
+		Camera cam = Part<Camera>(root, "PetCamera");
+		UIViewport view = cam.gameObject.AddComponent<UIViewport>();
+		view.topLeft = Part<Transform>(root, "TopLeft");
+		view.topLeft.position = new Vector3(-2, 3, 0);
+		view.bottomRight = Part<Transform>(root, "BottomRight");
+		view.bottomRight.position = new Vector3(2, -1, 0);
+		EngineHost.RegisterScene(9, () => new GameObject("Extra"));
+		AutoLoadScene loader = Part<AutoLoadScene>(root, "AutoLoad");
+		loader.scene = 9;
+		Animator face = Part<Animator>(root, "Face");
+		face.triggers["blink"] = "Blink";
+		face.gameObject.AddComponent<RandomBlink>().anim = face;
+		DoorStopper door = Part<DoorStopper>(root, "Door");
+		root.gameObject.SetActive(true);
+
+		EngineHost.RunSeconds(1.4f);
+		Assert.Equal(new[] { 0.4f, 0.4f, 0.4f }, new[] { cam.rect.y, cam.rect.height, cam.orthographicSize }.Select(v => (float)System.Math.Round(v, 3)));
+		Assert.Null(GameObject.Find("Extra"));
+		EngineHost.RunSeconds(0.2f);
+		Assert.True(GameObject.Find("Extra") != null && loader != null);
+		EngineHost.RunSeconds(1.5f);
+		Assert.True(loader == null);
+		view.topLeft.gameObject.SetActive(false);
+		EngineHost.Step();
+		Assert.False(cam.enabled);
+
+		Assert.Null(face.state);
+		EngineHost.RunSeconds(7);
+		Assert.Equal("Blink", face.state);
+
+		// The engine's visibility messages as the door's renderer enters and leaves a camera.
+		door.SendMessage("OnBecameVisible");
+		Assert.True(door.stop);
+		door.SendMessage("OnBecameInvisible");
+		Assert.False(door.stop);
+	}
+}

@@ -1,0 +1,149 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using ZallaDexLogin;
+
+public class StartTests : TestHost {
+	[Fact]
+	public void FirstStartFollowsTheSystemLanguageFliesTheHeroInAndASavedSocialIdHidesTheGuestLogin () {
+		Application.systemLanguage = SystemLanguage.Japanese;
+		ShooterScene.Build();
+		EngineHost.RunSeconds(2);
+		Assert.Equal("logo_jp", DragoonInit.instance.logo.sprite.name);
+		Assert.Equal(-0.47f, DragoonInit.instance.register.characters[0].transform.localPosition.x, 3);
+		Assert.Equal(1f, DragoonInit.instance.loginbuttons.alpha);
+		Assert.Contains("Guest login", Program.Labels());
+
+		DragoonSave.instance.playerID = "100007";
+		DragoonSave.instance.fbID = "FB1";
+		DragoonSave.save();
+		SetStatic(typeof(DragoonSave), "_instance", null);
+		Application.LoadLevel(0);
+		EngineHost.RunSeconds(2);
+		Assert.Contains("ID 100007", Program.Labels());
+		Assert.Null(Program.Tappable("Guest"));
+		Assert.NotNull(Program.Tappable("Facebook"));
+	}
+
+	[Fact]
+	public void ANewPlayerPicksAHeroBySwipeAndPortraitAndReachesTheTownWithTheAccountsHud () {
+		ShooterScene.Build();
+		EngineHost.RunSeconds(2);
+		Tap("Guest");
+		EngineHost.RunSeconds(1.5f);
+		UICamera.Swipe(null, new Vector2(-300, 0));
+		EngineHost.RunSeconds(1);
+		Assert.Contains("Water Dragoon: fast water shots", Program.Labels());
+		Tap("Hero3");
+		EngineHost.RunSeconds(1);
+		Tap("Confirm");
+		EngineHost.RunSeconds(6);
+		Assert.Equal("H003", PlayerProfile.HeroList[0].type);
+		Assert.True(DragoonTown.instance.chars[2].gameObject.activeSelf);
+		Assert.Equal(1f, DragoonTown.instance.hudSprite.alpha);
+		Assert.Equal(new[] { "1,000", "10", "5 / 5" }, Program.Labels().GetRange(0, 3));
+	}
+
+	[Fact]
+	public void AReturningPlayerSignsBackInAndFacebookAndGoogleSignInReachTheTownToo () {
+		StartShooterInTown(1);
+		LocalServer.GainXP(150);
+		Application.LoadLevel(0);
+		EngineHost.RunSeconds(2);
+		Tap("Guest");
+		EngineHost.RunSeconds(6);
+		Assert.Equal("100001", DragoonSave.instance.playerID);
+		Assert.True(DragoonTown.instance.chars[1].gameObject.activeSelf);
+		Assert.Equal(2, (int)DragoonSave.instance.level);
+		Assert.Equal(0.25f, DragoonTown.instance.xpBar.fillAmount, 2);
+
+		Application.LoadLevel(0);
+		EngineHost.RunSeconds(2);
+		Tap("Facebook");
+		EngineHost.RunSeconds(6);
+		Assert.Equal("100002", DragoonSave.instance.playerID);
+		Assert.StartsWith("FB", DragoonSave.instance.fbID);
+		Assert.Contains("5 / 5", Program.Labels());
+
+		Application.LoadLevel(0);
+		EngineHost.RunSeconds(2);
+		Assert.Null(Program.Tappable("Guest"));
+		Tap("Google");
+		EngineHost.RunSeconds(6);
+		Assert.Equal("100003", DragoonSave.instance.playerID);
+		Assert.Contains("5 / 5", Program.Labels());
+	}
+
+	[Fact]
+	public void OfflineTheGuestLoginShowsTheOfflineAlertAndAFailedStartHidesTheLoadingOverlay () {
+		DragoonSave.instance.playerName = "Rin";
+		Application.internetReachability = NetworkReachability.NotReachable;
+		ShooterScene.Build();
+		EngineHost.RunSeconds(2);
+		Tap("Guest");
+		Assert.Contains("Cannot reach the server", Program.Labels());
+
+		// Restarted while still offline, the server time does not load; back online, the sign-in goes through but the start fails.
+		Tap("Retry");
+		EngineHost.RunSeconds(2);
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Tap("Guest");
+		EngineHost.RunSeconds(1);
+		Assert.Contains("Cannot reach the server", Program.Labels());
+		Assert.DoesNotContain("Loading...", Program.Labels());
+	}
+
+	[Fact]
+	public void ANewerServerVersionHidesTheLoginAndOffersTheDownload () {
+		DragoonInit.versionCode = 0;
+		ShooterScene.Build();
+		EngineHost.RunSeconds(2);
+		DragoonInit.versionCode = 1;
+		Assert.Null(Program.Tappable("Guest"));
+		Assert.Contains("A new version is out", Program.Labels());
+		Tap("Download");
+		Assert.Contains("http://www.gamestudio.example/getGame.php?game=dragoonmaiden", Application.openedURLs);
+	}
+
+	[Fact]
+	public void TownEnergyRegainsOnePointEveryEightMinutesUpToTheMaxAndTheTimerCountsDown () {
+		StartShooterInTown();
+		// Left by a battle nine minutes ago: one point back on the server.
+		LocalServer.Stats["erg1"].AsInt = 1;
+		LocalServer.Stats["ergTime1"] = LocalServer.Now.AddMinutes(-9).ToString("yyyy-MM-dd HH:mm:ss");
+		Application.LoadLevel(0);
+		EngineHost.RunSeconds(2);
+		Tap("Guest");
+		EngineHost.RunSeconds(6);
+		Assert.Contains("2 / 5", Program.Labels());
+		double before = TimeSpan.ParseExact(DragoonTown.instance.ergTimerLabel.text, @"mm\:ss", null).TotalSeconds;
+		Assert.InRange(before, 410, 420);
+		LocalServer.ClockOffset = TimeSpan.FromMinutes(2);
+		EngineHost.RunSeconds(1.1f);
+		Assert.InRange(before - TimeSpan.ParseExact(DragoonTown.instance.ergTimerLabel.text, @"mm\:ss", null).TotalSeconds, 119, 122);
+		LocalServer.ClockOffset = TimeSpan.FromMinutes(9);
+		EngineHost.RunSeconds(1.1f);
+		Assert.Contains("3 / 5", Program.Labels());
+		LocalServer.ClockOffset = TimeSpan.FromHours(1);
+		EngineHost.RunSeconds(1.1f);
+		Assert.Contains("5 / 5", Program.Labels());
+		Assert.Equal("", DragoonTown.instance.ergTimerLabel.text);
+	}
+
+	[Fact]
+	public void ComingBackAfterFifteenMinutesAndRestartShowTheStartScreenAgain () {
+		StartShooterInTown();
+		DragoonTown.instance.SendMessage("OnApplicationFocus", false);
+		typeof(DragoonTown).GetField("suspendTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(DragoonTown.instance, DateTime.Now.AddMinutes(-16));
+		DragoonTown.instance.SendMessage("OnApplicationFocus", true);
+		EngineHost.RunSeconds(2);
+		Assert.Contains("ID 100001", Program.Labels());
+		Assert.DoesNotContain("1,000", Program.Labels());
+
+		DragoonInit.instance.Restart();
+		EngineHost.RunSeconds(2);
+		Assert.Empty(PlayerProfile.HeroList);
+		Assert.Single(Program.Tappables(), go => go.name == "Guest");
+	}
+}
