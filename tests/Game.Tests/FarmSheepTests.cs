@@ -182,8 +182,10 @@ public class FarmSheepTests : TestHost {
 
 	[Fact]
 	public void AMissionCountsCoinsPaysTheCompletedMissionsRewardAndTutorialsReplay () {
+		// Fixed draws: the mission after coin1k is another one, whose reward differs.
+		UnityEngine.Random.InitState(3);
 		Start(a => a["stats"]["tutorialStage"].AsInt = 12, "AA03001:1");
-		SaveData.instance.currentMission = ShepherdMissionEnum.coin1k;
+		SaveData.instance.currentMission = ShepherdMissionEnum.coin1k; // as if Generate had drawn it
 		Tap("Missions");
 		Assert.Contains("[000000]【Coin mission】\nEarn 1,000 coins\n(0/1,000)", Program.Labels());
 		Sell(SaveData.instance.Sheeps[0]);
@@ -210,7 +212,7 @@ public class FarmSheepTests : TestHost {
 		Assert.Null(Program.Tappable("Slot2"));
 		Tap("Slot1");
 		Assert.Equal("Meadow Sheep\nSold: 3", UITooltip.shownText);
-		gallery.SetPanel(1);
+		gallery.SetPanel(1); // the 2-star tab (its radio control is not in src)
 		EngineHost.RunSeconds(0.5f);
 		Assert.Equal(Color.black, GameObject.Find("AA02001(Clone)").GetComponent<SpriteRenderer>().color);
 		Assert.Null(GameObject.Find("AA01001(Clone)"));
