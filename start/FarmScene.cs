@@ -1,4 +1,5 @@
 using UnityEngine;
+using static SceneKit;
 
 /// <summary>
 /// The farm's first scene, as Unity's scene loader would make it: the start screen (ShephardInit, the ShephardLogin
@@ -99,32 +100,5 @@ public static class FarmScene {
 		spawner.snow = Obj("Snow", root, false);
 		spawner.rain = Obj("Rain", root, false);
 		return root;
-	}
-
-	static GameObject Root (string name) {
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		return go;
-	}
-
-	static GameObject Obj (string name, GameObject parent, bool active = true) {
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.SetActive(active);
-		return go;
-	}
-
-	static UILabel Label (string name, GameObject parent, string text) {
-		UILabel label = Obj(name, parent).AddComponent<UILabel>();
-		label.text = text;
-		return label;
-	}
-
-	static GameObject Button (string name, GameObject parent, string text) {
-		GameObject go = Obj(name, parent);
-		go.AddComponent<UISprite>();
-		go.AddComponent<BoxCollider>();
-		if (text != null) Label("Label", go, text);
-		return go;
 	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static SceneKit;
 
 /// <summary>
 /// The shooter's scene 0, as Unity's scene loader would make it: the start screen (DragoonInit, the login buttons,
@@ -120,49 +121,5 @@ public static class ShooterScene {
 			town.hatchlings[i] = h;
 		}
 		return root;
-	}
-
-	static GameObject Root (string name) {
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		return go;
-	}
-
-	static GameObject Obj (string name, GameObject parent, bool active = true) {
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.SetActive(active);
-		return go;
-	}
-
-	static UILabel Label (string name, GameObject parent, string text) {
-		UILabel label = Obj(name, parent).AddComponent<UILabel>();
-		label.text = text;
-		return label;
-	}
-
-	/// <summary>A tappable sprite with a collider and, when text is given, a label.</summary>
-	static GameObject Button (string name, GameObject parent, string text) {
-		GameObject go = Obj(name, parent);
-		go.AddComponent<UISprite>();
-		go.AddComponent<BoxCollider>();
-		if (text != null) Label("Label", go, text);
-		return go;
-	}
-
-	static void Click (GameObject button, MonoBehaviour target, string method) {
-		ClickEvent click = button.AddComponent<ClickEvent>();
-		click.target = target;
-		click.method = method;
-	}
-}
-
-/// <summary>Stands in for an NGUI button's On Click list set in the inspector: a tap calls a public method of a script.</summary>
-public class ClickEvent : MonoBehaviour {
-	public MonoBehaviour target;
-	public string method;
-
-	void OnClick () {
-		target.SendMessage(method);
 	}
 }

@@ -2,7 +2,7 @@
 using System.Text.RegularExpressions;
 using UnityEngine;
 
-public class UICamera : MonoBehaviour {
+public static class UICamera {
 	// Receives the touches that hit no tappable object.
 	public static GameObject fallThrough;
 	public static Vector2 lastTouchPosition;
@@ -13,10 +13,8 @@ public class UICamera : MonoBehaviour {
 
 	/// <summary>Host input: a tap on go, or on fallThrough when go is null. Returns false when go cannot be tapped.</summary>
 	public static bool Tap (GameObject go) {
-		GameObject target = Target(go);
+		GameObject target = Press(go);
 		if (target == null) return false;
-		lastTouchPosition = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
-		Send(target, "OnPress", true);
 		Send(target, "OnPress", false);
 		Send(target, "OnClick", null);
 		return true;
@@ -24,10 +22,8 @@ public class UICamera : MonoBehaviour {
 
 	/// <summary>Host input: press, a drag of delta (screen pixels) over four frames, release; no click.</summary>
 	public static bool Swipe (GameObject go, Vector2 delta) {
-		GameObject target = Target(go);
+		GameObject target = Press(go);
 		if (target == null) return false;
-		lastTouchPosition = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
-		Send(target, "OnPress", true);
 		EngineHost.Step();
 		for (int i = 0; i < 4; i++) {
 			lastTouchPosition += delta * 0.25f;
@@ -38,11 +34,14 @@ public class UICamera : MonoBehaviour {
 		return true;
 	}
 
-	// A touch reaches an active object with an enabled collider, as NGUI's raycast would.
-	static GameObject Target (GameObject go) {
-		if (go == null) return fallThrough;
-		Collider c = go.GetComponent<Collider>();
-		return go.activeInHierarchy && c != null && c.enabled ? go : null;
+	// A touch reaches an active object with an enabled collider, as NGUI's raycast would, and presses it at the screen's centre.
+	static GameObject Press (GameObject go) {
+		Collider c = go == null ? null : go.GetComponent<Collider>();
+		GameObject target = go == null ? fallThrough : go.activeInHierarchy && c != null && c.enabled ? go : null;
+		if (target == null) return null;
+		lastTouchPosition = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
+		Send(target, "OnPress", true);
+		return target;
 	}
 
 	static void Send (GameObject target, string message, object arg) {
@@ -50,7 +49,7 @@ public class UICamera : MonoBehaviour {
 	}
 }
 
-public class UITooltip : MonoBehaviour {
+public static class UITooltip {
 	// The text on show, null when hidden.
 	public static string shownText;
 
@@ -68,6 +67,6 @@ public static class NGUIText {
 
 	/// <summary>Removes NGUI markup such as [FF0000], [-], [b] and [url=...].</summary>
 	public static string StripSymbols (string text) {
-		return text == null ? null : symbols.Replace(text, "");
+		return symbols.Replace(text, "");
 	}
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 public class UIInput : MonoBehaviour {
 	public UILabel label;
 	public bool isSelected;
-	public string mValue = "";
+	string mValue = "";
 
 	// As in NGUI, the label shows what was typed.
 	public string value {
@@ -24,13 +24,11 @@ public class UISlider : MonoBehaviour {
 public class UIScrollBar : UISlider {
 }
 
+// Nothing is drawn, so a button's look is not kept.
 public class UIButtonColor : MonoBehaviour {
 	public enum State { Normal, Disabled }
-	public State state;
 
-	public void SetState (State state, bool instant) {
-		this.state = state;
-	}
+	public void SetState (State state, bool instant) { }
 }
 
 public class UIButton : UIButtonColor {

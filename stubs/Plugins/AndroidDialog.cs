@@ -4,15 +4,7 @@ using System.Collections.Generic;
 
 namespace UnionAssets.FLE {
 	public class CEvent {
-		public string name;
-		public object data;
-		public object dispatcher;
-
-		public CEvent (string name, object data, object dispatcher) {
-			this.name = name;
-			this.data = data;
-			this.dispatcher = dispatcher;
-		}
+		public object data, dispatcher;
 	}
 }
 
@@ -21,24 +13,23 @@ public enum AndroidDialogResult { YES, NO }
 public class AndroidDialog {
 	// The dialog on screen, null when none is.
 	public static AndroidDialog current;
-	public string title, message, yes, no;
-	List<(string name, Action<UnionAssets.FLE.CEvent> handler)> listeners = new List<(string, Action<UnionAssets.FLE.CEvent>)>();
+	public string title;
+	// The only event the callers listen for is "complete".
+	List<Action<UnionAssets.FLE.CEvent>> listeners = new List<Action<UnionAssets.FLE.CEvent>>();
 
 	public static AndroidDialog Create (string title, string message, string yes, string no) {
-		current = new AndroidDialog { title = title, message = message, yes = yes, no = no };
+		current = new AndroidDialog { title = title };
 		return current;
 	}
 
-	public void addEventListener (string name, Action<UnionAssets.FLE.CEvent> handler) { listeners.Add((name, handler)); }
-	public void removeEventListener (string name, Action<UnionAssets.FLE.CEvent> handler) { listeners.Remove((name, handler)); }
+	public void addEventListener (string name, Action<UnionAssets.FLE.CEvent> handler) { listeners.Add(handler); }
+	public void removeEventListener (string name, Action<UnionAssets.FLE.CEvent> handler) { listeners.Remove(handler); }
 
-	/// <summary>Host or test: the player answers the dialog on screen; its "complete" listeners get the result.</summary>
+	/// <summary>Host or test: the player answers the dialog on screen; its listeners get the result.</summary>
 	public static void Answer (AndroidDialogResult result) {
 		AndroidDialog dialog = current;
-		if (dialog == null) return;
 		current = null;
-		UnionAssets.FLE.CEvent e = new UnionAssets.FLE.CEvent("complete", (int) result, dialog);
-		foreach (var l in dialog.listeners.ToArray())
-			if (l.name == "complete") l.handler(e);
+		UnionAssets.FLE.CEvent e = new UnionAssets.FLE.CEvent { data = (int) result, dispatcher = dialog };
+		foreach (Action<UnionAssets.FLE.CEvent> handler in dialog.listeners.ToArray()) handler(e);
 	}
 }

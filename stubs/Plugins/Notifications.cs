@@ -1,16 +1,11 @@
-// Stand-in for Ultimate Mobile's UM_NotificationController: local notifications are kept in a list, not shown.
+// Stand-in for Ultimate Mobile's UM_NotificationController: local notifications are not shown; the scheduled ones are kept.
 using System.Collections.Generic;
 
 public class UM_NotificationController {
 	public static readonly UM_NotificationController instance = new UM_NotificationController();
-	public List<(string title, string message, int seconds)> scheduled = new List<(string title, string message, int seconds)>();
+	/// <summary>What was scheduled and not cancelled: "title|message|seconds".</summary>
+	public readonly List<string> scheduled = new List<string>();
 
-	public int ScheduleLocalNotification (string title, string message, int seconds) {
-		scheduled.Add((title, message, seconds));
-		return scheduled.Count;
-	}
-
-	public void CancelAllLocalNotifications () {
-		scheduled.Clear();
-	}
+	public void ScheduleLocalNotification (string title, string message, int seconds) { scheduled.Add(title + "|" + message + "|" + seconds); }
+	public void CancelAllLocalNotifications () { scheduled.Clear(); }
 }

@@ -13,22 +13,19 @@ namespace SimpleJSON {
 		public virtual JSONNode this[string key] { get { return new JSONLazy(this, key, 0); } set { } }
 		public virtual JSONNode this[int index] { get { return new JSONLazy(this, null, index); } set { } }
 		public virtual int Count { get { return 0; } }
-		public virtual string Value { get { return ""; } set { SetValue(value, false); } }
-		internal virtual void SetValue(string value, bool raw) { }
+		public virtual string Value { get { return ""; } }
+		// Numbers and bools: written unquoted.
+		internal virtual void SetValue(string raw) { }
 		internal virtual void Write(StringBuilder sb) { }
 
-		public double AsDouble {
-			get { double v; return double.TryParse(Value, NumberStyles.Float, Inv, out v) ? v : 0; }
-			set { SetValue(value.ToString("R", Inv), true); }
-		}
-		public float AsFloat { get { return (float)AsDouble; } set { SetValue(value.ToString("R", Inv), true); } }
-		public int AsInt { get { return (int)AsDouble; } set { SetValue(value.ToString(Inv), true); } }
+		double Number { get { double v; return double.TryParse(Value, NumberStyles.Float, Inv, out v) ? v : 0; } }
+		public float AsFloat { get { return (float)Number; } set { SetValue(value.ToString("R", Inv)); } }
+		public int AsInt { get { return (int)Number; } set { SetValue(value.ToString(Inv)); } }
 		public bool AsBool {
-			get { bool v; return bool.TryParse(Value, out v) ? v : AsDouble != 0; }
-			set { SetValue(value ? "true" : "false", true); }
+			get { bool v; return bool.TryParse(Value, out v) ? v : Number != 0; }
+			set { SetValue(value ? "true" : "false"); }
 		}
 
-		public void Add(string key, JSONNode node) { this[key] = node; }
 		public void Add(JSONNode node) { this[Count] = node; }
 		public virtual void Remove(string key) { }
 		public virtual void Remove(int index) { }
@@ -37,6 +34,16 @@ namespace SimpleJSON {
 			StringBuilder sb = new StringBuilder();
 			Write(sb);
 			return sb.ToString();
+		}
+
+		// An object's or array's items, comma-separated between its brackets.
+		internal static void WriteItems(StringBuilder sb, char open, char close, int count, System.Action<int> item) {
+			sb.Append(open);
+			for (int i = 0; i < count; i++) {
+				if (i > 0) sb.Append(',');
+				item(i);
+			}
+			sb.Append(close);
 		}
 
 		internal static void Quote(StringBuilder sb, string s) {
@@ -53,8 +60,7 @@ namespace SimpleJSON {
 		public static implicit operator string(JSONNode d) { return IsNull(d) ? null : d.Value; }
 
 		public static JSONNode Parse(string json) {
-			JsonDocumentOptions options = new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip };
-			using (JsonDocument doc = JsonDocument.Parse(json, options)) return From(doc.RootElement);
+			using (JsonDocument doc = JsonDocument.Parse(json)) return From(doc.RootElement);
 		}
 
 		static JSONNode From(JsonElement e) {
@@ -91,14 +97,7 @@ namespace SimpleJSON {
 		public override void Remove(string key) { items.Remove(key); }
 
 		internal override void Write(StringBuilder sb) {
-			sb.Append('{');
-			for (int i = 0; i < items.Count; i++) {
-				if (i > 0) sb.Append(',');
-				Quote(sb, items.GetAt(i).Key);
-				sb.Append(':');
-				items.GetAt(i).Value.Write(sb);
-			}
-			sb.Append('}');
+			WriteItems(sb, '{', '}', items.Count, i => { Quote(sb, items.GetAt(i).Key); sb.Append(':'); items.GetAt(i).Value.Write(sb); });
 		}
 	}
 
@@ -117,14 +116,7 @@ namespace SimpleJSON {
 		public override int Count { get { return list.Count; } }
 		public override void Remove(int index) { list.RemoveAt(index); }
 
-		internal override void Write(StringBuilder sb) {
-			sb.Append('[');
-			for (int i = 0; i < list.Count; i++) {
-				if (i > 0) sb.Append(',');
-				list[i].Write(sb);
-			}
-			sb.Append(']');
-		}
+		internal override void Write(StringBuilder sb) { WriteItems(sb, '[', ']', list.Count, i => list[i].Write(sb)); }
 	}
 
 	/// <summary>A string, number, bool or null; numbers and bools are written unquoted.</summary>
@@ -132,10 +124,9 @@ namespace SimpleJSON {
 		string data;
 		bool raw;
 
-		public JSONData(string value) : this(value, false) { }
-		internal JSONData(string value, bool raw) { data = value; this.raw = raw; }
-		public override string Value { get { return data; } set { SetValue(value, false); } }
-		internal override void SetValue(string value, bool raw) { data = value; this.raw = raw; }
+		internal JSONData(string value, bool raw = false) { data = value; this.raw = raw; }
+		public override string Value { get { return data; } }
+		internal override void SetValue(string value) { data = value; raw = true; }
 
 		internal override void Write(StringBuilder sb) {
 			if (data == null) sb.Append("null");
@@ -168,8 +159,8 @@ namespace SimpleJSON {
 			set { (made ?? Make(new JSONArray()))[i] = value; }
 		}
 		public override int Count { get { return made is null ? 0 : made.Count; } }
-		public override string Value { get { return made is null ? "" : made.Value; } set { SetValue(value, false); } }
-		internal override void SetValue(string value, bool raw) { Make(new JSONData(value, raw)); }
+		public override string Value { get { return made is null ? "" : made.Value; } }
+		internal override void SetValue(string value) { Make(new JSONData(value, true)); }
 		internal override void Write(StringBuilder sb) { if (!(made is null)) made.Write(sb); }
 	}
 }

@@ -3,31 +3,25 @@ using System.Collections.Generic;
 
 namespace Spine {
 	public class BoneData {
-		public string name;
-		public float x, y, rotation, scaleX = 1, scaleY = 1;
+		public float rotation, scaleX = 1, scaleY = 1;
 	}
 
 	public class Bone {
 		public BoneData data;
-		public float x, y, rotation, scaleX, scaleY;
+		public float rotation, scaleX, scaleY;
 
 		public Bone (BoneData data) {
 			this.data = data;
-			x = data.x;
-			y = data.y;
 			rotation = data.rotation;
 			scaleX = data.scaleX;
 			scaleY = data.scaleY;
 		}
 	}
 
+	// Nothing is drawn, so skin and colour are not kept.
 	public class Skeleton {
 		public List<Bone> bones = new List<Bone>();
-		public float r = 1, g = 1, b = 1, a = 1;
-		public string skinName;
 
-		public void SetSkin (string skinName) {
-			this.skinName = skinName;
-		}
+		public void SetSkin (string skinName) { }
 	}
 }

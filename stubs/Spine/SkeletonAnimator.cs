@@ -1,23 +1,10 @@
-// Stand-in for spine-unity's SkeletonAnimator and its Skeleton.SetColor extension: the skeleton keeps skin and colour.
+// Stand-in for spine-unity's SkeletonAnimator and its Skeleton.SetColor extension.
 using UnityEngine;
 
 public class SkeletonAnimator : MonoBehaviour {
-	[System.NonSerialized] Spine.Skeleton mSkeleton;
-
-	// Made on first use, so a script's OnEnable can reach it before this component's Awake.
-	public Spine.Skeleton skeleton {
-		get {
-			if (mSkeleton == null) mSkeleton = new Spine.Skeleton();
-			return mSkeleton;
-		}
-	}
+	public Spine.Skeleton skeleton { get; } = new Spine.Skeleton();
 }
 
 public static class SkeletonExtensions {
-	public static void SetColor (this Spine.Skeleton skeleton, Color color) {
-		skeleton.r = color.r;
-		skeleton.g = color.g;
-		skeleton.b = color.b;
-		skeleton.a = color.a;
-	}
+	public static void SetColor (this Spine.Skeleton skeleton, Color color) { }
 }

@@ -14,8 +14,8 @@ namespace Spine {
 		}
 	}
 
-	/// <summary>Changes a bone's local position; three floats per keyframe: time, x, y.</summary>
-	public class TranslateTimeline : CurveTimeline {
+	/// <summary>Three floats per keyframe: time, x, y (src's ScaleTimeline applies them).</summary>
+	public abstract class TranslateTimeline : CurveTimeline {
 		public int boneIndex;
 		public float[] frames;
 
@@ -29,20 +29,6 @@ namespace Spine {
 			frames[frameIndex] = time;
 			frames[frameIndex + 1] = x;
 			frames[frameIndex + 2] = y;
-		}
-
-		public override void Apply (Skeleton skeleton, float lastTime, float time, List<Event> firedEvents, float alpha) {
-			if (time < frames[0]) return;
-			Bone bone = skeleton.bones[boneIndex];
-			float x = frames[frames.Length - 2], y = frames[frames.Length - 1];
-			if (time < frames[frames.Length - 3]) {
-				int i = Animation.binarySearch(frames, time, 3);
-				float percent = GetCurvePercent(i / 3 - 1, (time - frames[i - 3]) / (frames[i] - frames[i - 3]));
-				x = frames[i - 2] + (frames[i + 1] - frames[i - 2]) * percent;
-				y = frames[i - 1] + (frames[i + 2] - frames[i - 1]) * percent;
-			}
-			bone.x += (bone.data.x + x - bone.x) * alpha;
-			bone.y += (bone.data.y + y - bone.y) * alpha;
 		}
 	}
 

@@ -17,7 +17,6 @@ namespace UnityEngine {
 		internal static void ResetSettings() {
 			systemLanguage = SystemLanguage.English;
 			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-			targetFrameRate = -1;
 			openedURLs.Clear();
 		}
 
@@ -43,10 +42,9 @@ namespace UnityEngine {
 	public static class PlayerPrefs {
 		internal static Dictionary<string, object> values;
 		static string File { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
-		static Dictionary<string, object> Values { get { if (values == null) Reload(); return values; } }
+		static Dictionary<string, object> Values { get { if (values == null) Load(); return values; } }
 
-		/// <summary>Reads the file again (host use).</summary>
-		public static void Reload() {
+		static void Load() {
 			values = new Dictionary<string, object>();
 			if (!System.IO.File.Exists(File)) return;
 			using JsonDocument doc = JsonDocument.Parse(System.IO.File.ReadAllText(File));
@@ -57,8 +55,8 @@ namespace UnityEngine {
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
+		public static string GetString(string key) { return Values.TryGetValue(key, out object v) && v is string s ? s : ""; }
+		public static int GetInt(string key) { return Values.TryGetValue(key, out object v) && v is int i ? i : 0; }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; Save(); }
 		public static void SetInt(string key, int value) { Values[key] = value; Save(); }
 	}
@@ -69,7 +67,6 @@ namespace UnityEngine {
 		public static int frameCount { get; internal set; }
 		public static float deltaTime { get { return EngineHost.FrameTime * timeScale; } }
 		public static float time { get { return (float)now; } }
-		public static float realtimeSinceStartup { get { return frameCount * EngineHost.FrameTime; } }
 	}
 
 	public static class Screen {
@@ -79,26 +76,24 @@ namespace UnityEngine {
 	// Logs go to standard error, so that the host's own output stays readable.
 	public static class Debug {
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 		public static void LogException(Exception e) { exceptions.Add(e); Console.Error.WriteLine("Exception: " + e); }
 		/// <summary>Host check: the exceptions the scripts threw since the last EngineHost.Reset.</summary>
 		public static readonly List<Exception> exceptions = new List<Exception>();
 	}
 
-	// Keys the host presses: GetKeyDown and GetKeyUp hold for the next frame only.
+	// Keys the host presses: GetKeyUp holds for the next frame only.
 	public static class Input {
-		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 
 		/// <summary>Host input: presses or releases a key.</summary>
 		public static void SetKey(KeyCode key, bool pressed) {
-			if (pressed ? held.Add(key) : held.Remove(key)) (pressed ? down : up).Add(key);
+			if (pressed) held.Add(key);
+			else if (held.Remove(key)) up.Add(key);
 		}
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 
-		internal static void EndFrame() { down.Clear(); up.Clear(); }
-		internal static void Clear() { held.Clear(); EndFrame(); }
+		internal static void EndFrame() { up.Clear(); }
+		internal static void Clear() { held.Clear(); up.Clear(); }
 	}
 }

@@ -13,10 +13,9 @@ namespace UnityEngine {
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.BroadcastMessage(methodName, parameter, options); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { gameObject.BroadcastMessage(methodName, options); }
 	}
 
@@ -47,7 +46,7 @@ namespace UnityEngine {
 		}
 
 		public void Invoke(string methodName, float time) {
-			EngineHost.invokes.Add(new EngineHost.Invocation { target = this, method = methodName, at = Time.now + time, frame = Time.frameCount });
+			EngineHost.invokes.Add(new EngineHost.Invocation { target = this, method = methodName, at = Time.now + time });
 		}
 
 		// Calls a message method by name, private ones too; false when this script has none.

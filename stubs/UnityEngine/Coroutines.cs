@@ -2,15 +2,13 @@
 using System.Collections;
 
 namespace UnityEngine {
-	public class YieldInstruction { }
-
 	// Waits on scaled time.
-	public sealed class WaitForSeconds : YieldInstruction {
+	public sealed class WaitForSeconds {
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class Coroutine : YieldInstruction {
+	public sealed class Coroutine {
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
 		internal object wait;
@@ -19,7 +17,7 @@ namespace UnityEngine {
 		internal bool done;
 	}
 
-	public class AsyncOperation : YieldInstruction {
+	public class AsyncOperation {
 		public bool isDone { get; internal set; }
 	}
 

@@ -16,13 +16,13 @@ namespace UnityEngine {
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
-		internal static readonly List<(Object obj, double at)> destroys = new List<(Object, double)>();
-		static readonly List<(int frame, Action action)> scheduled = new List<(int, Action)>();
+		internal static readonly List<GameObject> destroys = new List<GameObject>();
+		static readonly List<Action> scheduled = new List<Action>();
 		static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
 		internal static int pendingLevel = -1;
 		internal static bool buildingAsset;
 
-		internal class Invocation { public MonoBehaviour target; public string method; public double at; public int frame; }
+		internal class Invocation { public MonoBehaviour target; public string method; public double at; }
 
 		/// <summary>Destroys every scene object at once (no messages) and clears coroutines, invokes, scheduled actions, time and input.</summary>
 		public static void Reset() {
@@ -52,19 +52,16 @@ namespace UnityEngine {
 		public static void Step() {
 			Time.frameCount++;
 			Time.now += Time.deltaTime;
-			for (int i = 0; i < scheduled.Count; ) {
-				if (scheduled[i].frame > Time.frameCount) { i++; continue; }
-				Action action = scheduled[i].action;
-				scheduled.RemoveAt(i);
-				Run(action);
-			}
+			Action[] due = scheduled.ToArray();
+			scheduled.Clear();
+			foreach (Action action in due) Run(action);
 			for (int i = 0; i < behaviours.Count; i++) {
 				MonoBehaviour mb = behaviours[i];
 				if (!mb.started && Live(mb)) { mb.started = true; mb.Call("Start"); }
 			}
 			Each("FixedUpdate");
 			foreach (Invocation inv in invokes.ToArray()) {
-				if (inv.frame >= Time.frameCount || inv.at > Time.now + Eps) continue;
+				if (inv.at > Time.now + Eps) continue;
 				invokes.Remove(inv);
 				if (!inv.target.destroyed && !inv.target.Call(inv.method)) Debug.LogError("Trying to Invoke method: " + inv.method + " couldn't be called.");
 			}
@@ -72,11 +69,10 @@ namespace UnityEngine {
 			foreach (Coroutine c in coroutines.ToArray()) if (!c.done && Ready(c)) Advance(c);
 			coroutines.RemoveAll(c => c.done);
 			Each("LateUpdate");
-			for (int i = 0; i < destroys.Count; ) {
-				if (destroys[i].at > Time.now + Eps) { i++; continue; }
-				Object o = destroys[i].obj;
-				destroys.RemoveAt(i);
-				DestroyNow(o);
+			while (destroys.Count > 0) {
+				GameObject go = destroys[0];
+				destroys.RemoveAt(0);
+				DestroyNow(go);
 			}
 			if (pendingLevel >= 0) {
 				int level = pendingLevel;
@@ -93,8 +89,8 @@ namespace UnityEngine {
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) Step(); }
 		public static void RunSeconds(float seconds) { RunFrames((int)Math.Ceiling(seconds * 60f - 1e-4)); }
 
-		/// <summary>Runs the action at the start of the frame that comes `frames` frames later.</summary>
-		public static void Schedule(Action action, int frames = 1) { scheduled.Add((Time.frameCount + frames, action)); }
+		/// <summary>Runs the action at the start of the next frame.</summary>
+		public static void Schedule(Action action) { scheduled.Add(action); }
 
 		public static void RegisterScene(int index, Action builder) { scenes[index] = builder; }
 
@@ -133,17 +129,10 @@ namespace UnityEngine {
 				if (child.gameObject.activeSelf) ActiveChanged(child.gameObject, active);
 		}
 
-		internal static void DestroyNow(Object o) {
-			if (o is null || o.destroyed) return;
-			if (o is GameObject go) {
-				if (go.isAsset) return;
-				DestroyTree(go);
-				go.transform.SetParentRaw(null);
-			} else if (o is Component c) {
-				if (c is Transform) return;
-				DestroyComponent(c);
-				c.gameObject.components.Remove(c);
-			} else o.destroyed = true;
+		static void DestroyNow(GameObject go) {
+			if (go.destroyed || go.isAsset) return;
+			DestroyTree(go);
+			go.transform.SetParentRaw(null);
 		}
 
 		static void DestroyTree(GameObject go) {
@@ -171,7 +160,7 @@ namespace UnityEngine {
 			MethodInfo none = null, one = null;
 			for (Type t = type; t != null && none == null && one == null; t = t.BaseType)
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (m.Name != name || m.IsGenericMethodDefinition) continue;
+					if (m.Name != name) continue;
 					int n = m.GetParameters().Length;
 					if (n == 0) none = m;
 					else if (n == 1) one = m;

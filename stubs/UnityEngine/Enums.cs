@@ -3,10 +3,10 @@ using System;
 
 namespace UnityEngine {
 	public enum SystemLanguage { Chinese, English, Japanese, ChineseSimplified, ChineseTraditional }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+	public enum KeyCode { Escape = 27 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperCenter }
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }

@@ -73,24 +73,17 @@ namespace UnityEngine {
 			if (!Deliver(methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-			if (!Broadcast(methodName, parameter) && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+		// The one caller asks for no receiver check.
+		public void BroadcastMessage(string methodName, SendMessageOptions options) {
+			Deliver(methodName, null);
+			foreach (Transform child in transform.children.ToArray()) child.gameObject.BroadcastMessage(methodName, options);
 		}
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
 		bool Deliver(string methodName, object value) {
 			bool found = false;
 			if (destroyed || !activeInHierarchy) return false;
 			foreach (Component c in components.ToArray())
 				if (c is MonoBehaviour mb && !mb.destroyed) found |= mb.Call(methodName, value, true);
-			return found;
-		}
-		bool Broadcast(string methodName, object value) {
-			bool found = Deliver(methodName, value);
-			foreach (Transform child in transform.children.ToArray()) found |= child.gameObject.Broadcast(methodName, value);
 			return found;
 		}
 

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's Object: Unity's null test, Instantiate (a copy with its inner references remapped), deferred Destroy.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -16,27 +15,22 @@ namespace UnityEngine {
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return !IsNull(o); }
 		public override bool Equals(object o) { return ReferenceEquals(this, o) || o is null && destroyed; }
 		public override int GetHashCode() { return base.GetHashCode(); }
 
-		public static void Destroy(Object obj, float t = 0f) {
-			if (obj != null) EngineHost.destroys.Add((obj, Time.now + t));
+		// Takes effect at the end of the frame; the scripts only destroy whole objects.
+		public static void Destroy(GameObject obj) {
+			if (obj != null) EngineHost.destroys.Add(obj);
 		}
 
-		public static void DontDestroyOnLoad(Object target) {
-			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go != null) go.transform.root.gameObject.keep = true;
-		}
+		public static void DontDestroyOnLoad(GameObject target) { target.keep = true; }
 
-		/// <summary>The objects of a type on active scene objects (the host uses it to look around).</summary>
-		public static T[] FindObjectsOfType<T>() where T : Object {
+		/// <summary>The components of a type on active scene objects (the host uses it to look around).</summary>
+		public static T[] FindObjectsOfType<T>() where T : Component {
 			List<T> found = new List<T>();
-			foreach (GameObject go in EngineHost.objects) {
-				if (go.destroyed || !go.activeInHierarchy) continue;
-				if (go is T g) found.Add(g);
-				foreach (Component c in go.components) if (c is T t) found.Add(t);
-			}
+			foreach (GameObject go in EngineHost.objects)
+				if (!go.destroyed && go.activeInHierarchy)
+					foreach (Component c in go.components) if (c is T t) found.Add(t);
 			return found.ToArray();
 		}
 
@@ -46,8 +40,7 @@ namespace UnityEngine {
 		// Copies the whole GameObject inactive, remaps references into the copy, then activates it (Awake, OnEnable) as Unity does.
 		static Object Clone(Object original, Vector3? position, Quaternion? rotation) {
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-			if (source == null) throw new NotSupportedException("Instantiate of " + original.GetType().Name);
+			GameObject source = original as GameObject ?? throw new NotSupportedException("Instantiate of " + original.GetType().Name);
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject copy = CopyTree(source, null, map);
 			foreach (KeyValuePair<Object, Object> pair in map)
@@ -56,7 +49,7 @@ namespace UnityEngine {
 			copy.transform.localPosition = position ?? source.transform.position;
 			copy.transform.localRotation = rotation ?? source.transform.rotation;
 			if (source.activeSelf) copy.SetActive(true);
-			return map[original];
+			return copy;
 		}
 
 		static GameObject CopyTree(GameObject from, Transform parent, Dictionary<Object, Object> map) {
@@ -75,11 +68,11 @@ namespace UnityEngine {
 			return to;
 		}
 
-		// Unity copies serialized fields: public or [SerializeField], not [NonSerialized]; delegates are not serialized.
+		// Unity copies serialized fields: public or [SerializeField], and never delegates.
 		internal static void CopyFields(object from, object to, Type type, Type stop, Dictionary<Object, Object> map) {
 			for (; type != null && type != stop; type = type.BaseType)
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType))
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !typeof(Delegate).IsAssignableFrom(f.FieldType))
 						f.SetValue(to, CloneValue(f.GetValue(from), map));
 		}
 
@@ -90,11 +83,6 @@ namespace UnityEngine {
 			if (value is Array array) {
 				Array copy = (Array)array.Clone();
 				for (int i = 0; i < copy.Length; i++) copy.SetValue(CloneValue(array.GetValue(i), map), i);
-				return copy;
-			}
-			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) {
-				IList copy = (IList)Activator.CreateInstance(type);
-				foreach (object item in (IList)value) copy.Add(CloneValue(item, map));
 				return copy;
 			}
 			if (type.IsPrimitive || type.IsEnum || !type.IsDefined(typeof(SerializableAttribute), false) || type.Namespace == "System.Collections.Generic") return value;

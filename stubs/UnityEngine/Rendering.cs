@@ -24,7 +24,7 @@ namespace UnityEngine {
 
 	public class Material : Object {
 		public Color color = Color.white;
-		public Texture mainTexture;
+		public Texture2D mainTexture;
 
 		public Material() { }
 		public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; }
@@ -37,8 +37,7 @@ namespace UnityEngine {
 		public void SetTextureScale(string propertyName, Vector2 scale) { }
 	}
 
-	public class Texture : Object { }
-	public class Texture2D : Texture { }
+	public class Texture2D : Object { }
 	public class Sprite : Object { }
 
 	// An orthographic camera: world units map to Screen pixels through orthographicSize and rect.

@@ -54,10 +54,7 @@ namespace UnityEngine {
 			get { return _parent is null ? localRotation : _parent.rotation * localRotation; }
 			set { localRotation = _parent is null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
-		public Vector3 eulerAngles {
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
+		public Vector3 eulerAngles { set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return _parent is null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }

@@ -15,19 +15,16 @@ namespace UnityEngine {
 		/// <summary>Answers the URLs that start with urlPrefix; the return value is the reply's text, an exception's message its error.</summary>
 		public static void RegisterHandler(string urlPrefix, Handler handler) { handlers[urlPrefix] = handler; }
 
-		public readonly string url;
 		public string text { get; private set; } = "";
 		public string error { get; private set; }
 		public bool isDone { get; private set; }
 
-		public WWW(string url) : this(url, null) { }
 		public WWW(string url, WWWForm form) {
-			this.url = url;
 			EngineHost.Schedule(() => {
-				string prefix = null;
-				foreach (string p in handlers.Keys) if (url.StartsWith(p) && (prefix == null || p.Length > prefix.Length)) prefix = p;
-				if (prefix == null) error = "Cannot resolve destination host";
-				else try { text = handlers[prefix](url, form) ?? ""; } catch (Exception e) { error = e.Message; }
+				Handler handler = null;
+				foreach (KeyValuePair<string, Handler> h in handlers) if (url.StartsWith(h.Key)) handler = h.Value;
+				if (handler == null) error = "Cannot resolve destination host";
+				else try { text = handler(url, form) ?? ""; } catch (Exception e) { error = e.Message; }
 				isDone = true;
 			});
 		}

@@ -9,7 +9,6 @@ namespace ZallaDexLogin {
 
 		/// <summary>Takes one energy point and one of each item sent; nothing is taken when one is missing.</summary>
 		public static string StartBattle (int mode, string[] items) {
-			Reach();
 			JSONNode owned = Player["items"];
 			foreach (string item in items ?? new string[0])
 				if (owned[item].AsInt < 1) throw new ServerError("no " + item);
@@ -24,7 +23,6 @@ namespace ZallaDexLogin {
 		/// each pet in the deck. Answers {battleXP, petXP}; the player's stats are sent back.
 		/// </summary>
 		public static string ReportBattle (string report) {
-			Reach();
 			JSONNode a = Player, stats = a["stats"];
 			int[] v = Array.ConvertAll(report.Split(','), s => int.TryParse(s, out int n) && n >= 0 ? n : -1);
 			if (v.Length != 4 + Kills.Length || Array.IndexOf(v, -1) >= 0) throw new ServerError("bad report");

@@ -6,17 +6,9 @@ namespace ZallaDexLogin {
 	// A building's "upgrade" is 1 + the buildReq row under construction (0 when idle): complete turns the plot into that row's type and rank,
 	// cancel refunds its price. A workshop's "task" is the quantity in production of recipe "rID" until "taskFinish".
 	public static partial class LocalServer {
-		static JSONNode FindBuilding (int id) {
-			JSONNode b = Player["buildings"];
-			for (int i = 0; i < b.Count; i++) if (b[i]["id"].AsInt == id) return b[i];
-			throw new ServerError("no such building");
-		}
-
 		/// <summary>Copies the building, the items and the stats into the client's profile.</summary>
 		static void FetchBuilding (JSONNode b) {
-			Build c = Array.Find(PlayerProfile.BuildList, x => x.id == b["id"].AsInt);
-			c.type = b["type"]; c.rank = b["rank"].AsInt; c.upgrade = b["upgrade"].AsInt; c.status = b["status"].AsInt;
-			c.task = b["task"].AsInt; c.rID = b["rID"].AsInt; c.upgradeFinish = Time(b["upgradeFinish"]); c.taskFinish = Time(b["taskFinish"]);
+			ToBuild(b, Array.Find(PlayerProfile.BuildList, x => x.id == b["id"].AsInt));
 			PlayerProfile.ItemList = Copy(Player["items"]);
 			PlayerProfile.playerStats = Copy(Stats);
 		}
@@ -35,7 +27,7 @@ namespace ZallaDexLogin {
 		}
 
 		public static string BuildQuery (BuildQuery q) {
-			JSONNode b = FindBuilding(q.id), rows = Data["buildReq"];
+			JSONNode b = FindByID(Player["buildings"], q.id, "building"), rows = Data["buildReq"];
 			int row = b["upgrade"].AsInt - 1;
 			string message = "";
 			switch (q.action) {
@@ -105,13 +97,13 @@ namespace ZallaDexLogin {
 
 		/// <summary>The altar (destroy, the altar's id, a sheep id): an adult or old sheep leaves the farm for Data["altar"][its breed].</summary>
 		public static string BreedQuery (BuildQuery q) {
-			if (q.action != BuildAction.destroy || (string)FindBuilding(q.id)["type"] != "BD11") throw new ServerError("not available");
+			if (q.action != BuildAction.destroy || (string)FindByID(Player["buildings"], q.id, "building")["type"] != "BD11") throw new ServerError("not available");
 			int id = int.Parse(q.arg);
-			JSONNode pet = FindPet(id), pets = Player["pets"];
+			JSONNode pet = FindByID(Player["pets"], id, "pet");
 			if (pet["status"].AsInt != 1 && pet["status"].AsInt != 2) throw new ServerError("not a ram");
 			string item = Data["altar"][(string)pet["type"]];
 			if (item == null) throw new ServerError("not accepted");
-			for (int i = 0; i < pets.Count; i++) if (pets[i]["id"].AsInt == id) { pets.Remove(i); break; }
+			PetQuery(new PetQuery(PetAction.updateStatus, id, 99));
 			PlayerProfile.PetList = Array.FindAll(PlayerProfile.PetList, p => p.id != id);
 			Player["items"][item].AsInt += 1;
 			PlayerProfile.ItemList = Copy(Player["items"]);

@@ -9,22 +9,12 @@ namespace ZallaDexLogin {
 	public static partial class LocalServer {
 		public const string FarmGame = "YOUR_FARM_GAME_ID";
 
-		/// <summary>The shooter's batch fetch, then the farm's buildings, sheep and fixed tables.</summary>
+		/// <summary>The shooter's batch fetch (with the sheep), then the farm's buildings and fixed tables.</summary>
 		public static string FarmBatchFetch () {
 			string text = BatchFetch();
 			JSONNode a = Player;
 			PlayerProfile.BuildList = new Build[a["buildings"].Count];
-			for (int i = 0; i < PlayerProfile.BuildList.Length; i++) {
-				JSONNode b = a["buildings"][i];
-				PlayerProfile.BuildList[i] = new Build { id = b["id"].AsInt, type = b["type"], rank = b["rank"].AsInt, upgrade = b["upgrade"].AsInt, status = b["status"].AsInt,
-					task = b["task"].AsInt, rID = b["rID"].AsInt, upgradeFinish = Time(b["upgradeFinish"]), taskFinish = Time(b["taskFinish"]) };
-			}
-			PlayerProfile.PetList = new Pet[a["pets"].Count];
-			for (int i = 0; i < PlayerProfile.PetList.Length; i++) {
-				JSONNode p = a["pets"][i];
-				PlayerProfile.PetList[i] = new Pet { id = p["id"].AsInt, type = p["type"], gender = p["gender"].AsInt, status = p["status"].AsInt,
-					cooldown1 = Time(p["cooldown1"]), cooldown2 = Time(p["cooldown2"]) };
-			}
+			for (int i = 0; i < PlayerProfile.BuildList.Length; i++) PlayerProfile.BuildList[i] = ToBuild(a["buildings"][i], new Build());
 			PlayerProfile.BuildReq = new JSONClass();
 			PlayerProfile.BuildReq["array"] = JSONNode.Parse(Data["buildReq"].ToString());
 			PlayerProfile.AlchemyRecipes = (JSONArray)JSONNode.Parse(Data["recipes"].ToString());
@@ -36,15 +26,16 @@ namespace ZallaDexLogin {
 			return s == null ? DateTime.MinValue : DateTime.ParseExact(s, TimeFormat, CultureInfo.InvariantCulture);
 		}
 
-		static JSONNode FindPet (int id) {
-			JSONNode pets = Player["pets"];
-			for (int i = 0; i < pets.Count; i++) if (pets[i]["id"].AsInt == id) return pets[i];
-			throw new ServerError("no such pet");
+		/// <summary>Copies the account's building b into the client's record c.</summary>
+		static Build ToBuild (JSONNode b, Build c) {
+			c.id = b["id"].AsInt; c.type = b["type"]; c.rank = b["rank"].AsInt; c.upgrade = b["upgrade"].AsInt; c.status = b["status"].AsInt;
+			c.task = b["task"].AsInt; c.rID = b["rID"].AsInt; c.upgradeFinish = Time(b["upgradeFinish"]); c.taskFinish = Time(b["taskFinish"]);
+			return c;
 		}
 
 		/// <summary>updateStatus sets the pet's status (99, sold, takes it off the account); updateType changes its type.</summary>
 		public static string PetQuery (PetQuery q) {
-			JSONNode pet = FindPet(q.id);
+			JSONNode pet = FindByID(Player["pets"], q.id, "pet");
 			if (q.action == PetAction.updateType) pet["type"] = q.type;
 			else if (q.value == 99) {
 				JSONNode pets = Player["pets"];
@@ -56,14 +47,11 @@ namespace ZallaDexLogin {
 		/// <summary>set, earn or spend a stat; spending more than there is is refused. Answers the new value.</summary>
 		public static string StatsQuery (StatsQuery q) {
 			JSONNode stats = Stats;
-			int value = stats[q.key].AsInt;
-			if (q.action == StatsAction.set) value = q.value;
-			else if (q.action == StatsAction.earn) value += q.value;
-			else if (value < q.value) throw new ServerError("not enough " + q.key);
-			else value -= q.value;
-			stats[q.key].AsInt = value;
+			if (q.action == StatsAction.set) stats[q.key].AsInt = q.value;
+			else if (q.action == StatsAction.earn) stats[q.key].AsInt += q.value;
+			else Pay(q.key, q.value);
 			PlayerProfile.playerStats = Copy(stats);
-			return value.ToString();
+			return stats[q.key].AsInt.ToString();
 		}
 
 		public static string AddXP (int xp) {

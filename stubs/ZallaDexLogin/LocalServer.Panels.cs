@@ -54,13 +54,12 @@ namespace ZallaDexLogin {
 			int i = 0;
 			while (i < mail.Count && mail[i]["mid"].AsInt != mid) i++;
 			if (i == mail.Count) throw new ServerError("no such mail");
-			JSONNode m = mail[i], r = m["reward"];
+			JSONNode m = mail[i];
 			if (action == MailAction.SetRead) m["isRead"].AsBool = true;
 			else if (action == MailAction.Delete) mail.Remove(i);
 			else {
-				if (r["rewardType"].AsInt < 0 || m["isCollected"].AsBool) throw new ServerError("nothing to collect");
-				if (r["rewardType"].AsInt == 0) Stats[Currencies[r["rewardEnum"].AsInt]].AsInt += r["amount"].AsInt;
-				else Player["items"][(string)r["item"]].AsInt += r["amount"].AsInt;
+				if (m["reward"]["rewardType"].AsInt < 0 || m["isCollected"].AsBool) throw new ServerError("nothing to collect");
+				Grant(m["reward"]);
 				m["isCollected"].AsBool = true;
 			}
 			Fetch();

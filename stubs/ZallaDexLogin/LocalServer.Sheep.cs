@@ -5,22 +5,19 @@ namespace ZallaDexLogin {
 	// Data["sheepDraw"]: an offer (currency and price, e.g. "coin400", "tickC1") -> the stars it draws from, one picked at random;
 	// Data["breedList"]: the breeds of each star, as sheepCfg lists them.
 	public static partial class LocalServer {
-		static readonly System.Random sheepDice = new System.Random();
-
 		/// <summary>Draws count newborn sheep (status 0, either gender) for the offer's price; LastPet is the last one.</summary>
 		public static string FarmDrawPet (string currency, int price, int count) {
-			JSONNode stars = Data["sheepDraw"][currency + price], stats = Stats;
+			JSONNode stars = Data["sheepDraw"][currency + price];
 			if (stars == null || count < 1) throw new ServerError("wrong price");
-			if (stats[currency].AsInt < price * count) throw new ServerError("not enough " + currency);
-			stats[currency].AsInt -= price * count;
+			Pay(currency, price * count);
 			for (int i = 0; i < count; i++) {
-				JSONNode breeds = Data["breedList"][stars[sheepDice.Next(stars.Count)].AsInt - 1];
-				Pet pet = new Pet { id = NewID(), type = breeds[sheepDice.Next(breeds.Count)], gender = sheepDice.Next(2) };
+				JSONNode breeds = Data["breedList"][stars[dice.Next(stars.Count)].AsInt - 1];
+				Pet pet = new Pet { id = NewID(), type = breeds[dice.Next(breeds.Count)], gender = dice.Next(2) };
 				Player["pets"].Add(JSONNode.Parse("{\"id\":" + pet.id + ",\"type\":\"" + pet.type + "\",\"gender\":" + pet.gender + ",\"status\":0}"));
 				System.Array.Resize(ref PlayerProfile.PetList, PlayerProfile.PetList.Length + 1);
 				PlayerProfile.PetList[PlayerProfile.PetList.Length - 1] = PlayerProfile.LastPet = pet;
 			}
-			PlayerProfile.playerStats = Copy(stats);
+			PlayerProfile.playerStats = Copy(Stats);
 			return PlayerProfile.LastPet.type;
 		}
 	}

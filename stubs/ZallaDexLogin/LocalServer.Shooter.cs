@@ -1,7 +1,6 @@
 // Stand-in for the studio's game server, the shooter's start path: sign-in, the batch fetch, energy, mail, missions, leaderboards, language and the version check.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using SimpleJSON;
 using UnityEngine;
 
@@ -18,13 +17,7 @@ namespace ZallaDexLogin {
 			});
 		}
 
-		/// <summary>A device without a connection reaches no server (the start path's calls check it).</summary>
-		static void Reach () {
-			if (Application.internetReachability == NetworkReachability.NotReachable) throw new ServerError("no connection");
-		}
-
 		public static string ServerTime () {
-			Reach();
 			return Now.ToString(TimeFormat);
 		}
 
@@ -34,15 +27,14 @@ namespace ZallaDexLogin {
 
 		/// <summary>Signs in the account whose field (nick, fbID or googleID) is id, or makes one that starts with the hero of that index.</summary>
 		public static string SignIn (string field, string id, string lang, int hero) {
-			Reach();
 			if (hero < 0 || hero > 2) throw new ServerError("no such hero");
 			JSONNode a = null;
 			for (int i = 0; i < Accounts.Count; i++) if ((string)Accounts[i][field] == id) a = Accounts[i];
 			if (a == null) {
 				string pid = (100001 + Accounts.Count).ToString();
-				a = JSONNode.Parse(Data["start"].ToString());
+				a = Copy(Data["start"]);
 				a["pid"] = pid;
-				a["nick"] = field == "nick" ? id : "Dragoon" + pid;
+				a["nick"] = field == "nick" ? id : (string)Data["nickPrefix"] + pid;
 				a["fbID"] = "";
 				a["googleID"] = "";
 				a[field] = id;
@@ -102,7 +94,7 @@ namespace ZallaDexLogin {
 		public static int Energy (JSONNode stats) {
 			int erg = stats["erg1"].AsInt, max = stats["erg1max"].AsInt;
 			if (erg >= max) return erg;
-			DateTime t = DateTime.ParseExact(stats["ergTime1"], TimeFormat, CultureInfo.InvariantCulture);
+			DateTime t = Time(stats["ergTime1"]);
 			int gained = (int)(Now - t).TotalSeconds / ErgSeconds;
 			if (gained > 0) {
 				stats["erg1"].AsInt = erg = Math.Min(erg + gained, max);
@@ -142,14 +134,14 @@ namespace ZallaDexLogin {
 			PlayerProfile.PetList = new Pet[a["pets"].Count];
 			for (int i = 0; i < PlayerProfile.PetList.Length; i++) {
 				JSONNode p = a["pets"][i];
-				PlayerProfile.PetList[i] = new Pet { id = p["id"].AsInt, type = p["type"], level = p["level"].AsInt, xp = p["xp"].AsInt };
+				PlayerProfile.PetList[i] = new Pet { id = p["id"].AsInt, type = p["type"], level = p["level"].AsInt, xp = p["xp"].AsInt, gender = p["gender"].AsInt,
+					status = p["status"].AsInt, cooldown1 = Time(p["cooldown1"]), cooldown2 = Time(p["cooldown2"]) };
 			}
 			PlayerProfile.Mail = new MailInfo[a["mail"].Count];
 			for (int i = 0; i < PlayerProfile.Mail.Length; i++) {
-				JSONNode m = a["mail"][i], r = m["reward"];
+				JSONNode m = a["mail"][i];
 				PlayerProfile.Mail[i] = new MailInfo { mid = m["mid"].AsInt, subject = m["subject"], sender = m["sender"], date = m["date"], message = m["message"],
-					url = m["url"], isRead = m["isRead"].AsBool, isCollected = m["isCollected"].AsBool,
-					reward = new Reward { rewardType = r["rewardType"].AsInt, rewardEnum = r["rewardEnum"].AsInt, amount = r["amount"].AsInt, item = r["item"] } };
+					url = m["url"], isRead = m["isRead"].AsBool, isCollected = m["isCollected"].AsBool, reward = ToReward(m["reward"]) };
 			}
 			Mission mission = new Mission();
 			int mid = a["mission"]["id"].AsInt;
@@ -177,7 +169,6 @@ namespace ZallaDexLogin {
 		public static string LanguageText () { return Data["text"][(string)Player["lang"]] ?? ""; }
 
 		public static string BatchFetch () {
-			Reach();
 			Fetch();
 			return LanguageText();
 		}

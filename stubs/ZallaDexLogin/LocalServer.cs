@@ -62,12 +62,14 @@ namespace ZallaDexLogin {
 
 		/// <summary>
 		/// Runs job on a later frame, as the server does on receiving the request, saves the state, and answers cb with
-		/// (null, the job's return value), or (the error, null) when the job throws ServerError.
+		/// (null, the job's return value), or (the error, null) when the job throws ServerError; a device without a
+		/// connection reaches no server.
 		/// </summary>
 		public static void Answer (ZallaDexProfileCallback cb, Func<string> job) {
 			EngineHost.Schedule(() => {
 				string error = null, message = null;
 				try {
+					if (Application.internetReachability == NetworkReachability.NotReachable) throw new ServerError("no connection");
 					message = job();
 				} catch (ServerError e) {
 					error = e.Message;

@@ -6,7 +6,7 @@ using ZallaDexLogin;
 namespace ZalladexIAP {
 	public class IapController {
 		public static readonly IapController instance = new IapController();
-		// Keyed by pack size: the sku itself, or part [2] of a dotted sku such as "gem.pack.60".
+		// Keyed by pack size, the last part of a sku such as "com.dragoon.60".
 		static readonly Dictionary<string, string> prices = new Dictionary<string, string> {
 			{ "10", "$0.99" }, { "60", "$4.99" }, { "120", "$9.99" }, { "300", "$19.99" }, { "600", "$39.99" }, { "850", "$49.99" }
 		};
@@ -24,26 +24,19 @@ namespace ZalladexIAP {
 
 		public void Init (ZallaDexProfileCallback onInit, ZallaDexProfileCallback onTransaction) {
 			this.onTransaction = onTransaction;
-			if (onInit != null) EngineHost.Schedule(() => onInit(null, ""));
+			EngineHost.Schedule(() => onInit(null, ""));
 		}
 
 		/// <summary>The store's price text, or "" for an unknown sku.</summary>
 		public string getPriceString (string sku) {
-			string[] parts = (sku ?? "").Split('.');
-			string price;
-			return prices.TryGetValue(parts.Length > 2 ? parts[2] : parts[0], out price) ? price : "";
+			return prices.TryGetValue(sku.Substring(sku.LastIndexOf('.') + 1), out string price) ? price : "";
 		}
 
 		/// <summary>Answers on a later frame: unpaid, or the sku as the paid product id when a test allowed it.</summary>
 		public void buy (string sku) {
 			bool paid = allowNext;
 			allowNext = false;
-			ZallaDexProfileCallback cb = onTransaction;
-			if (cb == null) return;
-			EngineHost.Schedule(() => {
-				if (paid) cb(null, sku);
-				else cb("purchase not completed", null);
-			});
+			EngineHost.Schedule(() => onTransaction(paid ? null : "purchase not completed", paid ? sku : null));
 		}
 	}
 }

@@ -5,6 +5,7 @@ using SimpleJSON;
 using UnityEngine;
 using Xunit;
 using ZallaDexLogin;
+using static SceneKit;
 
 /// <summary>
 /// A signed-in player in the start program's town, with the battle scene beside it as the scene sets it (the ships'
@@ -20,16 +21,11 @@ public abstract class BattleScene : TestHost {
 	protected Dragoon ship;
 	Transform root;
 
-	protected BattleScene () {
-		SetStatic(typeof(BattleController), "spawned", false);
-	}
-
 	/// <summary>Signs a new guest in through the start screen, builds the battle scene and opens the battle room.</summary>
 	protected void Build () {
 		StartShooterInTown();
 		town = DragoonTown.instance;
-		root = new GameObject("Battle").transform;
-		root.gameObject.SetActive(false);
+		root = Root("Battle").transform;
 		Transform rig = Part<CameraShake>(root, "Shake").transform;
 		Part<Camera>(rig, "Main Camera").gameObject.tag = "MainCamera";
 		for (int i = 0; i < 3; i++) {
@@ -135,10 +131,8 @@ public abstract class BattleScene : TestHost {
 	}
 
 	protected static T Part<T> (Transform parent, string name, bool active = true) where T : Component {
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
+		GameObject go = Obj(name, parent.gameObject, active);
 		go.transform.localPosition = Vector3.zero;
-		go.SetActive(active);
 		return typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
 	}
 

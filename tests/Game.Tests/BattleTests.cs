@@ -3,7 +3,6 @@ using System.Linq;
 using DarkTonic.MasterAudio;
 using UnityEngine;
 using SimpleJSON;
-using TextLocalization;
 using Xunit;
 using ZallaDexLogin;
 
@@ -60,7 +59,7 @@ public class BattleTests : BattleScene {
 		EngineHost.Step();
 		Assert.True(ship.gameObject.activeSelf);
 		battle.QuitBattle();
-		Assert.Equal(Language.text("confirmQuit"), GameObject.Find("ConfirmationWindow").GetComponent<UILabel>().text);
+		Assert.Equal(Text("confirmQuit"), GameObject.Find("ConfirmationWindow").GetComponent<UILabel>().text);
 		UICamera.Tap(GameObject.Find("yes"));
 		Assert.False(ship.gameObject.activeSelf);
 		Assert.True(report.gameObject.activeSelf);
@@ -169,7 +168,7 @@ public class BattleTests : BattleScene {
 		DragoonSave.instance.erg1 = 0;
 		LocalServer.Stats["erg1"].AsInt = 0;
 		room.StartGame();
-		Assert.Contains(Object.FindObjectsOfType<UILabel>(), l => l.text == Language.text("ergLow"));
+		Assert.Contains(Object.FindObjectsOfType<UILabel>(), l => l.text == Text("ergLow"));
 		EngineHost.RunSeconds(1f);
 		Assert.Null(GameObject.Find("Loading"));
 		Assert.Equal(0, LocalServer.Stats["erg1"].AsInt);
@@ -214,7 +213,7 @@ public class BattleTests : BattleScene {
 		EngineHost.RunSeconds(0.6f);
 		Assert.Equal(new[] { score, coin, distance }.Select(n => n.ToString()), new[] { report.score, report.coin, report.distance }.Select(l => l.text));
 
-		Assert.Equal(Language.text("reportFail"), GameObject.Find("ConfirmationWindow").GetComponent<UILabel>().text);
+		Assert.Equal(Text("reportFail"), GameObject.Find("ConfirmationWindow").GetComponent<UILabel>().text);
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Tap("yes");
 		EngineHost.RunSeconds(1.1f);

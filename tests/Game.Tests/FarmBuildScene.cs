@@ -3,6 +3,7 @@ using SimpleJSON;
 using UnityEngine;
 using Xunit;
 using ZallaDexLogin;
+using static SceneKit;
 
 /// <summary>
 /// The farm with the panels its plots open (home, build, building, warehouse, workshop, altar), their parts set as the scene
@@ -13,24 +14,12 @@ public abstract class FarmBuildScene : TestHost {
 
 	/// <summary>Signs Bob in, lets change alter his account on the server, then starts the farm again on it and builds the panels.</summary>
 	protected static void StartFarm (Action<JSONNode> change) {
-		Launch();
-		Tap("Guest");
-		Program.Tappable("NameInput").GetComponent<UIInput>().value = "Bob";
-		Tap("OK");
-		EngineHost.RunSeconds(2);
+		RestartFarm();
+		SignInFarm("Guest", "Bob");
 		change(LocalServer.Account);
-		Launch();
-		Tap("Guest");
-		EngineHost.RunSeconds(2);
+		RestartFarm();
+		SignInFarm();
 		BuildPanels();
-	}
-
-	static void Launch () {
-		EngineHost.Reset();
-		SetStatic(typeof(SaveData), "_instance", null);
-		Warehouse.sizeChecked = false;
-		FarmScene.Build();
-		EngineHost.RunSeconds(0.5f);
 	}
 
 	/// <summary>Puts a finished building of type and rank on plot n (1-based).</summary>
@@ -53,12 +42,6 @@ public abstract class FarmBuildScene : TestHost {
 		EngineHost.RunFrames(1);
 	}
 
-	protected static void Confirm (string button, bool yes = true) {
-		Tap(button);
-		Tap(yes ? "yes" : "no");
-		EngineHost.RunFrames(5);
-	}
-
 	static void BuildPanels () {
 		BuildController bc = BuildController.instance;
 		GameObject p = bc.homePanel;
@@ -70,20 +53,20 @@ public abstract class FarmBuildScene : TestHost {
 		home.buildingDesc = Label("Description", p);
 		home.upgradePrice = Label("Price", p);
 		home.upgradeDuration = Label("Time", p);
-		home.upgradeButton = Button("Upgrade", p, home, "Upgrade");
-		home.gemSpeedButton = Button("SpeedUp", p, home, "SpeedUp");
-		Button("Cancel", home.gemSpeedButton, home, "CxlOperation");
-		Button("ShareFB", p, home, "shareFB");
-		Button("ShareG", p, home, "shareG");
-		Button("Invite", p, home, "reqFB");
+		home.upgradeButton = Click(Button("Upgrade", p), home, "Upgrade");
+		home.gemSpeedButton = Click(Button("SpeedUp", p), home, "SpeedUp");
+		Click(Button("Cancel", home.gemSpeedButton), home, "CxlOperation");
+		Click(Button("ShareFB", p), home, "shareFB");
+		Click(Button("ShareG", p), home, "shareG");
+		Click(Button("Invite", p), home, "reqFB");
 
 		p = bc.buildPanel;
 		BuyBuildingTab tab = p.AddComponent<BuyBuildingTab>();
 		tab.priceLabel = Label("Price", p);
 		tab.timeLabel = Label("Time", p);
 		tab.itemDescription = Label("Description", p);
-		for (int i = 2; i <= 11; i++) Button("BD" + i.ToString("00"), p, null, null).AddComponent<BuyBuildingButt>().type = "BD" + i.ToString("00");
-		Button("Buy", p, tab, "confirmBuy");
+		for (int i = 2; i <= 11; i++) Button("BD" + i.ToString("00"), p).AddComponent<BuyBuildingButt>().type = "BD" + i.ToString("00");
+		Click(Button("Buy", p), tab, "confirmBuy");
 
 		p = bc.genericBuilding;
 		GenericBuildingPanel g = p.AddComponent<GenericBuildingPanel>();
@@ -93,13 +76,13 @@ public abstract class FarmBuildScene : TestHost {
 		g.message = Label("Message", p);
 		g.priceLabel = Label("Price", p);
 		g.timeLabel = Label("Time", p);
-		g.upgradeButton = Button("Upgrade", p, g, "Upgrade");
-		g.destroyButton = Button("Demolish", p, g, "Demolish");
-		g.gemSpeedButton = Button("SpeedUp", p, g, "SpeedUp");
-		Button("Cancel", g.gemSpeedButton, g, "CxlOperation");
-		g.enterButton = Button("Enter", p, g, "Enter");
-		g.sheepbarnButton = Button("Barn", p, g, "EnterBarn");
-		g.breedButton = Button("Breed", p, null, null);
+		g.upgradeButton = Click(Button("Upgrade", p), g, "Upgrade");
+		g.destroyButton = Click(Button("Demolish", p), g, "Demolish");
+		g.gemSpeedButton = Click(Button("SpeedUp", p), g, "SpeedUp");
+		Click(Button("Cancel", g.gemSpeedButton), g, "CxlOperation");
+		g.enterButton = Click(Button("Enter", p), g, "Enter");
+		g.sheepbarnButton = Click(Button("Barn", p), g, "EnterBarn");
+		g.breedButton = Button("Breed", p);
 
 		// Item templates: product art (wool, milk, fine wool, yarn, cheese, other) whose colours are the rarities E..A.
 		p = bc.warehouse;
@@ -112,20 +95,20 @@ public abstract class FarmBuildScene : TestHost {
 			w.itemTemplate[i].color = Rarity[i];
 		}
 		for (int i = 0; i < 8; i++) {
-			WarehousePallet pallet = w.pallet[i] = Button("Pallet" + (i + 1), p, null, null).AddComponent<WarehousePallet>();
+			WarehousePallet pallet = w.pallet[i] = Button("Pallet" + (i + 1), p).AddComponent<WarehousePallet>();
 			pallet.mySprite = pallet.GetComponent<UISprite>();
 			pallet.itemSprite = Obj("Item", pallet.gameObject).AddComponent<UISprite>();
 		}
-		w.prev = Button("Prev", p, w, "PageUp");
-		w.next = Button("Next", p, w, "PageDown");
-		Button("Sell", p, w, "Sell");
-		Button("Upgrade", p, w, "Upgrade");
+		w.prev = Click(Button("Prev", p), w, "PageUp");
+		w.next = Click(Button("Next", p), w, "PageDown");
+		Click(Button("Sell", p), w, "Sell");
+		Click(Button("Upgrade", p), w, "Upgrade");
 
 		p = bc.workshop;
 		Workshop ws = p.AddComponent<Workshop>();
 		Array.Copy(w.itemTemplate, ws.itemTemplate, 5);
 		for (int i = 0; i < 5; i++) {
-			WorkshopProduct product = ws.products[i] = Button("Product" + (i + 1), p, null, null).AddComponent<WorkshopProduct>();
+			WorkshopProduct product = ws.products[i] = Button("Product" + (i + 1), p).AddComponent<WorkshopProduct>();
 			product.mySprite = product.GetComponent<UISprite>();
 			product.mySprite.color = Rarity[i];
 		}
@@ -134,14 +117,14 @@ public abstract class FarmBuildScene : TestHost {
 		ws.duration = Label("Time", p);
 		ws.selectedProduct = Obj("Selected", p).AddComponent<UISprite>();
 		ws.workshopStatus = Label("Status", p);
-		ws.productSwithcer = Button("Switch", p, ws, "SwitchProducts");
+		ws.productSwithcer = Click(Button("Switch", p), ws, "SwitchProducts");
 		ws.producebuttons = Obj("Produce", p);
-		Button("MakeOne", ws.producebuttons, ws, "MakeOne");
-		Button("MakeTen", ws.producebuttons, ws, "MakeTen");
-		Button("MakeAll", ws.producebuttons, ws, "MakeAll");
+		Click(Button("MakeOne", ws.producebuttons), ws, "MakeOne");
+		Click(Button("MakeTen", ws.producebuttons), ws, "MakeTen");
+		Click(Button("MakeAll", ws.producebuttons), ws, "MakeAll");
 		ws.collectbuttons = Obj("Collecting", p);
-		Button("Collect", ws.collectbuttons, ws, "Collect");
-		Button("Upgrade", p, ws, "Upgrade");
+		Click(Button("Collect", ws.collectbuttons), ws, "Collect");
+		Click(Button("Upgrade", p), ws, "Upgrade");
 
 		p = bc.altar;
 		Altar altar = p.AddComponent<Altar>();
@@ -150,32 +133,9 @@ public abstract class FarmBuildScene : TestHost {
 		altar.ramName = Label("RamName", p);
 		altar.ramBreed = Label("RamBreed", p);
 		for (int i = 0; i < 5; i++) altar.ramStars[i] = Obj("Star" + (i + 1), p).AddComponent<UISprite>();
-		altar.maleSwitcher = Button("NextRam", p, altar, "ChangeRam");
+		altar.maleSwitcher = Click(Button("NextRam", p), altar, "ChangeRam");
 		altar.observePanel = Obj("Observe", p, false);
-		Button("Sacrifice", p, altar, "Collect");
-		Button("Upgrade", p, altar, "Upgrade");
-	}
-
-	static GameObject Obj (string name, GameObject parent, bool active = true) {
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.SetActive(active);
-		return go;
-	}
-
-	static UILabel Label (string name, GameObject parent) {
-		return Obj(name, parent).AddComponent<UILabel>();
-	}
-
-	static GameObject Button (string name, GameObject parent, MonoBehaviour target, string method) {
-		GameObject go = Obj(name, parent);
-		go.AddComponent<UISprite>();
-		go.AddComponent<BoxCollider>();
-		if (target != null) {
-			ClickEvent click = go.AddComponent<ClickEvent>();
-			click.target = target;
-			click.method = method;
-		}
-		return go;
+		Click(Button("Sacrifice", p), altar, "Collect");
+		Click(Button("Upgrade", p), altar, "Upgrade");
 	}
 }

@@ -4,81 +4,61 @@ using SimpleJSON;
 using UnityEngine;
 using Xunit;
 using ZallaDexLogin;
+using static SceneKit;
 
 /// <summary>The farm's sheep jobs (shop, selling, feed, missions, gallery, dragging), each driven as the player would.</summary>
 public class FarmSheepTests : TestHost {
 	static GameObject observe;
 	static GalleryPanel gallery;
 
-	public FarmSheepTests () {
-		SetStatic(typeof(SaveData), "_instance", null);
-	}
-
 	/// <summary>
 	/// Signs Bob in on a fresh farm; with a setup of his account or pets ("AA02001:1" = breed:status, ids 101...), makes
 	/// those changes on the server and starts the farm again.
 	/// </summary>
 	static void Start (Action<JSONNode> setup = null, params string[] pets) {
-		Restart();
-		SignIn("Bob");
+		RestartFarm(BuildPanels);
+		SignInFarm("Guest", "Bob");
 		if (setup == null && pets.Length == 0) return;
 		for (int i = 0; i < pets.Length; i++) {
 			string[] p = pets[i].Split(':');
 			LocalServer.Account["pets"][i] = JSONNode.Parse("{\"id\":" + (101 + i) + ",\"type\":\"" + p[0] + "\",\"gender\":0,\"status\":" + p[1] + "}");
 		}
 		if (setup != null) setup(LocalServer.Account);
-		Restart();
-		SignIn(null);
-	}
-
-	static void Restart () {
-		EngineHost.Reset();
-		SetStatic(typeof(SaveData), "_instance", null);
-		FarmScene.Build();
-		BuildPanels(ShephardInit.instance.farm);
-		EngineHost.RunSeconds(0.5f);
-	}
-
-	static void SignIn (string name) {
-		Tap("Guest");
-		if (name != null) {
-			Program.Tappable("NameInput").GetComponent<UIInput>().value = name;
-			Tap("OK");
-		}
-		EngineHost.RunSeconds(2);
+		RestartFarm(BuildPanels);
+		SignInFarm();
 	}
 
 	/// <summary>This part's panels under the farm's root, as the scene sets them: each inactive with a Close button, most opened by a HUD button.</summary>
 	static void BuildPanels (GameObject farm) {
 		GameObject sold = Panel(farm, "SoldPanel", null);
-		sold.AddComponent<SoldPanel>().priceLabel = Label(sold, "Price");
+		sold.AddComponent<SoldPanel>().priceLabel = Label("Price", sold);
 		observe = Panel(farm, "ObservePanel", null);
-		observe.AddComponent<ObservePanel>().info = Label(observe, "Info");
-		Button(observe, "Sell").AddComponent<SellSheepButton>().soldPanel = sold;
+		observe.AddComponent<ObservePanel>().info = Label("Info", observe);
+		Button("Sell", observe).AddComponent<SellSheepButton>().soldPanel = sold;
 		GameObject shop = Panel(farm, "ShopPanel", "Shop");
 		string[] offers = { "Buy400", "Buy1200", "BuyGem" };
 		for (int i = 0; i < 3; i++) {
-			BuySheepButton b = Button(shop, offers[i]).AddComponent<BuySheepButton>();
+			BuySheepButton b = Button(offers[i], shop).AddComponent<BuySheepButton>();
 			b.type = (BuySheepButton.BuySheepEnum)i;
 			b.observePanel = observe;
 			b.mySprite = b.GetComponent<UISprite>();
-			b.myLabel = Label(b.gameObject, "Label");
-			b.couponCount = Label(b.gameObject, "Count");
+			b.myLabel = Label("Label", b.gameObject);
+			b.couponCount = Label("Count", b.gameObject);
 		}
-		Obj(shop, "Showcase").AddComponent<RandomSheepSprite>();
+		Obj("Showcase", shop).AddComponent<RandomSheepSprite>();
 		GameObject missions = Panel(farm, "MissionPanel", "Missions");
 		MissionTab tab = missions.AddComponent<MissionTab>();
-		tab.missionText = Label(missions, "MissionText");
+		tab.missionText = Label("MissionText", missions);
 		for (int i = 0; i < 7; i++) {
-			tab.replayButtons[i] = Button(missions, i < 6 ? "Replay" + (i + 1) : "QuestLog");
+			tab.replayButtons[i] = Button(i < 6 ? "Replay" + (i + 1) : "QuestLog", missions);
 			tab.replayButtons[i].AddComponent<ReplayButton>().type = (ReplayEnum)i;
 		}
 		GameObject galleryPanel = Panel(farm, "GalleryPanel", "Gallery");
 		gallery = galleryPanel.AddComponent<GalleryPanel>();
-		gallery.myPanel = Obj(galleryPanel, "Slots").AddComponent<UIPanel>();
+		gallery.myPanel = Obj("Slots", galleryPanel).AddComponent<UIPanel>();
 		gallery.myPanel.baseClipRegion = new Vector4(0, 0, 480, 480);
 		for (int i = 0; i < 16; i++) {
-			GameObject slot = Button(gallery.myPanel.gameObject, "Slot" + (i + 1));
+			GameObject slot = Button("Slot" + (i + 1), gallery.myPanel.gameObject);
 			slot.transform.localPosition = new Vector3(-180 + 120 * (i % 4), 180 - 120 * (i / 4), 0);
 			slot.AddComponent<SheepSprite>();
 			gallery.sheeps[i] = slot.AddComponent<GallerySheep>();
@@ -86,26 +66,10 @@ public class FarmSheepTests : TestHost {
 	}
 
 	static GameObject Panel (GameObject farm, string name, string opener) {
-		GameObject panel = Obj(farm, name, false);
-		Button(panel, "Close").AddComponent<OpenPanelButton>();
-		if (opener != null) Button(farm, opener).AddComponent<OpenPanelButton>().panel = panel;
+		GameObject panel = Obj(name, farm, false);
+		Button("Close", panel).AddComponent<OpenPanelButton>();
+		if (opener != null) Button(opener, farm).AddComponent<OpenPanelButton>().panel = panel;
 		return panel;
-	}
-
-	static GameObject Obj (GameObject parent, string name, bool active = true) {
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.SetActive(active);
-		return go;
-	}
-
-	static UILabel Label (GameObject parent, string name) { return Obj(parent, name).AddComponent<UILabel>(); }
-
-	static GameObject Button (GameObject parent, string name) {
-		GameObject go = Obj(parent, name);
-		go.AddComponent<UISprite>();
-		go.AddComponent<BoxCollider>();
-		return go;
 	}
 
 	/// <summary>Looks at the sheep, as a tap on it in the field would; SellSheepButton sells it.</summary>
@@ -117,12 +81,9 @@ public class FarmSheepTests : TestHost {
 	static void Sell (Sheep sheep) {
 		Observe(sheep);
 		EngineHost.RunFrames(1);
-		Tap("Sell");
-		Tap("yes");
-		EngineHost.RunFrames(5);
+		Confirm("Sell");
 	}
 
-	static string Dialog { get { return GameObject.Find("DialogWindow").GetComponent<UILabel>().text; } }
 	static JSONNode Stats { get { return LocalServer.Stats; } }
 
 	[Fact]
@@ -130,12 +91,10 @@ public class FarmSheepTests : TestHost {
 		Start(a => a["stats"]["tickC"].AsInt = 1);
 		Tap("Shop");
 		Assert.Contains("Coin egg tickets：1", Program.Labels());
-		Tap("Buy400");
-		Tap("yes");
-		EngineHost.RunFrames(3);
+		Confirm("Buy400");
 		Sheep lamb = SaveData.instance.Sheeps.Single();
 		Assert.Same(lamb, ObservePanel.subject);
-		Assert.Contains(lamb.sheepName + "\n" + TextLocalization.Language.text(lamb.breedName), Program.Labels());
+		Assert.Contains(lamb.sheepName + "\n" + Text(lamb.breedName), Program.Labels());
 		Assert.NotNull(Program.Tappable("ZZ00001(Clone)"));
 		Assert.Contains((string)LocalServer.Account["pets"][0]["type"], new[] { "AA01001", "AA02001" });
 		Assert.Equal(new[] { 0, 1000, 0, 1 }, new[] { Stats["tickC"].AsInt, Stats["coin"].AsInt, (int)SaveData.instance.ticketC, SaveData.instance.tutorialStage });
@@ -145,9 +104,7 @@ public class FarmSheepTests : TestHost {
 		Tap("Buy1200");
 		Assert.Contains("Not enough coins", Program.Labels());
 		Assert.Null(GameObject.Find("ConfirmationWindow"));
-		Tap("BuyGem");
-		Tap("yes");
-		EngineHost.RunFrames(3);
+		Confirm("BuyGem");
 		Assert.Equal(2, SaveData.instance.Sheeps.Count);
 		Assert.Equal(new[] { 0, 0 }, new[] { Stats["gem"].AsInt, (int)SaveData.instance.gem });
 	}
@@ -228,9 +185,7 @@ public class FarmSheepTests : TestHost {
 	[Fact]
 	public void DraggingASheepOrFeedMovesItTowardTheFinger () {
 		Start(null, "AA01001:1");
-		Tap("Feed1");
-		Tap("yes");
-		EngineHost.RunFrames(2);
+		Confirm("Feed1");
 		foreach (string name in new[] { "AA01001(Clone)", "F001(Clone)" }) {
 			// Under the finger, which a swipe puts down at the screen's centre, then 300 px (4.2 units) to the right.
 			GameObject go = Program.Tappable(name);

@@ -7,68 +7,47 @@ using ZallaDexLogin;
 
 /// <summary>The farm's jobs, each driven as the player would through FarmScene and the local server.</summary>
 public class FarmTests : TestHost {
-	public FarmTests () {
-		SetStatic(typeof(SaveData), "_instance", null);
-	}
-
-	/// <summary>Starts the farm again on the same device: the scene is rebuilt and SaveData starts empty; PlayerPrefs and the server stay.</summary>
-	static void Restart () {
-		EngineHost.Reset();
-		SetStatic(typeof(SaveData), "_instance", null);
-		FarmScene.Build();
-		EngineHost.RunSeconds(0.5f);
-	}
-
-	/// <summary>Signs in with the button; a farmer without a saved name registers name first.</summary>
-	static void SignIn (string button = "Guest", string name = null) {
-		Tap(button);
-		if (name != null) {
-			Program.Tappable("NameInput").GetComponent<UIInput>().value = name;
-			Tap("OK");
-		}
-		EngineHost.RunSeconds(2);
-	}
-
 	static bool OnFarm { get { return Program.Labels().Contains("1,000") && Program.Tappable("Plot1") != null; } }
 	static string Log { get { return GameObject.Find("Log").GetComponent<UILabel>().text; } }
 
 	[Fact]
 	public void NewReturningSocialAndOfflineFarmersSignIn () {
-		Restart();
-		SignIn("Guest", "Bob");
+		RestartFarm();
+		SignInFarm("Guest", "Bob");
 		Assert.True(OnFarm);
 		string pid = SaveData.instance.playerID;
 		Assert.Equal("Bob", (string)LocalServer.Accounts[pid]["nick"]);
 
-		Restart();
-		SignIn();
+		RestartFarm();
+		SignInFarm();
 		Assert.True(OnFarm);
 		Assert.Equal(pid, SaveData.instance.playerID);
 
 		foreach (string social in new[] { "Facebook", "Google" }) {
-			Restart();
-			SignIn(social);
+			RestartFarm();
+			SignInFarm(social);
 			Assert.True(OnFarm);
 			Assert.NotEqual(pid, SaveData.instance.playerID);
+			Assert.Equal("Farmer" + SaveData.instance.playerID, SaveData.instance.playerName);
 			Assert.NotEmpty(social == "Facebook" ? SaveData.instance.fbID : SaveData.instance.googleID);
 		}
 
-		Restart();
+		RestartFarm();
 		Application.internetReachability = NetworkReachability.NotReachable;
-		SignIn();
+		SignInFarm();
 		Assert.Contains("Cannot reach the server", Program.Labels());
 		Assert.False(OnFarm);
 	}
 
 	[Fact]
 	public void SheepSpawnAgeAndTheSpawnerRollsItsEvents () {
-		Restart();
-		SignIn("Guest", "Bob");
+		RestartFarm();
+		SignInFarm("Guest", "Bob");
 		string[] breeds = { "AA01001", "AA02001", "AA05001" };
 		for (int i = 0; i < 3; i++)
 			LocalServer.Account["pets"][i] = JSONNode.Parse("{\"id\":" + (101 + i) + ",\"type\":\"" + breeds[i] + "\",\"gender\":" + i % 2 + ",\"status\":0}");
-		Restart();
-		SignIn();
+		RestartFarm();
+		SignInFarm();
 		Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<Sheep>().Length);
 		Assert.Contains("Welcome back to the farm!", Log);
 
@@ -78,8 +57,8 @@ public class FarmTests : TestHost {
 		LocalServer.Stats["tutorialStage"].AsInt = 21;
 		// 17 hours away gives the event roll a 39% chance; this seed makes it come.
 		UnityEngine.Random.InitState(3);
-		Restart();
-		SignIn();
+		RestartFarm();
+		SignInFarm();
 		JSONNode pets = LocalServer.Account["pets"];
 		Func<int, string> name = i => SaveData.instance.Sheeps.First(s => s.sheepID == (101 + i).ToString()).sheepName;
 		Assert.Equal(4, pets[0]["status"].AsInt);
@@ -94,24 +73,24 @@ public class FarmTests : TestHost {
 		// Away for ages with no protecting item: one event, logged; no ghost yet at the roll, so no curse.
 		int ev = Array.FindIndex(SaveData.instance.eventOccurred, n => n == 1);
 		Assert.Equal(1, SaveData.instance.eventOccurred.Sum());
-		Assert.Contains(TextLocalization.Language.text(((FarmEventEnum)ev).ToString()), Log);
+		Assert.Contains(Text(((FarmEventEnum)ev).ToString()), Log);
 		Assert.Equal(0, SaveData.instance.curse);
 		Assert.Null(GameObject.Find("devil(Clone)"));
 		// Past tutorial stage 11 a mission is drawn and announced before the tip.
 		Assert.NotEqual(ShepherdMissionEnum.none, SaveData.instance.currentMission);
-		Assert.StartsWith("New mission:", GameObject.Find("DialogWindow").GetComponent<UILabel>().text);
+		Assert.StartsWith("New mission:", Dialog);
 		Tap("close");
 		Tap("close");
-		Assert.StartsWith("Tip:", GameObject.Find("DialogWindow").GetComponent<UILabel>().text);
+		Assert.StartsWith("Tip:", Dialog);
 	}
 
 	[Fact]
 	public void SaveAndLoadBringTheFarmBackLocallyFromBackupAndFromTheCloud () {
-		Restart();
-		SignIn("Guest", "Bob");
+		RestartFarm();
+		SignInFarm("Guest", "Bob");
 		LocalServer.Account["pets"][0] = JSONNode.Parse("{\"id\":101,\"type\":\"AA01001\",\"gender\":0,\"status\":0}");
-		Restart();
-		SignIn();
+		RestartFarm();
+		SignInFarm();
 		string sheep = SaveData.instance.Sheeps[0].sheepName, pid = SaveData.instance.playerID;
 		SystemSettings.SettingData.instance.cloudSave = 1;
 		SaveData.instance.revenueTotal = 1234;
@@ -135,9 +114,9 @@ public class FarmTests : TestHost {
 		// Cloud save on: the whole farm went up with save() and comes down on another device.
 		PlayerPrefs.DeleteKey("data");
 		PlayerPrefs.DeleteKey("backup");
-		Restart();
+		RestartFarm();
 		SystemSettings.SettingData.instance.cloudSave = 1;
-		SignIn("Guest", "Bob");
+		SignInFarm("Guest", "Bob");
 		Assert.Equal(1234, (int)SaveData.instance.revenueTotal);
 		Assert.True(SaveData.instance.HasItem(FarmItem.dog));
 		Assert.NotNull(GameObject.Find("dog(Clone)"));
@@ -146,8 +125,8 @@ public class FarmTests : TestHost {
 
 	[Fact]
 	public void XpRaisesTheLevelAndTheTutorialOnlyMovesForward () {
-		Restart();
-		SignIn("Guest", "Bob");
+		RestartFarm();
+		SignInFarm("Guest", "Bob");
 		SaveData.earnXp(60);
 		EngineHost.RunFrames(2);
 		Assert.Equal(2, (int)SaveData.instance.level);

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using static SceneKit;
 
 /// <summary>
 /// The town's panels as the scene sets them, beside the start program's town: each opens from a town button of its
@@ -19,23 +20,23 @@ public abstract class PanelScene : TestHost {
 
 		BuyCoinTab coins = Panel<BuyCoinTab>(town, "CoinShop");
 		coins.priceLabel = Part<UILabel>(coins.transform, "price");
-		foreach (int cost in new[] { 10, 50 }) Button(coins.transform, "Coins" + cost).AddComponent<BuyCoinBut>().gemCost = cost;
-		Button(coins.transform, "BuyCoins", coins, "confirmBuy");
+		foreach (int cost in new[] { 10, 50 }) Button("Coins" + cost, coins.gameObject).AddComponent<BuyCoinBut>().gemCost = cost;
+		Click(Button("BuyCoins", coins.gameObject), coins, "confirmBuy");
 
 		BuyGemTab gems = Panel<BuyGemTab>(town, "GemShop");
 		gems.priceLabel = Part<UILabel>(gems.transform, "price");
 		gems.sku = "com.dragoon.10";
-		Button(gems.transform, "Gems300").AddComponent<BuyGemBut>().sku = "com.dragoon.300";
-		Button(gems.transform, "BuyGems", gems, "confirmBuy");
+		Button("Gems300", gems.gameObject).AddComponent<BuyGemBut>().sku = "com.dragoon.300";
+		Click(Button("BuyGems", gems.gameObject), gems, "confirmBuy");
 
 		BuyItemTab items = ItemTab(Panel<BuyItemTab>(town, "ItemShop"), "Buy");
-		foreach (string item in new[] { "CONSUM002C", "CONSUM002A" }) Button(items.transform, item).AddComponent<BuyItemBut>().item = item;
+		foreach (string item in new[] { "CONSUM002C", "CONSUM002A" }) Button(item, items.gameObject).AddComponent<BuyItemBut>().item = item;
 
 		// The items for the next battle.
 		useTab = (UseItemTab)ItemTab(Panel<UseItemTab>(town, "Items"), "Use");
 		useTab.chosenItem = "CONSUM008C";
 		UseItemBut[] useButtons = new[] { "CONSUM008C", "CONSUM002A", "CONSUM002C" }.Select(item => {
-			UseItemBut b = Button(useTab.transform, item).AddComponent<UseItemBut>();
+			UseItemBut b = Button(item, useTab.gameObject).AddComponent<UseItemBut>();
 			b.item = item;
 			b.inUse = Part<UILabel>(b.transform, "inUse");
 			return b;
@@ -54,12 +55,12 @@ public abstract class PanelScene : TestHost {
 		reader.mailbodyLabel = Part<UILabel>(reader.transform, "Body");
 		reader.attachment = Part<Transform>(reader.transform, "Attachment").gameObject;
 		reader.attachmentLabel = Part<UILabel>(reader.attachment.transform, "attachmentLabel");
-		reader.collectButton = Button(reader.attachment.transform, "Collect", reader, "collectReward").AddComponent<UIButton>();
+		reader.collectButton = Click(Button("Collect", reader.attachment), reader, "collectReward").AddComponent<UIButton>();
 		reader.collectLabel = Part<UILabel>(reader.collectButton.transform, "collectLabel");
-		reader.delButton = Button(reader.transform, "Delete", reader, "deleteMail");
-		reader.urlButton = Button(reader.transform, "Link").AddComponent<ButtonURL>();
-		Button(reader.transform, "Back", reader, "goBack");
-		MailButton mail = Button(mailList.scrollView.transform, "MailButton").AddComponent<MailButton>();
+		reader.delButton = Click(Button("Delete", reader.gameObject), reader, "deleteMail");
+		reader.urlButton = Button("Link", reader.gameObject).AddComponent<ButtonURL>();
+		Click(Button("Back", reader.gameObject), reader, "goBack");
+		MailButton mail = Button("MailButton", mailList.scrollView.gameObject).AddComponent<MailButton>();
 		mail.subjectLabel = Part<UILabel>(mail.transform, "Subject");
 		mail.readLabel = Part<UILabel>(mail.transform, "New");
 		mail.readLabel.text = "New";
@@ -87,11 +88,11 @@ public abstract class PanelScene : TestHost {
 		LeaderBoardKeyButton[] keyButtons = new LeaderBoardKeyButton[3];
 		LeaderBoardBoardButton[] boardButtons = new LeaderBoardBoardButton[3];
 		for (int i = 0; i < 3; i++) {
-			LeaderBoardKeyButton k = keyButtons[i] = Button(board, keys[i]).AddComponent<LeaderBoardKeyButton>();
+			LeaderBoardKeyButton k = keyButtons[i] = Button(keys[i], board.gameObject).AddComponent<LeaderBoardKeyButton>();
 			k.key = keys[i];
 			k.mySprite = k.GetComponent<UISprite>();
 			k.boardController = ranking;
-			LeaderBoardBoardButton b = boardButtons[i] = Button(board, ((leaderboardType)i).ToString()).AddComponent<LeaderBoardBoardButton>();
+			LeaderBoardBoardButton b = boardButtons[i] = Button(((leaderboardType)i).ToString(), board.gameObject).AddComponent<LeaderBoardBoardButton>();
 			b.type = (leaderboardType)i;
 			b.mySprite = b.GetComponent<UISprite>();
 			b.boardController = ranking;
@@ -106,7 +107,7 @@ public abstract class PanelScene : TestHost {
 		chat = Panel<BugReportController>(town, "Support");
 		chat.textList = Part<UITextList>(chat.transform, "Chat");
 		chat.textList.textLabel = Part<UILabel>(chat.textList.transform, "Text");
-		UIInput input = Button(chat.transform, "ChatInput").AddComponent<UIInput>();
+		UIInput input = Button("ChatInput", chat.gameObject).AddComponent<UIInput>();
 		input.label = Part<UILabel>(input.transform, "Label");
 		chat.myInput = input.gameObject.AddComponent<BugReportInput>();
 		chat.myInput.myController = chat;
@@ -117,15 +118,15 @@ public abstract class PanelScene : TestHost {
 		profile.profilePic = Part<UITexture>(profile.transform, "Picture");
 		string[] social = { "ShareFB", "Invite", "ShareGoogle" };
 		for (int i = 0; i < 3; i++) {
-			SocialButton s = Button(profile.transform, social[i]).AddComponent<SocialButton>();
+			SocialButton s = Button(social[i], profile.gameObject).AddComponent<SocialButton>();
 			s.myController = profile;
 			s.type = (SocialButton.FbSocialType)i;
 		}
 
 		RenamePanel rename = Panel<RenamePanel>(town, "Rename");
-		rename.nameInput = Button(rename.transform, "NameInput").AddComponent<UIInput>();
+		rename.nameInput = Button("NameInput", rename.gameObject).AddComponent<UIInput>();
 		rename.nameInput.label = Part<UILabel>(rename.nameInput.transform, "Label");
-		Button(rename.transform, "RenameOK", rename, "Rename");
+		Click(Button("RenameOK", rename.gameObject), rename, "Rename");
 
 		settings = Panel<SysSettingPanel>(town, "Settings");
 		Transform options = settings.transform;
@@ -134,13 +135,13 @@ public abstract class PanelScene : TestHost {
 		settings.senseBar = Part<UISlider>(options, "Sensitivity");
 		string[] langs = { "zh-tw", "jp", "en" };
 		for (int i = 0; i < 3; i++) {
-			LanguageButton l = Button(options, langs[i]).AddComponent<LanguageButton>();
+			LanguageButton l = Button(langs[i], options.gameObject).AddComponent<LanguageButton>();
 			l.lang = langs[i];
 			settings.langButtons[i] = l.GetComponent<UISprite>();
 		}
-		Button(options, "Apply", settings, "applySettings");
-		Button(options, "CloudOn").AddComponent<CloudButton>().on = true;
-		Button(options, "NametagOff").AddComponent<NametagOptionButt>();
+		Click(Button("Apply", options.gameObject), settings, "applySettings");
+		Button("CloudOn", options.gameObject).AddComponent<CloudButton>().on = true;
+		Button("NametagOff", options.gameObject).AddComponent<NametagOptionButt>();
 		// The battle scene's controller, idle in the scene until a battle starts (the settings panel reads it on closing).
 		BattleController.instance = Part<BattleController>(town, "BattleController", false);
 
@@ -156,7 +157,7 @@ public abstract class PanelScene : TestHost {
 		tab.ownQty = Part<UILabel>(tab.transform, "owned");
 		tab.gem = Part<UISprite>(tab.transform, "gemIcon");
 		tab.coin = Part<UISprite>(tab.transform, "coinIcon");
-		tab.buyButton = Button(tab.transform, button, tab, "confirmBuy").GetComponent<Collider>();
+		tab.buyButton = Click(Button(button, tab.gameObject), tab, "confirmBuy").GetComponent<Collider>();
 		tab.buttonLabel = Part<UILabel>(tab.buyButton.transform, "buttonLabel");
 		tab.chosenItem = "CONSUM002C";
 		return tab;
@@ -165,26 +166,12 @@ public abstract class PanelScene : TestHost {
 	/// <summary>A closed panel with that script under the town, and the town button of that name that opens it.</summary>
 	static T Panel<T> (Transform town, string name) where T : Component {
 		T panel = Part<T>(town, name + "Panel", false);
-		Button(town, name).AddComponent<OpenPanelButton>().panel = panel.gameObject;
+		Button(name, town.gameObject).AddComponent<OpenPanelButton>().panel = panel.gameObject;
 		return panel;
 	}
 
-	/// <summary>A tappable sprite; with a target, a tap calls its method.</summary>
-	static GameObject Button (Transform parent, string name, MonoBehaviour target = null, string method = null) {
-		GameObject go = Part<UISprite>(parent, name).gameObject;
-		go.AddComponent<BoxCollider>();
-		if (target != null) {
-			ClickEvent click = go.AddComponent<ClickEvent>();
-			click.target = target;
-			click.method = method;
-		}
-		return go;
-	}
-
 	protected static T Part<T> (Transform parent, string name, bool active = true) where T : Component {
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		go.SetActive(active);
+		GameObject go = Obj(name, parent.gameObject, active);
 		return typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
 	}
 }

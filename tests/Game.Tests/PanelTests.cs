@@ -6,6 +6,7 @@ using UnityEngine;
 using Xunit;
 using ZalladexIAP;
 using ZallaDexLogin;
+using static SceneKit;
 
 public class PanelTests : PanelScene {
 	static DragoonTown Town { get { return DragoonTown.instance; } }
@@ -14,13 +15,6 @@ public class PanelTests : PanelScene {
 	static void Open (string panel) {
 		Tap(panel);
 		EngineHost.Step();
-	}
-
-	/// <summary>Taps the button, then the confirmation's "yes", and lets the server answer.</summary>
-	static void Confirm (string button) {
-		Tap(button);
-		Tap("yes");
-		EngineHost.RunSeconds(0.1f);
 	}
 
 	[Fact]
@@ -216,8 +210,8 @@ public class PanelTests : PanelScene {
 		Tap("Apply");
 		EngineHost.RunSeconds(0.1f);
 		Assert.Equal(new[] { 0.2f, 0.6f }, new[] { MasterAudio.MasterVolumeLevel, MasterAudio.PlaylistMasterVolume });
-		Assert.Equal("ドラグーンへようこそ！", TextLocalization.Language.text("serverNews"));
-		Assert.NotEqual("Buy", TextLocalization.Language.text("buy"));
+		Assert.Equal("ドラグーンへようこそ！", Text("serverNews"));
+		Assert.NotEqual("Buy", Text("buy"));
 		Assert.Equal("jp", (string)LocalServer.Player["lang"]);
 		Assert.Null(Program.Tappable("Apply"));
 		SettingData.instance = new SettingData();
@@ -242,8 +236,7 @@ public class PanelTests : PanelScene {
 
 	[Fact]
 	public void TheSmallHelpersFitTheViewportLoadASceneAfterADelayBlinkAndStopTheDoor () {
-		Transform root = new GameObject("Helpers").transform;
-		root.gameObject.SetActive(false);
+		Transform root = Root("Helpers").transform;
 		Part<Camera>(root, "Main Camera").gameObject.tag = "MainCamera";
 		Camera cam = Part<Camera>(root, "PetCamera");
 		UIViewport view = cam.gameObject.AddComponent<UIViewport>();

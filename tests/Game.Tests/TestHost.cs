@@ -18,6 +18,12 @@ public abstract class TestHost : IDisposable {
 		LocalServer.Reset();
 		SystemSettings.SettingData.instance = new SystemSettings.SettingData();
 		SetStatic(typeof(DragoonSave), "_instance", null);
+		SetStatic(typeof(SaveData), "_instance", null);
+		// Statics the scripts never clear: one test's play would leak into the next (the start screen's portraits to
+		// an old Guild, a battle's spawner to its pool, a warehouse's size).
+		Guild.Ready = false;
+		SetStatic(typeof(BattleController), "spawned", false);
+		Warehouse.sizeChecked = false;
 		TextLocalization.Language.setLanguage("");
 	}
 
@@ -35,6 +41,17 @@ public abstract class TestHost : IDisposable {
 		Assert.True(go != null && UICamera.Tap(go), "nothing to tap called " + name);
 	}
 
+	protected static string Text (string key) { return TextLocalization.Language.text(key); }
+	/// <summary>The text of the message window (DialogWindow) on top.</summary>
+	protected static string Dialog { get { return GameObject.Find("DialogWindow").GetComponent<UILabel>().text; } }
+
+	/// <summary>Taps the button, then the confirmation's "yes" (or "no"), and lets the server answer.</summary>
+	protected static void Confirm (string button, bool yes = true) {
+		Tap(button);
+		Tap(yes ? "yes" : "no");
+		EngineHost.RunSeconds(0.1f);
+	}
+
 	/// <summary>
 	/// Builds the shooter's scene 0 and signs a new guest in through the register screen with hero 0..2 (a tap on its
 	/// portrait); returns in the town with the HUD up and the hero landed.
@@ -50,5 +67,28 @@ public abstract class TestHost : IDisposable {
 		}
 		Tap("Confirm");
 		EngineHost.RunSeconds(5);
+	}
+
+	/// <summary>
+	/// Starts the farm again on this device: the scene (and what build adds to the farm) is made anew, SaveData and the
+	/// warehouse's size start empty; PlayerPrefs and the server stay.
+	/// </summary>
+	protected static void RestartFarm (Action<GameObject> build = null) {
+		EngineHost.Reset();
+		SetStatic(typeof(SaveData), "_instance", null);
+		Warehouse.sizeChecked = false;
+		FarmScene.Build();
+		if (build != null) build(ShephardInit.instance.farm);
+		EngineHost.RunSeconds(0.5f);
+	}
+
+	/// <summary>Signs a farmer in with the button; one without a saved name registers name first.</summary>
+	protected static void SignInFarm (string button = "Guest", string name = null) {
+		Tap(button);
+		if (name != null) {
+			Program.Tappable("NameInput").GetComponent<UIInput>().value = name;
+			Tap("OK");
+		}
+		EngineHost.RunSeconds(2);
 	}
 }

@@ -2,12 +2,13 @@ using System;
 using SimpleJSON;
 using UnityEngine;
 using ZallaDexLogin;
+using static SceneKit;
 
 /// <summary>
 /// The town's panels as the scene sets them (pets, eggs, gallery, training, tavern, check-in, trophies, guild), each
 /// closed and opened by a town button of its name, built beside the start program's town after a new guest signs in.
 /// </summary>
-public abstract class TownScene : TestHost, IDisposable {
+public abstract class TownScene : TestHost {
 	protected DragoonTown town;
 	protected GalleryTab gallery;
 	protected PetTab pets;
@@ -18,10 +19,6 @@ public abstract class TownScene : TestHost, IDisposable {
 	protected TrophyPanel trophies;
 	protected Guild guild;
 	GameObject root;
-
-	// Guild.Ready is static and never cleared (a first-commit fault): a later start screen's portraits would go to this Guild.
-	protected TownScene () { Guild.Ready = false; }
-	public new void Dispose () { Guild.Ready = false; base.Dispose(); }
 
 	protected void Build (int hero = 0) {
 		StartShooterInTown(hero);
@@ -149,7 +146,6 @@ public abstract class TownScene : TestHost, IDisposable {
 			Run();
 		}
 	}
-	protected static string Text (string key) { return TextLocalization.Language.text(key); }
 	protected static string PetType (int i) { return "P" + (i / 2).ToString("00") + "_" + (i % 2 + 1); }
 
 	/// <summary>An inactive panel under the town and the town button that opens it.</summary>
@@ -170,27 +166,5 @@ public abstract class TownScene : TestHost, IDisposable {
 		slot.tick.enabled = false;
 		slot.qtyLabel = Label("Qty", go);
 		return slot;
-	}
-
-	static GameObject Obj (string name, GameObject parent, bool active = true) {
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.SetActive(active);
-		return go;
-	}
-
-	static UILabel Label (string name, GameObject parent) { return Obj(name, parent).AddComponent<UILabel>(); }
-
-	static GameObject Button (string name, GameObject parent) {
-		GameObject go = Obj(name, parent);
-		go.AddComponent<UISprite>();
-		go.AddComponent<BoxCollider>();
-		return go;
-	}
-
-	static void Click (GameObject button, MonoBehaviour target, string method) {
-		ClickEvent click = button.AddComponent<ClickEvent>();
-		click.target = target;
-		click.method = method;
 	}
 }

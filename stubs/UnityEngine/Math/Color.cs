@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine's Color: RGBA floats with the named colors the scripts use.
-using System;
-
 namespace UnityEngine {
 	public struct Color {
 		public float r, g, b, a;
@@ -21,11 +19,5 @@ namespace UnityEngine {
 			t = Mathf.Clamp01(t);
 			return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
 		}
-
-		public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
-		public static bool operator !=(Color x, Color y) { return !(x == y); }
-
-		public override bool Equals(object o) { return o is Color c && this == c; }
-		public override int GetHashCode() { return HashCode.Combine(r, g, b, a); }
 	}
 }

@@ -20,29 +20,6 @@ namespace UnityEngine {
 		public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
 		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
-		// Angles in 0..360 that Euler() turns back into this rotation.
-		public Vector3 eulerAngles {
-			get {
-				float m12 = 2f * (y * z - w * x);
-				float ax, ay, az;
-				if (MathF.Abs(m12) < 0.99999f) {
-					ax = MathF.Asin(-m12);
-					ay = MathF.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
-					az = MathF.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
-				} else {
-					ax = m12 < 0f ? MathF.PI * 0.5f : -MathF.PI * 0.5f;
-					ay = MathF.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
-					az = 0f;
-				}
-				return new Vector3(Wrap(ax * Mathf.Rad2Deg), Wrap(ay * Mathf.Rad2Deg), Wrap(az * Mathf.Rad2Deg));
-			}
-		}
-		static float Wrap(float a) {
-			a %= 360f;
-			if (a < 0f) a += 360f;
-			return a >= 359.9999f ? 0f : a + 0f;
-		}
-
 		public static Quaternion operator *(Quaternion a, Quaternion b) {
 			return new Quaternion(
 				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,

@@ -15,10 +15,9 @@ namespace UnityEngine {
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
 
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
-		public float magnitude { get { return MathF.Sqrt(sqrMagnitude); } }
 		public Vector3 normalized {
 			get {
-				float m = magnitude;
+				float m = MathF.Sqrt(sqrMagnitude);
 				return m > 1e-5f ? this * (1f / m) : zero;
 			}
 		}
