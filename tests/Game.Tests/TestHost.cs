@@ -28,6 +28,7 @@ public abstract class TestHost : IDisposable {
 	}
 
 	public void Dispose () {
+		if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
 		if (Debug.exceptions.Count > 0) throw new Exception("A script threw", Debug.exceptions[0]);
 	}
 
