@@ -17,6 +17,11 @@ namespace ZallaDexLogin {
 			});
 		}
 
+		/// <summary>A hero of index 0..2 (H001..H003) as the account keeps it: every stat at 1, no skill.</summary>
+		static JSONNode NewHero (int id, int hero) {
+			return JSONNode.Parse("{\"id\":" + id + ",\"type\":\"H00" + (hero + 1) + "\",\"stats\":[1,1,1],\"skill\":[0,0,0,0,0,0]}");
+		}
+
 		public static string ServerTime () {
 			return Now.ToString(TimeFormat);
 		}
@@ -38,14 +43,14 @@ namespace ZallaDexLogin {
 				a["fbID"] = "";
 				a["googleID"] = "";
 				a[field] = id;
-				a["stats"]["ergTime1"] = Now.ToString(TimeFormat);
-				a["heroes"][0] = JSONNode.Parse("{\"id\":1,\"type\":\"H00" + (hero + 1) + "\",\"stats\":[1,1,1],\"skill\":[0,0,0,0,0,0]}");
+				a["stats"]["ergTime1"] = ServerTime();
+				a["heroes"][0] = NewHero(1, hero);
 				a["decks"][0] = JSONNode.Parse("{\"id\":1,\"hero\":1,\"pets\":[0,0]}");
 				a["pets"] = new JSONArray();
 				a["nextID"].AsInt = 2;
 				for (int i = 0; i < a["mail"].Count; i++) {
 					a["mail"][i]["mid"].AsInt = NewID(a);
-					a["mail"][i]["date"] = Now.ToString(TimeFormat);
+					a["mail"][i]["date"] = ServerTime();
 				}
 				Accounts[pid] = a;
 			}
@@ -108,7 +113,7 @@ namespace ZallaDexLogin {
 			JSONNode stats = Stats;
 			int erg = Energy(stats);
 			if (erg < n) throw new ServerError("not enough energy");
-			if (erg >= stats["erg1max"].AsInt) stats["ergTime1"] = Now.ToString(TimeFormat);
+			if (erg >= stats["erg1max"].AsInt) stats["ergTime1"] = ServerTime();
 			stats["erg1"].AsInt = erg - n;
 		}
 

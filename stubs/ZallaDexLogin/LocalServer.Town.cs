@@ -75,11 +75,10 @@ namespace ZallaDexLogin {
 			if (hero < 0 || hero > 2) throw new ServerError("no such hero");
 			if (price <= 0 || Data["heroPrice"][currency].AsInt != price) throw new ServerError("wrong price");
 			JSONNode heroes = Player["heroes"];
-			string type = "H00" + (hero + 1);
-			for (int i = 0; i < heroes.Count; i++) if ((string)heroes[i]["type"] == type) throw new ServerError("hero owned");
+			for (int i = 0; i < heroes.Count; i++) if ((string)heroes[i]["type"] == "H00" + (hero + 1)) throw new ServerError("hero owned");
 			Pay(currency, price);
 			int id = NewID();
-			heroes.Add(JSONNode.Parse("{\"id\":" + id + ",\"type\":\"" + type + "\",\"stats\":[1,1,1],\"skill\":[0,0,0,0,0,0]}"));
+			heroes.Add(NewHero(id, hero));
 			Fetch();
 			PlayerProfile.LastHero = PlayerProfile.HeroList[PlayerProfile.HeroList.Length - 1];
 			return id.ToString();
