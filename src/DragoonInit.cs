@@ -66,6 +66,7 @@ public class DragoonInit : MonoBehaviour {
 	void Start () {
 		Time.timeScale = 1;
 		Application.targetFrameRate = 60;
+		AndroidQuitDialog.SetActive(true);
 		SystemSettings.SoundSettings.updateVolume();
 		// A null or empty player ID leaves the label blank instead of showing a bare "ID ".
 		idLabel[0].text = DragoonSave.instance.playerID == null || DragoonSave.instance.playerID == string.Empty ? string.Empty : "ID " + DragoonSave.instance.playerID;

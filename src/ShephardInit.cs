@@ -35,6 +35,7 @@ public class ShephardInit : MonoBehaviour {
 	}
 
 	void Start() {
+		AndroidQuitDialog.SetActive(true);
 		ZallaDexLogin.PlayerProfile.LoadServerTime(ServerTimeLoaded);
 	}
 

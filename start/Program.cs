@@ -5,7 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// The host: builds a game's first scene, runs the engine loop on the commands read from standard input (tap NAME,
-/// type NAME TEXT, swipe NAME DX DY, wait SECONDS, quit) and prints, after each, the active labels and the tappable objects.
+/// type NAME TEXT, swipe NAME DX DY, back, answer yes|no, wait SECONDS, quit) and prints, after each, the active labels, the
+/// native dialog's title when one is up, and the tappable objects.
 /// </summary>
 public static class Program {
 	static int Main (string[] args) {
@@ -31,7 +32,7 @@ public static class Program {
 		return 0;
 	}
 
-	static string Run (string[] w) {
+	public static string Run (params string[] w) {
 		switch (w[0]) {
 		case "quit":
 			EngineHost.QuitRequested = true;
@@ -42,8 +43,17 @@ public static class Program {
 			EngineHost.RunSeconds(seconds);
 			return null;
 		case "tap":
-			GameObject target = w.Length > 1 ? Tappable(w[1]) : null;
-			return target != null && UICamera.Tap(target) ? null : "nothing to tap called " + (w.Length > 1 ? w[1] : "");
+			return w.Length > 1 && Tap(w[1]) ? null : "nothing to tap called " + (w.Length > 1 ? w[1] : "");
+		case "back":
+			// The device's back key, pressed and released; the scripts see it on the next frame.
+			Input.SetKey(KeyCode.Escape, true);
+			Input.SetKey(KeyCode.Escape, false);
+			EngineHost.Step();
+			return null;
+		case "answer":
+			if (w.Length < 2 || (w[1] != "yes" && w[1] != "no") || AndroidDialog.current == null) return "usage: answer yes|no (while a native dialog is up)";
+			AndroidDialog.Answer(w[1] == "yes" ? AndroidDialogResult.YES : AndroidDialogResult.NO);
+			return null;
 		case "type":
 			UIInput input = w.Length > 2 ? Array.Find(UnityEngine.Object.FindObjectsOfType<UIInput>(), i => i.name == w[1]) : null;
 			if (input == null) return "usage: type NAME TEXT (an active input field)";
@@ -58,7 +68,15 @@ public static class Program {
 			UICamera.Swipe(go, new Vector2(dx, dy));
 			return null;
 		}
-		return "commands: tap NAME, type NAME TEXT, swipe NAME DX DY, wait SECONDS, quit";
+		return "commands: tap NAME, type NAME TEXT, swipe NAME DX DY, back, answer yes|no, wait SECONDS, quit";
+	}
+
+	/// <summary>Taps the tappable object called name, then lets one frame pass, as no screen takes two taps in one frame.</summary>
+	public static bool Tap (string name) {
+		GameObject target = Tappable(name);
+		if (target == null || !UICamera.Tap(target)) return false;
+		EngineHost.Step();
+		return true;
 	}
 
 	/// <summary>The first active object with an enabled collider called name, or null.</summary>
@@ -83,6 +101,7 @@ public static class Program {
 
 	static void Print () {
 		Console.WriteLine("labels: " + string.Join(" | ", Labels()).Replace("\n", " / "));
+		if (AndroidDialog.current != null) Console.WriteLine("dialog: " + AndroidDialog.current.title);
 		List<string> names = Tappables().ConvertAll(go => go.name);
 		Console.WriteLine("tap: " + string.Join(", ", names));
 	}

@@ -36,12 +36,6 @@ public abstract class FarmBuildScene : TestHost {
 		Assert.Contains(text, Program.Labels());
 	}
 
-	/// <summary>Taps, then lets a frame pass as between a player's taps.</summary>
-	protected static new void Tap (string name) {
-		TestHost.Tap(name);
-		EngineHost.RunFrames(1);
-	}
-
 	static void BuildPanels () {
 		BuildController bc = BuildController.instance;
 		GameObject p = bc.homePanel;

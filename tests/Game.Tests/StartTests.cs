@@ -146,4 +146,17 @@ public class StartTests : TestHost {
 		Assert.Empty(PlayerProfile.HeroList);
 		Assert.Single(Program.Tappables(), go => go.name == "Guest");
 	}
+
+	[Fact]
+	public void TheBackKeyAsksBeforeQuittingAndNoKeepsTheGameGoing () {
+		FarmScene.Build();
+		EngineHost.RunSeconds(1);
+		Program.Run("back");
+		Assert.Equal("Quit", AndroidDialog.current.title);
+		Program.Run("answer", "no");
+		Assert.False(EngineHost.QuitRequested);
+		Program.Run("back");
+		Program.Run("answer", "yes");
+		Assert.True(EngineHost.QuitRequested);
+	}
 }

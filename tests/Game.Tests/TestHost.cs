@@ -36,10 +36,9 @@ public abstract class TestHost : IDisposable {
 		type.GetField(field, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, value);
 	}
 
-	/// <summary>Taps the active object with an enabled collider of that name, as the start program's `tap NAME` does.</summary>
+	/// <summary>Taps the active object with an enabled collider of that name, then lets a frame pass, as `tap NAME` does.</summary>
 	protected static void Tap (string name) {
-		GameObject go = Program.Tappable(name);
-		Assert.True(go != null && UICamera.Tap(go), "nothing to tap called " + name);
+		Assert.True(Program.Tap(name), "nothing to tap called " + name);
 	}
 
 	protected static string Text (string key) { return TextLocalization.Language.text(key); }
