@@ -92,11 +92,20 @@ public static class Program {
 		return found;
 	}
 
-	/// <summary>The texts of the active labels that show something.</summary>
+	/// <summary>The texts of the active labels that show something and are not faded out.</summary>
 	public static List<string> Labels () {
 		List<string> found = new List<string>();
-		foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>()) if (!string.IsNullOrEmpty(l.text)) found.Add(l.text);
+		foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>()) if (!string.IsNullOrEmpty(l.text) && Seen(l.transform)) found.Add(l.text);
 		return found;
+	}
+
+	// NGUI multiplies a widget's alpha by its parents': under a widget at alpha 0 nothing is seen.
+	static bool Seen (Transform t) {
+		for (; t != null; t = t.parent) {
+			UIWidget w = t.GetComponent<UIWidget>();
+			if (w != null && w.alpha <= 0) return false;
+		}
+		return true;
 	}
 
 	static void Print () {

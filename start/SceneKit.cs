@@ -22,6 +22,13 @@ public static class SceneKit {
 		return label;
 	}
 
+	/// <summary>A part under parent, at its position, with the script T added (or, for Transform, the bare object's).</summary>
+	public static T Part<T> (Transform parent, string name, bool active = true) where T : Component {
+		GameObject go = Obj(name, parent.gameObject, active);
+		go.transform.localPosition = Vector3.zero;
+		return typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
+	}
+
 	/// <summary>A tappable sprite with a collider and, when text is given, a label.</summary>
 	public static GameObject Button (string name, GameObject parent, string text = null) {
 		GameObject go = Obj(name, parent);

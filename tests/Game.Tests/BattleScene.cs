@@ -130,11 +130,6 @@ public abstract class BattleScene : TestHost {
 		Assert.True(ship.gameObject.activeSelf);
 	}
 
-	protected static T Part<T> (Transform parent, string name, bool active = true) where T : Component {
-		GameObject go = Obj(name, parent.gameObject, active);
-		go.transform.localPosition = Vector3.zero;
-		return typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
-	}
 
 	static Hitbox Box (float w, float h, float y) {
 		return new Hitbox { Size = new Vector3(w, h, 0f), Center = new Vector3(0f, y, 0f) };

@@ -102,6 +102,7 @@ public class FarmSheepTests : TestHost {
 		Tap("Shop");
 		Assert.Contains("Buy", Program.Labels());
 		Tap("Buy1200");
+		EngineHost.RunSeconds(0.5f);
 		Assert.Contains("Not enough coins", Program.Labels());
 		Assert.Null(GameObject.Find("ConfirmationWindow"));
 		Confirm("BuyGem");

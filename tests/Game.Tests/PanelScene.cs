@@ -170,8 +170,4 @@ public abstract class PanelScene : TestHost {
 		return panel;
 	}
 
-	protected static T Part<T> (Transform parent, string name, bool active = true) where T : Component {
-		GameObject go = Obj(name, parent.gameObject, active);
-		return typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
-	}
 }
