@@ -625,6 +625,12 @@ public class Dragoon : Actor
 		BattleController.instance.DropFX[1].SetActive(false);
 		this.petUp = 0f;
 		BattleController.instance.DropFX[2].SetActive(false);
+		// A running charge is undone as its end in Update undoes it.
+		if (this.chargeAtk > 0f)
+		{
+			ScrollBackground.instance.speedModifier = 0f;
+			this.anim.speed = 1f;
+		}
 		this.chargeAtk = 0f;
 		BattleController.instance.ProtagonistDie();
 		// Setting inTown stops Update and LateUpdate, and stops OnEnable from restarting shooting

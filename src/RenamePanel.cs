@@ -31,6 +31,7 @@ public class RenamePanel : MonoBehaviour {
 		{
 			// The name the server returns is stored, not the text that was typed.
 			DragoonSave.instance.playerName = message;
+			DragoonSave.save();
 		}
 		gameObject.SetActive(false);
 	}

@@ -102,11 +102,15 @@ public class ReplayButton : MonoBehaviour {
                 // The quest log replays only with an active mission.
                 if (SaveData.instance.currentMission != ShepherdMissionEnum.none)
                 {
-                    string missionType = "growMission";
-                    // This uses only two groups: coin up to coin5k, and grow for every other
-                    // mission.
+                    string missionType = "breedMission";
+                    // The groups of MissionTab: coin up to coin5k, grow up to evolve15, product up
+                    // to sellCheese5, and breed after.
                     if (SaveData.instance.currentMission <= ShepherdMissionEnum.coin5k)
                         missionType = "coinMission";
+                    else if (SaveData.instance.currentMission <= ShepherdMissionEnum.evolve15)
+                        missionType = "growMission";
+                    else if (SaveData.instance.currentMission <= ShepherdMissionEnum.sellCheese5)
+                        missionType = "productMission";
                     DialogWindow.Add(TextLocalization.Language.dialog("A059", TextLocalization.Language.text(missionType)));
                     DialogWindow.Add(TextLocalization.Language.dialog("A060", TextLocalization.Language.text(SaveData.instance.currentMission.ToString())));
                 }				

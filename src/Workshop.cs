@@ -83,6 +83,9 @@ public class Workshop : MonoBehaviour
             collectbuttons.SetActive(false);
             selectedProduct.enabled = false;
             workshopStatus.text = string.Empty;
+            // No countdown carries over from the last busy workshop.
+            countingDown = false;
+            timer = 0;
         }
         else //task ongoing
         {
@@ -139,12 +142,16 @@ public class Workshop : MonoBehaviour
         // give "W001A".
         material = pdtString[selected.material] + rarityString[selected.rarity];
         recipesIdx = GetRecipesIdx(material);
-        // If no recipe matches, the price and time labels keep their previous values, but
-        // recipesIdx becomes -1.
+        // If no recipe matches, the price and time labels keep their previous values, and the
+        // material is cleared so the Make buttons stay inert.
         if (recipesIdx > -1)
         {
             price.text = ZallaDexLogin.PlayerProfile.AlchemyRecipes[recipesIdx]["price"].AsInt.ToString("N0");
             duration.text = TextLocalization.Language.duration(ZallaDexLogin.PlayerProfile.AlchemyRecipes[recipesIdx]["sec"].AsInt);
+        }
+        else
+        {
+            material = string.Empty;
         }
         
         if (BuildController.LastBuilding.task == 0) //free instance
