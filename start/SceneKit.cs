@@ -56,3 +56,13 @@ public class ClickEvent : MonoBehaviour {
 		target.SendMessage(method);
 	}
 }
+
+/// <summary>Stands in for NGUI's UIButtonActivate: a tap sets target active (state) or not.</summary>
+public class UIButtonActivate : MonoBehaviour {
+	public GameObject target;
+	public bool state = true;
+
+	void OnClick () {
+		if (target != null) target.SetActive(state);
+	}
+}

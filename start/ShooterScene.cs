@@ -3,16 +3,20 @@ using static SceneKit;
 
 /// <summary>
 /// The shooter's scene 0, as Unity's scene loader would make it: the start screen (DragoonInit, the login buttons,
-/// DragoonRegister with its hero carousel) and the town objects that the start path touches (DragoonTown, its HUD,
-/// three Dragoon ships and two Hatchlings). Tests build it too.
+/// DragoonRegister with its hero carousel), the town (DragoonTown, its HUD, three Dragoon ships, two Hatchlings and
+/// its panels, ShooterPanels.cs) and the battle beside it (ShooterBattle.cs). Tests build it too.
 /// </summary>
-public static class ShooterScene {
+public static partial class ShooterScene {
 	/// <summary>Registers the builder as scene 0 (Application.LoadLevel(0) builds it again) and builds it.</summary>
 	public static void Build () {
 		EngineHost.RegisterScene(0, Build);
-		GameObject town = BuildTown();
+		DragoonTown town = BuildTown();
+		BuildRoom(town);
+		GalleryTab gallery = BuildPanels(town);
+		GameObject battle = BuildBattle(town, gallery);
 		GameObject start = BuildStart();
-		town.SetActive(true);
+		town.gameObject.SetActive(true);
+		battle.SetActive(true);
 		start.SetActive(true);
 	}
 
@@ -76,7 +80,7 @@ public static class ShooterScene {
 		return root;
 	}
 
-	static GameObject BuildTown () {
+	static DragoonTown BuildTown () {
 		GameObject root = Root("Town");
 		DragoonTown town = root.AddComponent<DragoonTown>();
 		town.town = Obj("TownMap", root).transform;
@@ -91,7 +95,9 @@ public static class ShooterScene {
 		town.hudSprite = Obj("HUD", root).AddComponent<UISprite>();
 		town.hudSprite.alpha = 0;
 		GameObject hud = town.hudSprite.gameObject;
+		// The tag holds the town's buttons; it fades in as they wake at the hero's landing (ToggleButtons).
 		town.tagSprite = Obj("Tag", hud).AddComponent<UISprite>();
+		town.tagSprite.alpha = 0;
 		town.hudButtonFlash = Obj("ButtonFlash", hud).AddComponent<UISprite>();
 		town.hudButtonFlash.alpha = 0;
 		town.coinLabel = Label("Coins", hud, "");
@@ -101,13 +107,7 @@ public static class ShooterScene {
 		town.xpBar = Obj("XpBar", hud).AddComponent<UISprite>();
 		town.xpBar.fillAmount = 0;
 
-		// The town's buttons wait for the hero to land (ToggleButtons); the mail panel opens once on unread mail.
-		town.mailPanel = Obj("MailPanel", root, false);
-		Button("Close", town.mailPanel, "Close").AddComponent<OpenPanelButton>();
-		OpenPanelButton mail = Button("Mail", root, "Mail").AddComponent<OpenPanelButton>();
-		mail.panel = town.mailPanel;
-		mail.collider.enabled = false;
-		town.townButtons = new OpenPanelButton[] { mail };
+		town.townButtons = new OpenPanelButton[0];
 
 		for (int i = 0; i < 3; i++) {
 			Dragoon d = Obj("Dragoon" + (i + 1), root, false).AddComponent<Dragoon>();
@@ -120,6 +120,6 @@ public static class ShooterScene {
 			h.spine = h.gameObject.AddComponent<SkeletonAnimator>();
 			town.hatchlings[i] = h;
 		}
-		return root;
+		return town;
 	}
 }

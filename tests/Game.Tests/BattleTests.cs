@@ -1,12 +1,36 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using DarkTonic.MasterAudio;
 using UnityEngine;
 using SimpleJSON;
 using Xunit;
 using ZallaDexLogin;
 
-public class BattleTests : BattleScene {
+public class BattleTests : TestHost {
+	BattleController battle;
+	BattleReport report;
+	ScrollBackground scroll;
+	Dragoon ship;
+
+	/// <summary>Signs a new guest in to the town and opens the battle room.</summary>
+	void Build () {
+		StartShooterInTown();
+		battle = BattleController.instance;
+		report = battle.report;
+		scroll = ScrollBackground.instance;
+		Tap("Battle");
+	}
+
+	/// <summary>From the battle room: start and run until the ship fights (its intro is done), with a repeatable Random.</summary>
+	void Fly () {
+		UnityEngine.Random.InitState(7);
+		Tap("Start");
+		EngineHost.RunSeconds(6.5f);
+		ship = battle.protagonist;
+		Assert.True(ship.gameObject.activeSelf);
+	}
+
 	[Fact]
 	public void FlightDragsFiresKillsCollectsAndQuits () {
 		Build();
@@ -42,25 +66,26 @@ public class BattleTests : BattleScene {
 		Assert.True(warn.asteroid.gameObject.activeSelf);
 		Assert.True(warn.asteroid.transform.position.y < 16f);
 
-		battle.ChangeCannon();
+		Tap("Cannon");
 		Assert.Equal("as006", battle.cannonSprite.spriteName);
 		EngineHost.RunSeconds(0.5f);
 		Assert.NotEmpty(Active("water1"));
 
-		battle.TogglePause();
+		Tap("Pause");
 		Vector3 rock = warn.asteroid.transform.position;
 		EngineHost.RunSeconds(1f);
 		Assert.True(battle.pauseMenu.activeSelf);
 		Assert.Equal(rock, warn.asteroid.transform.position);
-		battle.TogglePause();
+		Tap("Resume");
+		Assert.NotEqual(rock, warn.asteroid.transform.position);
 
-		battle.QuitBattle();
-		UICamera.Tap(GameObject.Find("no"));
-		EngineHost.Step();
+		Tap("Pause");
+		Tap("Quit");
+		Tap("no");
 		Assert.True(ship.gameObject.activeSelf);
-		battle.QuitBattle();
+		Tap("Quit");
 		Assert.Equal(Text("confirmQuit"), GameObject.Find("ConfirmationWindow").GetComponent<UILabel>().text);
-		UICamera.Tap(GameObject.Find("yes"));
+		Tap("yes");
 		Assert.False(ship.gameObject.activeSelf);
 		Assert.True(report.gameObject.activeSelf);
 	}
@@ -108,25 +133,25 @@ public class BattleTests : BattleScene {
 		Build();
 		DeckPets("P13_1", "P01_1");
 		Fly();
-		Assert.Equal(ship.transform, town.hatchlings[0].transform.parent);
-		Assert.Equal(new Vector3(-5.3f, -3.3f, 0f), town.hatchlings[0].transform.localPosition);
-		Assert.Equal(new Vector3(5.3f, -3.3f, 0f), town.hatchlings[1].transform.localPosition);
+		Assert.Equal(ship.transform, Town.hatchlings[0].transform.parent);
+		Assert.Equal(new Vector3(-5.3f, -3.3f, 0f), Town.hatchlings[0].transform.localPosition);
+		Assert.Equal(new Vector3(5.3f, -3.3f, 0f), Town.hatchlings[1].transform.localPosition);
 		Mob shocked = Spawn("imp", "1", -5.3f, 0f, 2f), shot = Spawn("imp", "1", 5.3f, 0f, 2f);
 		RunUntil(() => !shocked.gameObject.activeSelf);
 		Assert.NotEmpty(Active("petLightning"));
 		Assert.True(shot.hitpoint < 2f);
 
 		Mob covered = Spawn("imp", "1", 2f, 0f, 100f), above = Spawn("imp", "1", 2f, 12f, 100f);
-		battle.UseBomb();
+		Tap("Bomb");
 		Assert.Equal("2", battle.bombLabel.text);
 		RunUntil(() => !covered.gameObject.activeSelf, 1f);
 		EngineHost.RunSeconds(0.5f);
 		Assert.Equal(new Vector3(2f, 12f, 0f), above.transform.position);
 		Assert.Equal(100f, above.hitpoint);
-		battle.UseBomb();
+		Tap("Bomb");
 		Assert.Equal("2", battle.bombLabel.text);
 		EngineHost.RunSeconds(2.1f);
-		battle.UseBomb();
+		Tap("Bomb");
 		Assert.Equal("1", battle.bombLabel.text);
 	}
 
@@ -167,7 +192,7 @@ public class BattleTests : BattleScene {
 		Build();
 		DragoonSave.instance.erg1 = 0;
 		LocalServer.Stats["erg1"].AsInt = 0;
-		room.StartGame();
+		Tap("Start");
 		Assert.Contains(Object.FindObjectsOfType<UILabel>(), l => l.text == Text("ergLow"));
 		EngineHost.RunSeconds(1f);
 		Assert.Null(GameObject.Find("Loading"));
@@ -178,9 +203,8 @@ public class BattleTests : BattleScene {
 		LocalServer.Player["items"]["CONSUM002C"].AsInt = 1;
 		LocalServer.Fetch();
 		Tap("CONSUM002C");
-		itemTab.confirmBuy();
-		Tap("yes");
-		room.StartGame();
+		Confirm("Use");
+		Tap("Start");
 		Assert.Equal(4, DragoonSave.instance.erg1);
 		EngineHost.RunSeconds(7f);
 		Assert.Equal(4, LocalServer.Stats["erg1"].AsInt);
@@ -235,12 +259,44 @@ public class BattleTests : BattleScene {
 		TelroTro.AdsController.showInterstitial();
 		Assert.Equal(ads + 1, AppodealAds.Unity.Api.Appodeal.shown.Count);
 
-		report.gameObject.SetActive(false);
+		Tap("Close");
 		EngineHost.RunSeconds(7f);
 		Assert.Equal(new Vector3(0f, -36.5f, -10f), ship.transform.position);
 		Assert.NotNull(Program.Tappable("Battle"));
 		EngineHost.RunSeconds(120f);
 		TelroTro.AdsController.showInterstitial();
 		Assert.Equal(ads + 2, AppodealAds.Unity.Api.Appodeal.shown.Count);
+	}
+
+	/// <summary>Puts pets of these types (level 1) in the account's deck; the town wakes up again with them.</summary>
+	static void DeckPets (params string[] types) {
+		for (int i = 0; i < types.Length; i++) {
+			LocalServer.Player["pets"][i] = JSONNode.Parse("{\"id\": " + (101 + i) + ", \"type\": \"" + types[i] + "\", \"level\": 1, \"xp\": 0}");
+			LocalServer.Player["decks"][0]["pets"][i].AsInt = 101 + i;
+		}
+		LocalServer.Fetch();
+		Town.WakeUp();
+		EngineHost.RunSeconds(3.5f);
+	}
+
+	/// <summary>A pooled mob, set up as the spawner does; speed 0 keeps it in place.</summary>
+	static Mob Spawn (string mob, string skin, float x, float y, float hp) {
+		Mob m = ObjectPool.instance.GetObj<Mob>(mob);
+		m.Setup(skin, new Vector3(x, y, 0f), 0f, hp);
+		return m;
+	}
+
+	/// <summary>The active pooled objects of this prefab.</summary>
+	static GameObject[] Active (string prefab) {
+		return ObjectPool.instance.GetComponentsInChildren<Transform>().Select(t => t.gameObject).Where(g => g.name == prefab + "(Clone)").ToArray();
+	}
+
+	static void RunUntil (System.Func<bool> done, float seconds = 10f) {
+		for (int i = 0; i < seconds * 60f && !done(); i++) EngineHost.Step();
+		Assert.True(done(), "timed out");
+	}
+
+	static void SetField (object target, string field, object value) {
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 	}
 }

@@ -8,9 +8,7 @@ using ZalladexIAP;
 using ZallaDexLogin;
 using static SceneKit;
 
-public class PanelTests : PanelScene {
-	static DragoonTown Town { get { return DragoonTown.instance; } }
-
+public class PanelTests : TestHost {
 	/// <summary>Taps the town button that opens the panel; its buttons wake up on the next frame.</summary>
 	static void Open (string panel) {
 		Tap(panel);
@@ -19,7 +17,7 @@ public class PanelTests : PanelScene {
 
 	[Fact]
 	public void GemsBuyCoinsAtTheServersRate () {
-		Build();
+		StartShooterInTown();
 		Open("CoinShop");
 		Tap("Coins50");
 		Confirm("BuyCoins");
@@ -32,7 +30,7 @@ public class PanelTests : PanelScene {
 
 	[Fact]
 	public void AGemPackIsGrantedOnlyWhenTheStoreReportsItPaid () {
-		Build();
+		StartShooterInTown();
 		Open("GemShop");
 		Assert.Contains("$0.99", Program.Labels());
 		Tap("Gems300");
@@ -49,7 +47,7 @@ public class PanelTests : PanelScene {
 
 	[Fact]
 	public void TheItemShopSellsAtTheServersPricesAndTurnsItsButtonOffWhenThePlayerRunsShort () {
-		Build();
+		StartShooterInTown();
 		Open("ItemShop");
 		Assert.Equal(new[] { "600", "0", "Buy" }, new[] { "price", "owned", "buttonLabel" }.Select(Shown));
 		Confirm("Buy");
@@ -68,13 +66,13 @@ public class PanelTests : PanelScene {
 
 	[Fact]
 	public void TheEnergyRefillIsUsedOnTheServerAndTheCoinDoublersExcludeEachOther () {
-		Build();
+		StartShooterInTown();
 		foreach (string item in new[] { "CONSUM008C", "CONSUM002A", "CONSUM002C" }) LocalServer.Player["items"][item].AsInt = 1;
 		LocalServer.UseEnergy(3);
 		// The account as the next sign-in loads it.
 		LocalServer.Fetch();
 		DragoonSave.UpdateStats(PlayerProfile.playerStats);
-		Open("Items");
+		Open("Battle");
 		Tap("CONSUM008C");
 		Confirm("Use");
 		Assert.Equal("5 / 5", Town.ergLabel.text);
@@ -85,14 +83,16 @@ public class PanelTests : PanelScene {
 		Confirm("Use");
 		Tap("CONSUM002C");
 		Confirm("Use");
+		UseItemTab useTab = UseItemTab.instance;
 		Assert.Equal(new[] { "CONSUM002C" }, useTab.items);
 		Assert.Equal(new[] { false, true }, new[] { useTab.CONSUM002A.inUse.enabled, useTab.CONSUM002C.inUse.enabled });
 	}
 
 	[Fact]
 	public void MailIsReadItsGemsCollectedAndDeletingTheLastOneLeavesTheEmptyList () {
-		Build();
+		StartShooterInTown();
 		Open("Mail");
+		MailController mailList = Get<MailController>();
 		Assert.Equal("Welcome", Shown("Subject"));
 		Assert.True(mailList.buttonTemplate.GetComponent<MailButton>().readLabel.enabled);
 		Tap("MailButton");
@@ -117,12 +117,13 @@ public class PanelTests : PanelScene {
 
 	[Fact]
 	public void TheRankingListsTheServersAccountsByEachStatAndItsRowsScroll () {
-		Build();
+		StartShooterInTown();
 		for (int i = 1; i <= 12; i++)
 			LocalServer.Accounts["9" + i] = JSONNode.Parse("{\"pid\": \"9" + i + "\", \"nick\": \"Rival" + i + "\", \"stats\": {\"playerLvl\": " + (i + 1) + ", \"score\": " + i * 100 + ", \"distance\": " + i * 10 + "}}");
 		Town.GetLeaderboard();
 		EngineHost.RunSeconds(0.1f);
 		Open("Ranking");
+		LeaderBoardController ranking = Get<LeaderBoardController>();
 		Assert.Equal(new[] { "Level ranking", "No.13", "Lv1" }, new[] { ranking.boardName.text, ranking.myRank.text, ranking.myScore.text });
 		Assert.Equal(new[] { "[000000]No.8[-]", "[000000]Rival5[-]", "[000000]6[-]" }, Row(0));
 		Assert.Equal(new[] { "[FF0000]No.13[-]", "[FF0000]" + DragoonSave.instance.playerName + "[-]", "[FF0000]1[-]" }, Row(5));
@@ -147,14 +148,14 @@ public class PanelTests : PanelScene {
 		Assert.Equal(Color.white, Program.Tappable("friend").GetComponent<UISprite>().color);
 	}
 
-	string[] Row (int i) {
-		LeaderBoardRow row = ranking.rows[i];
+	static string[] Row (int i) {
+		LeaderBoardRow row = Get<LeaderBoardController>().rows[i];
 		return new[] { row.rank.text, row.playerName.text, row.score.text };
 	}
 
 	[Fact]
 	public void TheSupportChatKeepsTheThreadOnTheServer () {
-		Build();
+		StartShooterInTown();
 		Open("Support");
 		EngineHost.RunSeconds(0.1f);
 		UIInput input = Program.Tappable("ChatInput").GetComponent<UIInput>();
@@ -163,16 +164,17 @@ public class PanelTests : PanelScene {
 		input.SendMessage("OnSubmit");
 		EngineHost.RunSeconds(0.1f);
 		string line = DragoonSave.instance.playerName + ": My ship is stuck";
-		Assert.Equal(new[] { "[FF0000]Tell us about any problem[-][000000]", line, "[FF0000]Thanks, we will reply soon[-]" }, chat.textList.paragraphs);
+		UITextList chat = Get<BugReportController>().textList;
+		Assert.Equal(new[] { "[FF0000]Tell us about any problem[-][000000]", line, "[FF0000]Thanks, we will reply soon[-]" }, chat.paragraphs);
 		Assert.Equal("", input.value);
 		Open("Support");
 		EngineHost.RunSeconds(0.1f);
-		Assert.Equal(new[] { "[FF0000]Tell us about any problem[-][000000]", line }, chat.textList.paragraphs);
+		Assert.Equal(new[] { "[FF0000]Tell us about any problem[-][000000]", line }, chat.paragraphs);
 	}
 
 	[Fact]
 	public void TheProfileShowsTheStatsAndItsSharesAreKeptNotSent () {
-		Build();
+		StartShooterInTown();
 		Open("Profile");
 		Assert.Equal("Name: \n   " + DragoonSave.instance.playerName + "\nLevel\n   1\nXP\n   0/100\nTop score\n   0\nTop distance\n   0 M\n", Shown("Stats"));
 		Tap("ShareFB");
@@ -185,7 +187,7 @@ public class PanelTests : PanelScene {
 
 	[Fact]
 	public void RenamingKeepsTheNickTheServerAccepts () {
-		Build();
+		StartShooterInTown();
 		Open("Rename");
 		UIInput input = Program.Tappable("NameInput").GetComponent<UIInput>();
 		Assert.Equal(DragoonSave.instance.playerName, input.value);
@@ -197,8 +199,9 @@ public class PanelTests : PanelScene {
 
 	[Fact]
 	public void SettingsApplyAndSaveVolumesSensitivityAndLanguageAndTheCloudAndNametagButtonsSetTheirOptions () {
-		Build();
+		StartShooterInTown();
 		Open("Settings");
+		SysSettingPanel settings = Get<SysSettingPanel>();
 		// The player drags the sliders.
 		settings.soundBar.value = 0.2f;
 		settings.musicBar.value = 0.6f;

@@ -54,7 +54,7 @@ public abstract class TestHost : IDisposable {
 
 	/// <summary>
 	/// Builds the shooter's scene 0 and signs a new guest in through the register screen with hero 0..2 (a tap on its
-	/// portrait); returns in the town with the HUD up and the hero landed.
+	/// portrait); returns in the town with the HUD up, the hero landed and the welcome mail that pops up closed.
 	/// </summary>
 	protected static void StartShooterInTown (int hero = 0) {
 		ShooterScene.Build();
@@ -66,8 +66,13 @@ public abstract class TestHost : IDisposable {
 			EngineHost.RunSeconds(1);
 		}
 		Tap("Confirm");
-		EngineHost.RunSeconds(5);
+		EngineHost.RunSeconds(5.5f);
+		Tap("Close");
 	}
+
+	protected static DragoonTown Town { get { return DragoonTown.instance; } }
+	/// <summary>The town's first part with the script T, open or not.</summary>
+	protected static T Get<T> () where T : Component { return Town.gameObject.GetComponentsInChildren<T>(true)[0]; }
 
 	/// <summary>
 	/// Starts the farm again on this device: the scene (and what build adds to the farm) is made anew, SaveData and the

@@ -4,22 +4,22 @@ using UnityEngine;
 using Xunit;
 using ZallaDexLogin;
 
-public class TownTests : TownScene {
+public class TownTests : TestHost {
 	[Fact]
 	public void PetsGoLeftAndRightIntoTheDeckAndTheTownAndOnlyAPetOutsideTheDeckIsReleased () {
-		Build();
+		StartShooterInTown();
 		Account(a => {
 			a["pets"].Add(JSONNode.Parse("{\"id\": 101, \"type\": \"P03_1\", \"level\": 1, \"xp\": 0}"));
 			a["pets"].Add(JSONNode.Parse("{\"id\": 102, \"type\": \"P05_2\", \"level\": 2, \"xp\": 30}"));
 		});
 		JSONNode deck = LocalServer.Player["decks"][0]["pets"];
 		Press("Pets", "PetButton", "Left");
-		Assert.Equal(Text("P03_1") + " (Lv1)\n" + Text("P03_1des"), pets.desLabel.text);
+		Assert.Equal(Text("P03_1") + " (Lv1)\n" + Text("P03_1des"), Get<PetTab>().desLabel.text);
 		Assert.Equal(101, deck[0].AsInt);
-		Assert.True(town.hatchlings[0].gameObject.activeSelf);
+		Assert.True(Town.hatchlings[0].gameObject.activeSelf);
 		Press("PetButton(Clone)", "Right");
 		Assert.Equal(102, deck[1].AsInt);
-		Assert.True(town.hatchlings[1].gameObject.activeSelf);
+		Assert.True(Town.hatchlings[1].gameObject.activeSelf);
 		Assert.Contains("L", Program.Labels());
 		Assert.Contains("R", Program.Labels());
 
@@ -28,7 +28,7 @@ public class TownTests : TownScene {
 		Assert.Null(Program.Tappable("yes"));
 		Press("Right");
 		Assert.Equal(0, deck[1].AsInt);
-		Assert.False(town.hatchlings[1].gameObject.activeSelf);
+		Assert.False(Town.hatchlings[1].gameObject.activeSelf);
 		Press("Release", "yes");
 		Assert.Equal(1, LocalServer.Player["pets"].Count);
 		Assert.Null(Program.Tappable("PetButton(Clone)"));
@@ -36,21 +36,22 @@ public class TownTests : TownScene {
 
 	[Fact]
 	public void EggsHatchARandomPetForATicketFirstThenForCoinsOrGemsAndTooFewGemsSaySo () {
-		Build();
+		StartShooterInTown();
 		Account(a => { a["stats"]["tickC"].AsInt = 1; a["stats"]["coin"].AsInt = 3000; });
 		Press("Eggs");
+		EggBuyButton egg = Get<EggBuyButton>();
 		Assert.Contains(Text("tickC") + "：1", Program.Labels());
 		Press("EggCoin", "yes");
 		Run(1);
 		string type = PlayerProfile.LastPet.type;
 		Assert.Equal(0, LocalServer.Stats["tickC"].AsInt);
 		Assert.Equal(type, (string)LocalServer.Player["pets"][0]["type"]);
-		Assert.Equal("Base.GG02", eggButtons[0].eggAnim.state);
-		Assert.Equal(type, eggButtons[0].petSprite.sprite.name);
+		Assert.Equal("Base.GG02", egg.eggAnim.state);
+		Assert.Equal(type, egg.petSprite.sprite.name);
 		Assert.Equal(1, PlayerProfile.GalleryList[type].AsInt);
 		Assert.Contains(Text("newPet") + "[0000D4]" + Text(type), Program.Labels());
 		Assert.DoesNotContain("Loading...", Program.Labels());
-		Assert.Equal(Text("buy"), eggButtons[0].myLabel.text);
+		Assert.Equal(Text("buy"), egg.myLabel.text);
 
 		Press("EggCoin", "yes");
 		Run(1);
@@ -58,7 +59,7 @@ public class TownTests : TownScene {
 		Run(8);
 		Assert.Equal(500, LocalServer.Stats["coin"].AsInt);
 		Assert.Equal(0, LocalServer.Stats["gem"].AsInt);
-		Assert.Equal(new[] { "500", "0" }, new[] { town.coinLabel.text, town.gemLabel.text });
+		Assert.Equal(new[] { "500", "0" }, new[] { Town.coinLabel.text, Town.gemLabel.text });
 		Assert.Equal(3, LocalServer.Player["pets"].Count);
 		Assert.True(LocalServer.Player["gallery"][type].AsInt >= 1);
 		Press("EggGem");
@@ -68,9 +69,10 @@ public class TownTests : TownScene {
 
 	[Fact]
 	public void TheGalleryUnlocksTheOwnedTypesEachWithItsDescription () {
-		Build();
+		StartShooterInTown();
 		Account(a => { a["gallery"]["P03_1"].AsInt = 1; a["gallery"]["P14_2"].AsInt = 2; });
 		Press("Gallery");
+		GalleryTab gallery = Get<GalleryTab>();
 		Assert.Equal(Color.white, gallery.buttons[6].itemSprite.color);
 		Assert.Equal(Color.white, gallery.buttons[29].itemSprite.color);
 		Assert.Equal(Color.black, gallery.buttons[0].itemSprite.color);
@@ -82,9 +84,10 @@ public class TownTests : TownScene {
 
 	[Fact]
 	public void TrainingBuysStatsAndSkillsWithCoinsUpToTheLevelGateTheCoinsAndTheCap () {
-		Build();
+		StartShooterInTown();
 		Account(a => a["stats"]["coin"].AsInt = 2000);
 		Press("Training");
+		TrainingGround training = Get<TrainingGround>();
 		Assert.Equal("200", training.priceLabel.text);
 		Press("Train", "yes");
 		JSONNode hero = LocalServer.Player["heroes"][0];
@@ -98,7 +101,7 @@ public class TownTests : TownScene {
 		Press("Train", "yes");
 		Assert.Equal(1, hero["skill"][0].AsInt);
 		Assert.Equal(800, LocalServer.Stats["coin"].AsInt);
-		Assert.Equal("800", town.coinLabel.text);
+		Assert.Equal("800", Town.coinLabel.text);
 		Assert.Equal(Text("lowCoin"), training.buyButtonLabel.text);
 
 		Account(a => a["heroes"][0]["skill"][1].AsInt = 12);
@@ -109,8 +112,9 @@ public class TownTests : TownScene {
 
 	[Fact]
 	public void TheTavernCollectsACompletedMissionAndShowsTheNext () {
-		Build();
+		StartShooterInTown();
 		Press("Tavern");
+		Tavern tavern = Get<Tavern>();
 		Assert.Equal(Text("huntImp") + "\n(0/10)", tavern.missionDes.text);
 		Assert.Null(Program.Tappable("Collect"));
 		Account(a => a["achieve"]["imp"].AsInt = 12);
@@ -119,7 +123,7 @@ public class TownTests : TownScene {
 		Press("Collect");
 		Assert.Equal(1200, LocalServer.Stats["coin"].AsInt);
 		Assert.Equal(50, LocalServer.Stats["xp"].AsInt);
-		Assert.Equal("1,200", town.coinLabel.text);
+		Assert.Equal("1,200", Town.coinLabel.text);
 		Assert.Equal(Text("huntGargoyle") + "\n(0/10)", tavern.missionDes.text);
 		Assert.Equal("300", tavern.coin.text);
 		Assert.Null(Program.Tappable("Collect"));
@@ -127,8 +131,9 @@ public class TownTests : TownScene {
 
 	[Fact]
 	public void TheCheckinCollectsOnlyTodayAndTheNextDayMovesTheRowOn () {
-		Build();
+		StartShooterInTown();
 		Press("Checkin");
+		CheckinTab checkin = Get<CheckinTab>();
 		Assert.Equal(Text("checkinCount") + "1", checkin.dayLabel.text);
 		Assert.Equal("b6", checkin.buttons[0].mySprite.spriteName);
 		Press("Day2");
@@ -136,7 +141,7 @@ public class TownTests : TownScene {
 		Assert.Equal(1000, LocalServer.Stats["coin"].AsInt);
 		Press("Day1");
 		Assert.Equal(1500, LocalServer.Stats["coin"].AsInt);
-		Assert.Equal("1,500", town.coinLabel.text);
+		Assert.Equal("1,500", Town.coinLabel.text);
 		Assert.True(checkin.buttons[0].tick.enabled);
 		Press("Day1");
 		Assert.Equal(1500, LocalServer.Stats["coin"].AsInt);
@@ -153,16 +158,17 @@ public class TownTests : TownScene {
 
 	[Fact]
 	public void AnAchievedTrophyCollectsItsRewardOnceAndTheListScrolls () {
-		Build();
+		StartShooterInTown();
 		Account(a => { a["achieve"]["imp"].AsInt = 120; a["achieve"]["gargoyle"].AsInt = 100; });
 		Press("Trophies");
+		TrophyPanel trophies = Get<TrophyPanel>();
 		TrophyButt row = trophies.buttons[0];
 		Assert.Equal(Text("impTrophy"), row.desLabel.text);
 		Assert.False(trophies.buttons[2].collectButton.gameObject.activeSelf);
 		Assert.True(UICamera.Tap(row.collectButton.gameObject));
 		Run();
 		Assert.Equal(2000, LocalServer.Stats["coin"].AsInt);
-		Assert.Equal("2,000", town.coinLabel.text);
+		Assert.Equal("2,000", Town.coinLabel.text);
 		Assert.Equal(Text("collected"), row.collectLabel.text);
 		Assert.False(UICamera.Tap(row.collectButton.gameObject));
 
@@ -183,7 +189,8 @@ public class TownTests : TownScene {
 
 	[Fact]
 	public void TheGuildHiresAHeroForGemsOrChoosesAnOwnedOneAndTheTownShowsIt () {
-		Build();
+		StartShooterInTown();
+		Guild guild = Get<Guild>();
 		Press("Guild");
 		Run(1.5f);
 		Press("GuildHero2");
@@ -199,9 +206,9 @@ public class TownTests : TownScene {
 		Assert.Equal("H002", (string)a["heroes"][1]["type"]);
 		Assert.Equal(a["heroes"][1]["id"].AsInt, a["decks"][0]["hero"].AsInt);
 		Assert.Equal(6, a["stats"]["gem"].AsInt);
-		Assert.Equal("6", town.gemLabel.text);
-		Assert.True(town.chars[1].gameObject.activeSelf);
-		Assert.False(town.chars[0].gameObject.activeSelf);
+		Assert.Equal("6", Town.gemLabel.text);
+		Assert.True(Town.chars[1].gameObject.activeSelf);
+		Assert.False(Town.chars[0].gameObject.activeSelf);
 
 		Press("Guild");
 		Run(1.5f);
@@ -210,7 +217,24 @@ public class TownTests : TownScene {
 		Press("Choose");
 		Run(4);
 		Assert.Equal(1, a["decks"][0]["hero"].AsInt);
-		Assert.True(town.chars[0].gameObject.activeSelf);
+		Assert.True(Town.chars[0].gameObject.activeSelf);
 		Assert.False(guild.gameObject.activeSelf);
+	}
+
+	/// <summary>Changes the account as play elsewhere would, then the client reads it back as it does on signing in.</summary>
+	static void Account (Action<JSONNode> change) {
+		change(LocalServer.Player);
+		LocalServer.Fetch();
+		DragoonSave.UpdateStats(PlayerProfile.playerStats);
+		Town.updateHUD();
+	}
+
+	static void Run (float seconds = 0.5f) { EngineHost.RunSeconds(seconds); }
+	/// <summary>Taps each in turn, half a second apart, as a player does.</summary>
+	static void Press (params string[] names) {
+		foreach (string name in names) {
+			Tap(name);
+			Run();
+		}
 	}
 }
