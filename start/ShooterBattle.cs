@@ -67,7 +67,7 @@ public static partial class ShooterScene {
 		Click(Button("Pause", battle.covers[1].gameObject, "Pause"), battle, "TogglePause");
 		battle.DropFX = Enumerable.Range(0, 6).Select(i => Part<Transform>(root.transform, "dropFX" + i, false).gameObject).ToArray();
 		// Pausing opens the menu; Resume unpauses and closes it.
-		battle.pauseMenu = Obj("PauseMenu", root, false);
+		battle.pauseMenu = Obj("pauseMenu", root, false);
 		Click(Button("Resume", battle.pauseMenu, "Resume"), battle, "TogglePause").AddComponent<OpenPanelButton>();
 		Click(Button("Quit", battle.pauseMenu, "Quit"), battle, "QuitBattle");
 		battle.warningSprite = Part<UISprite>(root.transform, "warning");

@@ -14,7 +14,7 @@ public class BattleTests : TestHost {
 	Dragoon ship;
 
 	/// <summary>Signs a new guest in to the town and opens the battle room.</summary>
-	void Build () {
+	void EnterBattleRoom () {
 		StartShooterInTown();
 		battle = BattleController.instance;
 		report = battle.report;
@@ -33,7 +33,7 @@ public class BattleTests : TestHost {
 
 	[Fact]
 	public void FlightDragsFiresKillsCollectsAndQuits () {
-		Build();
+		EnterBattleRoom();
 		Fly();
 		UICamera.Swipe(null, new Vector2(32f, 0f));
 		Assert.Equal(1.6f, ship.transform.position.x, 3);
@@ -92,7 +92,7 @@ public class BattleTests : TestHost {
 
 	[Fact]
 	public void BossesComeInTurnWithTheirAttacksAndPayWhenKilled () {
-		Build();
+		EnterBattleRoom();
 		Fly();
 		SetField(ship, "invincibleTime", 1e9f);
 		// Jumps of wave pick the next boss: fairy, then whelp (wave <= 15), serpent (<= 35), golem (<= 95), dragon (<= 115).
@@ -130,7 +130,7 @@ public class BattleTests : TestHost {
 	[Fact]
 	public void PetsAttachAndAttackByTheirModeAndTheBombHitsWhatItCovers () {
 		// Pet kinds 13 and 1 attack by "shock" and "fire1".
-		Build();
+		EnterBattleRoom();
 		DeckPets("P13_1", "P01_1");
 		Fly();
 		Assert.Equal(ship.transform, Town.hatchlings[0].transform.parent);
@@ -157,7 +157,7 @@ public class BattleTests : TestHost {
 
 	[Fact]
 	public void TheMapScrollsAndCountsDistanceTheCameraShakesTheTintPulsesAndTheWaterFlows () {
-		Build();
+		EnterBattleRoom();
 		Fly();
 		Transform tile = scroll.GetComponentsInChildren<Transform>().Where(t => t.parent == scroll.transform).OrderBy(t => t.localPosition.y).Last();
 		float y = tile.localPosition.y;
@@ -189,7 +189,7 @@ public class BattleTests : TestHost {
 
 	[Fact]
 	public void StartingABattleSpendsEnergyAndTheChosenItemsOrSaysEnergyIsLow () {
-		Build();
+		EnterBattleRoom();
 		DragoonSave.instance.erg1 = 0;
 		LocalServer.Stats["erg1"].AsInt = 0;
 		Tap("Start");
@@ -216,7 +216,7 @@ public class BattleTests : TestHost {
 
 	[Fact]
 	public void DeathOpensTheReportWhichSendsTheResultAndShowsTheRewards () {
-		Build();
+		EnterBattleRoom();
 		DeckPets("P02_1");
 		SetStatic(typeof(TelroTro.AdsController), "cooldownTimer", -120f);
 		int ads = AppodealAds.Unity.Api.Appodeal.shown.Count;

@@ -38,7 +38,12 @@ public class StartTests : TestHost {
 		Tap("Hero3");
 		EngineHost.RunSeconds(1);
 		Tap("Confirm");
-		EngineHost.RunSeconds(6);
+		// The HUD fades in as the hero flies in; the town's buttons wait for the landing.
+		EngineHost.RunSeconds(3);
+		Assert.Contains("1,000", Program.Labels());
+		Assert.DoesNotContain("Mail", Program.Labels());
+		Assert.Null(Program.Tappable("Mail"));
+		EngineHost.RunSeconds(3);
 		Assert.Equal("H003", PlayerProfile.HeroList[0].type);
 		Assert.True(DragoonTown.instance.chars[2].gameObject.activeSelf);
 		Assert.Equal(1f, DragoonTown.instance.hudSprite.alpha);
