@@ -6,7 +6,7 @@ using static SceneKit;
 /// The battle room (the town's Battle panel: the items for the next battle and Start) and the battle beside the
 /// town: the ships' battle parts, the camera, the backdrop, BattleController with its HUD, pause menu and the closed
 /// report. In a battle the ship follows swipes (the touches nothing else takes go to BattleController); the HUD's
-/// buttons sit on its covers, which are there from the take-off until the report closes.
+/// buttons sit on its covers, which are there from the take-off until the town is back.
 /// </summary>
 public static partial class ShooterScene {
 	static void BuildRoom (DragoonTown town) {
