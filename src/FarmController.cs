@@ -12,6 +12,8 @@ public class FarmController : MonoBehaviour {
 	public GameObject nameTagTemplate, timerTagTemplate;
 	public Camera UiCamera;
 	public UILabel coinLabel, gemLabel, levelLabel, logLabel;
+	// The panel a tapped sheep opens.
+	public GameObject observePanel;
 
 	void Awake() {
 		instance = this;

@@ -22,6 +22,12 @@ public class Sheep : MonoBehaviour {
 		draggable = GetComponent<Draggable>();
 	}
 
+	// A tap on the sheep shows it in the observe panel.
+	void OnClick() {
+		ObservePanel.subject = this;
+		OpenPanelButton.Open(FarmController.instance.observePanel);
+	}
+
 	/// <summary>Hunger falls from 1 at feedtime to 0 after the breed's hunger minutes.</summary>
 	public void hungerUpdate() {
 		float maxHunger = ShephardConfig.SheepCfg[breedName]["hunger"].AsFloat;

@@ -4,8 +4,8 @@ using static SceneKit;
 /// <summary>
 /// The farm's first scene, as Unity's scene loader would make it: the start screen (ShephardInit, the ShephardLogin
 /// buttons, the register panel with ShephardRegister and its name input) and the farm (FarmController and its HUD,
-/// BuildController with its 15 plots, SheepSpawner with its nine feed buttons), which stays inactive until
-/// ShephardInit.StartGame sets it going. Tests build it too.
+/// BuildController with its 15 plots and the panels they open, SheepSpawner with its nine feed buttons, the sheep's
+/// panels: FarmPanels), which stays inactive until ShephardInit.StartGame sets it going. Tests build it too.
 /// </summary>
 public static class FarmScene {
 	public static void Build () {
@@ -63,6 +63,7 @@ public static class FarmScene {
 		}
 		bc.homePanel = panels[0]; bc.buildPanel = panels[1]; bc.genericBuilding = panels[2]; bc.warehouse = panels[3];
 		bc.workshop = panels[4]; bc.breedRoom = panels[5]; bc.altar = panels[6];
+		FarmPanels.Buildings(bc);
 		bc.hammerPrefab = Obj("Hammer", root, false);
 		bc.coinPost = Obj("CoinPost", root, false);
 		bc.gemPost = Obj("GemPost", root, false);
@@ -99,6 +100,7 @@ public static class FarmScene {
 		spawner.famine = Obj("Famine", root, false);
 		spawner.snow = Obj("Snow", root, false);
 		spawner.rain = Obj("Rain", root, false);
+		FarmPanels.SheepPanels(root, fc);
 		return root;
 	}
 }

@@ -7,7 +7,30 @@ using Xunit;
 using ZallaDexLogin;
 
 /// <summary>Land and buildings, the warehouse, the workshop, the altar and the home panel, tapped through as a player does.</summary>
-public class FarmBuildTests : FarmBuildScene {
+public class FarmBuildTests : TestHost {
+	/// <summary>Signs Bob in, lets change alter his account on the server, then starts the farm again on it.</summary>
+	static void StartFarm (Action<JSONNode> change) {
+		RestartFarm();
+		SignInFarm("Guest", "Bob");
+		change(LocalServer.Account);
+		RestartFarm();
+		SignInFarm();
+	}
+
+	/// <summary>Puts a finished building of type and rank on plot n (1-based).</summary>
+	static void Plot (JSONNode account, int n, string type, int rank) {
+		account["buildings"][n - 1] = JSONNode.Parse("{\"id\":" + n + ",\"type\":\"" + type + "\",\"rank\":" + rank + ",\"status\":1}");
+	}
+
+	static string Coins { get { return GameObject.Find("Coins").GetComponent<UILabel>().text; } }
+	static JSONNode Building (int n) { return LocalServer.Account["buildings"][n - 1]; }
+
+	/// <summary>Runs frames until a label shows text (queued messages wait their turn).</summary>
+	static void Sees (string text) {
+		for (int i = 0; i < 900 && !Program.Labels().Contains(text); i++) EngineHost.Step();
+		Assert.Contains(text, Program.Labels());
+	}
+
 	static bool Shown (string start) { return Program.Labels().Exists(l => l.StartsWith(start)); }
 
 	[Fact]

@@ -4,19 +4,15 @@ using SimpleJSON;
 using UnityEngine;
 using Xunit;
 using ZallaDexLogin;
-using static SceneKit;
 
 /// <summary>The farm's sheep jobs (shop, selling, feed, missions, gallery, dragging), each driven as the player would.</summary>
 public class FarmSheepTests : TestHost {
-	static GameObject observe;
-	static GalleryPanel gallery;
-
 	/// <summary>
 	/// Signs Bob in on a fresh farm; with a setup of his account or pets ("AA02001:1" = breed:status, ids 101...), makes
 	/// those changes on the server and starts the farm again.
 	/// </summary>
 	static void Start (Action<JSONNode> setup = null, params string[] pets) {
-		RestartFarm(BuildPanels);
+		RestartFarm();
 		SignInFarm("Guest", "Bob");
 		if (setup == null && pets.Length == 0) return;
 		for (int i = 0; i < pets.Length; i++) {
@@ -24,63 +20,14 @@ public class FarmSheepTests : TestHost {
 			LocalServer.Account["pets"][i] = JSONNode.Parse("{\"id\":" + (101 + i) + ",\"type\":\"" + p[0] + "\",\"gender\":0,\"status\":" + p[1] + "}");
 		}
 		if (setup != null) setup(LocalServer.Account);
-		RestartFarm(BuildPanels);
+		RestartFarm();
 		SignInFarm();
 	}
 
-	/// <summary>This part's panels under the farm's root, as the scene sets them: each inactive with a Close button, most opened by a HUD button.</summary>
-	static void BuildPanels (GameObject farm) {
-		GameObject sold = Panel(farm, "SoldPanel", null);
-		sold.AddComponent<SoldPanel>().priceLabel = Label("Price", sold);
-		observe = Panel(farm, "ObservePanel", null);
-		observe.AddComponent<ObservePanel>().info = Label("Info", observe);
-		Button("Sell", observe).AddComponent<SellSheepButton>().soldPanel = sold;
-		GameObject shop = Panel(farm, "ShopPanel", "Shop");
-		string[] offers = { "Buy400", "Buy1200", "BuyGem" };
-		for (int i = 0; i < 3; i++) {
-			BuySheepButton b = Button(offers[i], shop).AddComponent<BuySheepButton>();
-			b.type = (BuySheepButton.BuySheepEnum)i;
-			b.observePanel = observe;
-			b.mySprite = b.GetComponent<UISprite>();
-			b.myLabel = Label("Label", b.gameObject);
-			b.couponCount = Label("Count", b.gameObject);
-		}
-		Obj("Showcase", shop).AddComponent<RandomSheepSprite>();
-		GameObject missions = Panel(farm, "MissionPanel", "Missions");
-		MissionTab tab = missions.AddComponent<MissionTab>();
-		tab.missionText = Label("MissionText", missions);
-		for (int i = 0; i < 7; i++) {
-			tab.replayButtons[i] = Button(i < 6 ? "Replay" + (i + 1) : "QuestLog", missions);
-			tab.replayButtons[i].AddComponent<ReplayButton>().type = (ReplayEnum)i;
-		}
-		GameObject galleryPanel = Panel(farm, "GalleryPanel", "Gallery");
-		gallery = galleryPanel.AddComponent<GalleryPanel>();
-		gallery.myPanel = Obj("Slots", galleryPanel).AddComponent<UIPanel>();
-		gallery.myPanel.baseClipRegion = new Vector4(0, 0, 480, 480);
-		for (int i = 0; i < 16; i++) {
-			GameObject slot = Button("Slot" + (i + 1), gallery.myPanel.gameObject);
-			slot.transform.localPosition = new Vector3(-180 + 120 * (i % 4), 180 - 120 * (i / 4), 0);
-			slot.AddComponent<SheepSprite>();
-			gallery.sheeps[i] = slot.AddComponent<GallerySheep>();
-		}
-	}
-
-	static GameObject Panel (GameObject farm, string name, string opener) {
-		GameObject panel = Obj(name, farm, false);
-		Button("Close", panel).AddComponent<OpenPanelButton>();
-		if (opener != null) Button(opener, farm).AddComponent<OpenPanelButton>().panel = panel;
-		return panel;
-	}
-
-	/// <summary>Looks at the sheep, as a tap on it in the field would; SellSheepButton sells it.</summary>
-	static void Observe (Sheep sheep) {
-		ObservePanel.subject = sheep;
-		OpenPanelButton.Open(observe);
-	}
-
+	/// <summary>Taps the sheep in the field: the observe panel opens on it, and its Sell button sells it.</summary>
 	static void Sell (Sheep sheep) {
-		Observe(sheep);
-		EngineHost.RunFrames(1);
+		Assert.True(UICamera.Tap(sheep.gameObject));
+		EngineHost.Step();
 		Confirm("Sell");
 	}
 
@@ -170,7 +117,7 @@ public class FarmSheepTests : TestHost {
 		Assert.Null(Program.Tappable("Slot2"));
 		Tap("Slot1");
 		Assert.Equal("Meadow Sheep\nSold: 3", UITooltip.shownText);
-		gallery.SetPanel(1); // the 2-star tab (its radio control is not in src)
+		Tap("Star2");
 		EngineHost.RunSeconds(0.5f);
 		Assert.Equal(Color.black, GameObject.Find("AA02001(Clone)").GetComponent<SpriteRenderer>().color);
 		Assert.Null(GameObject.Find("AA01001(Clone)"));

@@ -70,15 +70,14 @@ public abstract class TestHost : IDisposable {
 	}
 
 	/// <summary>
-	/// Starts the farm again on this device: the scene (and what build adds to the farm) is made anew, SaveData and the
-	/// warehouse's size start empty; PlayerPrefs and the server stay.
+	/// Starts the farm again on this device: the scene is made anew, SaveData and the warehouse's size start empty;
+	/// PlayerPrefs and the server stay.
 	/// </summary>
-	protected static void RestartFarm (Action<GameObject> build = null) {
+	protected static void RestartFarm () {
 		EngineHost.Reset();
 		SetStatic(typeof(SaveData), "_instance", null);
 		Warehouse.sizeChecked = false;
 		FarmScene.Build();
-		if (build != null) build(ShephardInit.instance.farm);
 		EngineHost.RunSeconds(0.5f);
 	}
 

@@ -1,44 +1,26 @@
 using System;
-using SimpleJSON;
 using UnityEngine;
-using Xunit;
-using ZallaDexLogin;
 using static SceneKit;
 
 /// <summary>
-/// The farm with the panels its plots open (home, build, building, warehouse, workshop, altar), their parts set as the scene
-/// sets them; buttons call their panel's handler as NGUI's onClick does (ClickEvent).
+/// The farm's panels in scene 0, their parts set as the scene sets them: the panels a plot opens (home, build, building,
+/// warehouse, workshop, altar) and the sheep's (observe, sold, the shop, missions and gallery that the HUD buttons Shop,
+/// Missions and Gallery open). Buttons wired to a panel's method in the inspector call it through ClickEvent.
 /// </summary>
-public abstract class FarmBuildScene : TestHost {
+public static class FarmPanels {
 	static readonly Color[] Rarity = { Color.white, Color.green, Color.blue, Color.red, Color.yellow, Color.white };
 
-	/// <summary>Signs Bob in, lets change alter his account on the server, then starts the farm again on it and builds the panels.</summary>
-	protected static void StartFarm (Action<JSONNode> change) {
-		RestartFarm();
-		SignInFarm("Guest", "Bob");
-		change(LocalServer.Account);
-		RestartFarm();
-		SignInFarm();
-		BuildPanels();
+	/// <summary>The scripts and parts of the panels that BuildController opens (the breed room keeps its label and Close).</summary>
+	public static void Buildings (BuildController bc) {
+		HomePanel(bc.homePanel);
+		BuildPanel(bc.buildPanel);
+		BuildingPanel(bc.genericBuilding);
+		Warehouse w = WarehousePanel(bc.warehouse);
+		WorkshopPanel(bc.workshop, w.itemTemplate);
+		AltarPanel(bc.altar);
 	}
 
-	/// <summary>Puts a finished building of type and rank on plot n (1-based).</summary>
-	protected static void Plot (JSONNode account, int n, string type, int rank) {
-		account["buildings"][n - 1] = JSONNode.Parse("{\"id\":" + n + ",\"type\":\"" + type + "\",\"rank\":" + rank + ",\"status\":1}");
-	}
-
-	protected static string Coins { get { return GameObject.Find("Coins").GetComponent<UILabel>().text; } }
-	protected static JSONNode Building (int n) { return LocalServer.Account["buildings"][n - 1]; }
-
-	/// <summary>Runs frames until a label shows text (queued messages wait their turn).</summary>
-	protected static void Sees (string text) {
-		for (int i = 0; i < 900 && !Program.Labels().Contains(text); i++) EngineHost.Step();
-		Assert.Contains(text, Program.Labels());
-	}
-
-	static void BuildPanels () {
-		BuildController bc = BuildController.instance;
-		GameObject p = bc.homePanel;
+	static void HomePanel (GameObject p) {
 		ShepherdProfile home = p.AddComponent<ShepherdProfile>();
 		home.playerStats = Label("PlayerStats", p);
 		home.farmStats = Label("FarmStats", p);
@@ -53,16 +35,18 @@ public abstract class FarmBuildScene : TestHost {
 		Click(Button("ShareFB", p), home, "shareFB");
 		Click(Button("ShareG", p), home, "shareG");
 		Click(Button("Invite", p), home, "reqFB");
+	}
 
-		p = bc.buildPanel;
+	static void BuildPanel (GameObject p) {
 		BuyBuildingTab tab = p.AddComponent<BuyBuildingTab>();
 		tab.priceLabel = Label("Price", p);
 		tab.timeLabel = Label("Time", p);
 		tab.itemDescription = Label("Description", p);
 		for (int i = 2; i <= 11; i++) Button("BD" + i.ToString("00"), p).AddComponent<BuyBuildingButt>().type = "BD" + i.ToString("00");
 		Click(Button("Buy", p), tab, "confirmBuy");
+	}
 
-		p = bc.genericBuilding;
+	static void BuildingPanel (GameObject p) {
 		GenericBuildingPanel g = p.AddComponent<GenericBuildingPanel>();
 		g.buildingSprite = new UISprite[10];
 		for (int i = 0; i < 10; i++) g.buildingSprite[i] = Obj("Sprite" + i, p).AddComponent<UISprite>();
@@ -77,9 +61,10 @@ public abstract class FarmBuildScene : TestHost {
 		g.enterButton = Click(Button("Enter", p), g, "Enter");
 		g.sheepbarnButton = Click(Button("Barn", p), g, "EnterBarn");
 		g.breedButton = Button("Breed", p);
+	}
 
-		// Item templates: product art (wool, milk, fine wool, yarn, cheese, other) whose colours are the rarities E..A.
-		p = bc.warehouse;
+	// Item templates: product art (wool, milk, fine wool, yarn, cheese, other) whose colours are the rarities E..A.
+	static Warehouse WarehousePanel (GameObject p) {
 		Warehouse w = p.AddComponent<Warehouse>();
 		GameObject art = Obj("Templates", p, false);
 		string[] names = { "wool", "milk", "fineWool", "yarn", "cheese", "other" };
@@ -97,10 +82,12 @@ public abstract class FarmBuildScene : TestHost {
 		w.next = Click(Button("Next", p), w, "PageDown");
 		Click(Button("Sell", p), w, "Sell");
 		Click(Button("Upgrade", p), w, "Upgrade");
+		return w;
+	}
 
-		p = bc.workshop;
+	static void WorkshopPanel (GameObject p, UISprite[] itemTemplate) {
 		Workshop ws = p.AddComponent<Workshop>();
-		Array.Copy(w.itemTemplate, ws.itemTemplate, 5);
+		Array.Copy(itemTemplate, ws.itemTemplate, 5);
 		for (int i = 0; i < 5; i++) {
 			WorkshopProduct product = ws.products[i] = Button("Product" + (i + 1), p).AddComponent<WorkshopProduct>();
 			product.mySprite = product.GetComponent<UISprite>();
@@ -119,8 +106,9 @@ public abstract class FarmBuildScene : TestHost {
 		ws.collectbuttons = Obj("Collecting", p);
 		Click(Button("Collect", ws.collectbuttons), ws, "Collect");
 		Click(Button("Upgrade", p), ws, "Upgrade");
+	}
 
-		p = bc.altar;
+	static void AltarPanel (GameObject p) {
 		Altar altar = p.AddComponent<Altar>();
 		altar.noRam = Label("NoRam", p);
 		altar.noRam.text = "No ram to offer";
@@ -131,5 +119,63 @@ public abstract class FarmBuildScene : TestHost {
 		altar.observePanel = Obj("Observe", p, false);
 		Click(Button("Sacrifice", p), altar, "Collect");
 		Click(Button("Upgrade", p), altar, "Upgrade");
+	}
+
+	/// <summary>
+	/// The sheep's panels under the farm's root, each inactive with a Close button: observe (a tapped sheep opens it) with
+	/// Sell and the sold panel, and the shop, missions and gallery that the HUD's Shop, Missions and Gallery open.
+	/// </summary>
+	public static void SheepPanels (GameObject farm, FarmController fc) {
+		GameObject hud = fc.gameObject;
+		GameObject sold = Panel(farm, hud, "SoldPanel", null);
+		sold.AddComponent<SoldPanel>().priceLabel = Label("Price", sold);
+		GameObject observe = fc.observePanel = Panel(farm, hud, "ObservePanel", null);
+		observe.AddComponent<ObservePanel>().info = Label("Info", observe);
+		Button("Sell", observe).AddComponent<SellSheepButton>().soldPanel = sold;
+		GameObject shop = Panel(farm, hud, "ShopPanel", "Shop");
+		string[] offers = { "Buy400", "Buy1200", "BuyGem" };
+		for (int i = 0; i < 3; i++) {
+			BuySheepButton b = Button(offers[i], shop).AddComponent<BuySheepButton>();
+			b.type = (BuySheepButton.BuySheepEnum)i;
+			b.observePanel = observe;
+			b.mySprite = b.GetComponent<UISprite>();
+			b.myLabel = Label("Label", b.gameObject);
+			b.couponCount = Label("Count", b.gameObject);
+		}
+		Obj("Showcase", shop).AddComponent<RandomSheepSprite>();
+		GameObject missions = Panel(farm, hud, "MissionPanel", "Missions");
+		MissionTab tab = missions.AddComponent<MissionTab>();
+		tab.missionText = Label("MissionText", missions);
+		for (int i = 0; i < 7; i++) {
+			tab.replayButtons[i] = Button(i < 6 ? "Replay" + (i + 1) : "QuestLog", missions);
+			tab.replayButtons[i].AddComponent<ReplayButton>().type = (ReplayEnum)i;
+		}
+		Gallery(Panel(farm, hud, "GalleryPanel", "Gallery"));
+	}
+
+	// 16 slots in a clipped scroll view, and the star tabs (a radio control) that switch its star level.
+	static void Gallery (GameObject p) {
+		GalleryPanel gallery = p.AddComponent<GalleryPanel>();
+		gallery.myPanel = Obj("Slots", p).AddComponent<UIPanel>();
+		gallery.myPanel.baseClipRegion = new Vector4(0, 0, 480, 480);
+		for (int i = 0; i < 16; i++) {
+			GameObject slot = Button("Slot" + (i + 1), gallery.myPanel.gameObject);
+			slot.transform.localPosition = new Vector3(-180 + 120 * (i % 4), 180 - 120 * (i / 4), 0);
+			slot.AddComponent<SheepSprite>();
+			gallery.sheeps[i] = slot.AddComponent<GallerySheep>();
+		}
+		for (int i = 0; i < 5; i++) {
+			RadioButton star = Button("Star" + (i + 1), p).AddComponent<RadioButton>();
+			star.panel = gallery;
+			star.index = i;
+		}
+	}
+
+	// An inactive panel under the farm's root with a Close button; opener names the HUD button that opens it.
+	static GameObject Panel (GameObject farm, GameObject hud, string name, string opener) {
+		GameObject panel = Obj(name, farm, false);
+		Button("Close", panel, "Close").AddComponent<OpenPanelButton>();
+		if (opener != null) Button(opener, hud).AddComponent<OpenPanelButton>().panel = panel;
+		return panel;
 	}
 }
