@@ -64,10 +64,11 @@ public static class FarmScene {
 		bc.homePanel = panels[0]; bc.buildPanel = panels[1]; bc.genericBuilding = panels[2]; bc.warehouse = panels[3];
 		bc.workshop = panels[4]; bc.breedRoom = panels[5]; bc.altar = panels[6];
 		FarmPanels.Buildings(bc);
-		bc.hammerPrefab = Obj("Hammer", root, false);
-		bc.coinPost = Obj("CoinPost", root, false);
-		bc.gemPost = Obj("GemPost", root, false);
-		bc.donePost = Obj("DonePost", root, false);
+		// Prefabs, active as prefab assets are: a copy's NameTagLabel removes the plot's timer label with it.
+		bc.hammerPrefab = Obj("Hammer", root);
+		bc.coinPost = Obj("CoinPost", root);
+		bc.gemPost = Obj("GemPost", root);
+		bc.donePost = Obj("DonePost", root);
 		bc.landNew = new Sprite { name = "landNew" };
 		bc.landEmpt = new Sprite { name = "landEmpt" };
 		bc.underConst = new Sprite { name = "underConst" };
