@@ -4,8 +4,9 @@ using static SceneKit;
 /// <summary>
 /// The farm's first scene, as Unity's scene loader would make it: the start screen (ShephardInit, the ShephardLogin
 /// buttons, the register panel with ShephardRegister and its name input) and the farm (FarmController and its HUD,
-/// BuildController with its 15 plots and the panels they open, SheepSpawner with its nine feed buttons, the sheep's
-/// panels: FarmPanels), which stays inactive until ShephardInit.StartGame sets it going. Tests build it too.
+/// BuildController with its 15 plots, SheepSpawner with its nine feed buttons, and FarmPanels: the panels the plots open,
+/// the sheep's panels and the HUD buttons that open them), which stays inactive until ShephardInit.StartGame sets it
+/// going. Tests build it too.
 /// </summary>
 public static class FarmScene {
 	public static void Build () {
