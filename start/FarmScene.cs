@@ -4,8 +4,9 @@ using static SceneKit;
 /// <summary>
 /// The farm's first scene, as Unity's scene loader would make it: the start screen (ShephardInit, the ShephardLogin
 /// buttons, the register panel with ShephardRegister and its name input) and the farm (FarmController and its HUD,
-/// BuildController with its 15 plots, SheepSpawner with its nine feed buttons), which stays inactive until
-/// ShephardInit.StartGame sets it going. Tests build it too.
+/// BuildController with its 15 plots, SheepSpawner with its nine feed buttons, and FarmPanels: the panels the plots open,
+/// the sheep's panels and the HUD buttons that open them), which stays inactive until ShephardInit.StartGame sets it
+/// going. Tests build it too.
 /// </summary>
 public static class FarmScene {
 	public static void Build () {
@@ -63,10 +64,12 @@ public static class FarmScene {
 		}
 		bc.homePanel = panels[0]; bc.buildPanel = panels[1]; bc.genericBuilding = panels[2]; bc.warehouse = panels[3];
 		bc.workshop = panels[4]; bc.breedRoom = panels[5]; bc.altar = panels[6];
-		bc.hammerPrefab = Obj("Hammer", root, false);
-		bc.coinPost = Obj("CoinPost", root, false);
-		bc.gemPost = Obj("GemPost", root, false);
-		bc.donePost = Obj("DonePost", root, false);
+		FarmPanels.Buildings(bc);
+		// Prefabs, active as prefab assets are: a copy's NameTagLabel removes the plot's timer label with it.
+		bc.hammerPrefab = Obj("Hammer", root);
+		bc.coinPost = Obj("CoinPost", root);
+		bc.gemPost = Obj("GemPost", root);
+		bc.donePost = Obj("DonePost", root);
 		bc.landNew = new Sprite { name = "landNew" };
 		bc.landEmpt = new Sprite { name = "landEmpt" };
 		bc.underConst = new Sprite { name = "underConst" };
@@ -99,6 +102,7 @@ public static class FarmScene {
 		spawner.famine = Obj("Famine", root, false);
 		spawner.snow = Obj("Snow", root, false);
 		spawner.rain = Obj("Rain", root, false);
+		FarmPanels.SheepPanels(root, fc);
 		return root;
 	}
 }
