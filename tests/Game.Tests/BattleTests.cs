@@ -83,10 +83,12 @@ public class BattleTests : TestHost {
 		Tap("Quit");
 		Tap("no");
 		Assert.True(ship.gameObject.activeSelf);
+		ship.PowerUp(Drop.DropEnum.powerUp3);
 		Tap("Quit");
 		Assert.Equal(Text("confirmQuit"), GameObject.Find("ConfirmationWindow").GetComponent<UILabel>().text);
 		Tap("yes");
 		Assert.False(ship.gameObject.activeSelf);
+		Assert.Equal(new[] { 0f, 1f }, new[] { scroll.speedModifier, ship.anim.speed });
 		Assert.True(report.gameObject.activeSelf);
 	}
 

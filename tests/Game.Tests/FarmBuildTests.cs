@@ -162,7 +162,7 @@ public class FarmBuildTests : TestHost {
 
 	[Fact]
 	public void TheWorkshopMakesTenCollectsThemAndMakesAllThatIsLeft () {
-		StartFarm(a => { Plot(a, 2, "BD08", 1); Plot(a, 3, "BD02", 1); a["items"]["W001E"].AsInt = 12; });
+		StartFarm(a => { Plot(a, 2, "BD08", 1); Plot(a, 3, "BD02", 1); Plot(a, 4, "BD08", 1); a["items"]["W001E"].AsInt = 12; a["items"]["W001A"].AsInt = 1; });
 		Tap("Plot2");
 		Assert.Contains("Spinning Mill", Program.Labels());
 		Tap("Product1");
@@ -185,6 +185,15 @@ public class FarmBuildTests : TestHost {
 		Assert.Equal(2, Building(2)["task"].AsInt);
 		Assert.True(PlayerProfile.ItemList["W001E"] == null);
 		Assert.Equal("400", Coins);
+
+		// An idle workshop after a busy one counts nothing down; a product with no recipe is not made.
+		Tap("Close");
+		Tap("Plot4");
+		EngineHost.RunSeconds(1.1f);
+		Assert.DoesNotContain("Production complete", Program.Labels());
+		Tap("Product5");
+		Tap("MakeOne");
+		Assert.Null(GameObject.Find("ConfirmationWindow"));
 	}
 
 	[Fact]

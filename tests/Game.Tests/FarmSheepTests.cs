@@ -106,6 +106,10 @@ public class FarmSheepTests : TestHost {
 		Tap("Replay1");
 		Tap("yes");
 		while (Dialog != "Welcome to your farm, shepherd!") Tap("close");
+		SaveData.instance.currentMission = ShepherdMissionEnum.sellYarn5;
+		Tap("QuestLog");
+		Tap("yes");
+		while (Dialog != "New mission: Product mission") Tap("close");
 	}
 
 	[Fact]

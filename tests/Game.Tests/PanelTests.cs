@@ -195,6 +195,9 @@ public class PanelTests : TestHost {
 		Confirm("RenameOK");
 		Assert.Equal(new[] { "Rin", "Rin" }, new[] { DragoonSave.instance.playerName, (string)LocalServer.Player["nick"] });
 		Assert.Null(Program.Tappable("RenameOK"));
+		SetStatic(typeof(DragoonSave), "_instance", null);
+		DragoonSave.load();
+		Assert.Equal("Rin", DragoonSave.instance.playerName);
 	}
 
 	[Fact]
