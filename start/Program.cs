@@ -85,32 +85,24 @@ public static class Program {
 		return null;
 	}
 
-	/// <summary>The active objects with an enabled collider: what a player can tap.</summary>
+	/// <summary>The active objects with an enabled collider that are seen: what a player can tap.</summary>
 	public static List<GameObject> Tappables () {
 		List<GameObject> found = new List<GameObject>();
-		foreach (Collider c in UnityEngine.Object.FindObjectsOfType<Collider>()) if (c.enabled && !found.Contains(c.gameObject)) found.Add(c.gameObject);
+		foreach (Collider c in UnityEngine.Object.FindObjectsOfType<Collider>()) if (c.enabled && UICamera.IsVisible(c.gameObject) && !found.Contains(c.gameObject)) found.Add(c.gameObject);
 		return found;
 	}
 
-	/// <summary>The texts of the active labels that show something and are not faded out.</summary>
+	/// <summary>The texts of the active, enabled labels that show something and are seen.</summary>
 	public static List<string> Labels () {
 		List<string> found = new List<string>();
-		foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>()) if (!string.IsNullOrEmpty(l.text) && Seen(l.transform)) found.Add(l.text);
+		foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>()) if (l.enabled && !string.IsNullOrEmpty(l.text) && UICamera.IsVisible(l.gameObject)) found.Add(l.text);
 		return found;
-	}
-
-	// NGUI multiplies a widget's alpha by its parents': under a widget at alpha 0 nothing is seen.
-	static bool Seen (Transform t) {
-		for (; t != null; t = t.parent) {
-			UIWidget w = t.GetComponent<UIWidget>();
-			if (w != null && w.alpha <= 0) return false;
-		}
-		return true;
 	}
 
 	static void Print () {
 		Console.WriteLine("labels: " + string.Join(" | ", Labels()).Replace("\n", " / "));
 		if (AndroidDialog.current != null) Console.WriteLine("dialog: " + AndroidDialog.current.title);
+		if (UITooltip.shownText != null) Console.WriteLine("tooltip: " + UITooltip.shownText.Replace("\n", " / "));
 		List<string> names = Tappables().ConvertAll(go => go.name);
 		Console.WriteLine("tap: " + string.Join(", ", names));
 	}

@@ -34,10 +34,19 @@ public static class UICamera {
 		return true;
 	}
 
-	// A touch reaches an active object with an enabled collider, as NGUI's raycast would, and presses it at the screen's centre.
+	/// <summary>Whether go is seen: NGUI multiplies a widget's alpha by its parents', and its raycast passes over what is not seen.</summary>
+	public static bool IsVisible (GameObject go) {
+		for (Transform t = go.transform; t != null; t = t.parent) {
+			UIWidget w = t.GetComponent<UIWidget>();
+			if (w != null && w.alpha <= 0) return false;
+		}
+		return true;
+	}
+
+	// A touch reaches an active, seen object with an enabled collider, as NGUI's raycast would, and presses it at the screen's centre.
 	static GameObject Press (GameObject go) {
 		Collider c = go == null ? null : go.GetComponent<Collider>();
-		GameObject target = go == null ? fallThrough : go.activeInHierarchy && c != null && c.enabled ? go : null;
+		GameObject target = go == null ? fallThrough : go.activeInHierarchy && c != null && c.enabled && IsVisible(go) ? go : null;
 		if (target == null) return null;
 		lastTouchPosition = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
 		Send(target, "OnPress", true);
