@@ -9,16 +9,10 @@ using ZallaDexLogin;
 using static SceneKit;
 
 public class PanelTests : TestHost {
-	/// <summary>Taps the town button that opens the panel; its buttons wake up on the next frame.</summary>
-	static void Open (string panel) {
-		Tap(panel);
-		EngineHost.Step();
-	}
-
 	[Fact]
 	public void GemsBuyCoinsAtTheServersRate () {
 		StartShooterInTown();
-		Open("CoinShop");
+		Tap("CoinShop");
 		Tap("Coins50");
 		Confirm("BuyCoins");
 		Assert.Equal(new[] { "1,000", "10" }, new[] { Town.coinLabel.text, Town.gemLabel.text });
@@ -31,7 +25,7 @@ public class PanelTests : TestHost {
 	[Fact]
 	public void AGemPackIsGrantedOnlyWhenTheStoreReportsItPaid () {
 		StartShooterInTown();
-		Open("GemShop");
+		Tap("GemShop");
 		Assert.Contains("$0.99", Program.Labels());
 		Tap("Gems300");
 		Assert.Contains("$19.99", Program.Labels());
@@ -48,7 +42,7 @@ public class PanelTests : TestHost {
 	[Fact]
 	public void TheItemShopSellsAtTheServersPricesAndTurnsItsButtonOffWhenThePlayerRunsShort () {
 		StartShooterInTown();
-		Open("ItemShop");
+		Tap("ItemShop");
 		Assert.Equal(new[] { "600", "0", "Buy" }, new[] { "price", "owned", "buttonLabel" }.Select(Shown));
 		Confirm("Buy");
 		Assert.Equal(new[] { "600", "1", "Low coins" }, new[] { "price", "owned", "buttonLabel" }.Select(Shown));
@@ -72,7 +66,7 @@ public class PanelTests : TestHost {
 		// The account as the next sign-in loads it.
 		LocalServer.Fetch();
 		DragoonSave.UpdateStats(PlayerProfile.playerStats);
-		Open("Battle");
+		Tap("Battle");
 		Tap("CONSUM008C");
 		Confirm("Use");
 		Assert.Equal("5 / 5", Town.ergLabel.text);
@@ -91,7 +85,7 @@ public class PanelTests : TestHost {
 	[Fact]
 	public void MailIsReadItsGemsCollectedAndDeletingTheLastOneLeavesTheEmptyList () {
 		StartShooterInTown();
-		Open("Mail");
+		Tap("Mail");
 		MailController mailList = Get<MailController>();
 		Assert.Equal("Welcome", Shown("Subject"));
 		Assert.True(mailList.buttonTemplate.GetComponent<MailButton>().readLabel.enabled);
@@ -122,7 +116,7 @@ public class PanelTests : TestHost {
 			LocalServer.Accounts["9" + i] = JSONNode.Parse("{\"pid\": \"9" + i + "\", \"nick\": \"Rival" + i + "\", \"stats\": {\"playerLvl\": " + (i + 1) + ", \"score\": " + i * 100 + ", \"distance\": " + i * 10 + "}}");
 		Town.GetLeaderboard();
 		EngineHost.RunSeconds(0.1f);
-		Open("Ranking");
+		Tap("Ranking");
 		LeaderBoardController ranking = Get<LeaderBoardController>();
 		Assert.Equal(new[] { "Level ranking", "No.13", "Lv1" }, new[] { ranking.boardName.text, ranking.myRank.text, ranking.myScore.text });
 		Assert.Equal(new[] { "[000000]No.8[-]", "[000000]Rival5[-]", "[000000]6[-]" }, Row(0));
@@ -143,7 +137,7 @@ public class PanelTests : TestHost {
 		Assert.False(ranking.rows[1].gameObject.activeSelf);
 
 		// Opened again, its default button presses the nearby board.
-		Open("Ranking");
+		Tap("Ranking");
 		Assert.Equal("[000000]No.8[-]", Row(0)[0]);
 		Assert.Equal(Color.white, Program.Tappable("friend").GetComponent<UISprite>().color);
 	}
@@ -156,7 +150,7 @@ public class PanelTests : TestHost {
 	[Fact]
 	public void TheSupportChatKeepsTheThreadOnTheServer () {
 		StartShooterInTown();
-		Open("Support");
+		Tap("Support");
 		EngineHost.RunSeconds(0.1f);
 		UIInput input = Program.Tappable("ChatInput").GetComponent<UIInput>();
 		input.value = "[b]My ship is stuck[/b]";
@@ -167,7 +161,7 @@ public class PanelTests : TestHost {
 		UITextList chat = Get<BugReportController>().textList;
 		Assert.Equal(new[] { "[FF0000]Tell us about any problem[-][000000]", line, "[FF0000]Thanks, we will reply soon[-]" }, chat.paragraphs);
 		Assert.Equal("", input.value);
-		Open("Support");
+		Tap("Support");
 		EngineHost.RunSeconds(0.1f);
 		Assert.Equal(new[] { "[FF0000]Tell us about any problem[-][000000]", line }, chat.paragraphs);
 	}
@@ -175,7 +169,7 @@ public class PanelTests : TestHost {
 	[Fact]
 	public void TheProfileShowsTheStatsAndItsSharesAreKeptNotSent () {
 		StartShooterInTown();
-		Open("Profile");
+		Tap("Profile");
 		Assert.Equal("Name: \n   " + DragoonSave.instance.playerName + "\nLevel\n   1\nXP\n   0/100\nTop score\n   0\nTop distance\n   0 M\n", Shown("Stats"));
 		Tap("ShareFB");
 		Tap("ShareGoogle");
@@ -188,7 +182,7 @@ public class PanelTests : TestHost {
 	[Fact]
 	public void RenamingKeepsTheNickTheServerAccepts () {
 		StartShooterInTown();
-		Open("Rename");
+		Tap("Rename");
 		UIInput input = Program.Tappable("NameInput").GetComponent<UIInput>();
 		Assert.Equal(DragoonSave.instance.playerName, input.value);
 		input.value = "  Rin ";
@@ -203,7 +197,7 @@ public class PanelTests : TestHost {
 	[Fact]
 	public void SettingsApplyAndSaveVolumesSensitivityAndLanguageAndTheCloudAndNametagButtonsSetTheirOptions () {
 		StartShooterInTown();
-		Open("Settings");
+		Tap("Settings");
 		SysSettingPanel settings = Get<SysSettingPanel>();
 		// The player drags the sliders.
 		settings.soundBar.value = 0.2f;
