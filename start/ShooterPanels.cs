@@ -110,9 +110,10 @@ public static partial class ShooterScene {
 
 		SysSettingPanel settings = Panel<SysSettingPanel>(town, "Settings");
 		Transform options = settings.transform;
-		settings.soundBar = Part<UISlider>(options, "Sound");
-		settings.musicBar = Part<UISlider>(options, "Music");
-		settings.senseBar = Part<UISlider>(options, "Sensitivity");
+		// The volume and sensitivity sliders follow a swipe along them.
+		settings.soundBar = Button("Sound", options.gameObject).AddComponent<UISlider>();
+		settings.musicBar = Button("Music", options.gameObject).AddComponent<UISlider>();
+		settings.senseBar = Button("Sensitivity", options.gameObject).AddComponent<UISlider>();
 		string[] langs = { "zh-tw", "jp", "en" };
 		for (int i = 0; i < 3; i++) {
 			LanguageButton l = Button(langs[i], options.gameObject).AddComponent<LanguageButton>();

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's input field, slider, scroll bar, button and text list: values only, no drawing.
+// Stand-in for NGUI's input field, slider, scroll bar, button and text list: values only, no drawing; a slider follows a drag.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -19,6 +19,11 @@ public class UIInput : MonoBehaviour {
 
 public class UISlider : MonoBehaviour {
 	public float value;
+
+	// A drag along the bar moves its thumb: the bar is 200 px long, from 0 on the left to 1 on the right.
+	void OnDrag (Vector2 delta) {
+		value = Mathf.Clamp01(value + delta.x / 200f);
+	}
 }
 
 public class UIScrollBar : UISlider {

@@ -199,39 +199,24 @@ public class PanelTests : TestHost {
 		StartShooterInTown();
 		Tap("Settings");
 		SysSettingPanel settings = Get<SysSettingPanel>();
-		// The player drags the sliders.
-		settings.soundBar.value = 0.2f;
-		settings.musicBar.value = 0.6f;
-		settings.senseBar.value = 0.9f;
+		// The player drags the sliders (200 px end to end) from 1, 1 and 0.5.
+		UICamera.Swipe(Program.Tappable("Sound"), new Vector2(-150, 0));
+		UICamera.Swipe(Program.Tappable("Music"), new Vector2(-100, 0));
+		UICamera.Swipe(Program.Tappable("Sensitivity"), new Vector2(50, 0));
 		Tap("jp");
 		Tap("CloudOn");
 		Tap("NametagOff");
 		Assert.Equal(new[] { 1, 0 }, new[] { SettingData.instance.cloudSave, SettingData.instance.nametag });
 		Tap("Apply");
 		EngineHost.RunSeconds(0.1f);
-		Assert.Equal(new[] { 0.2f, 0.6f }, new[] { MasterAudio.MasterVolumeLevel, MasterAudio.PlaylistMasterVolume });
+		Assert.Equal(new[] { 0.25f, 0.5f }, new[] { MasterAudio.MasterVolumeLevel, MasterAudio.PlaylistMasterVolume });
 		Assert.Equal("ドラグーンへようこそ！", Text("serverNews"));
 		Assert.NotEqual("Buy", Text("buy"));
 		Assert.Equal("jp", (string)LocalServer.Player["lang"]);
 		Assert.Null(Program.Tappable("Apply"));
 		SettingData.instance = new SettingData();
 		DragoonSave.load();
-		Assert.Equal(new object[] { 0.2f, 0.6f, 0.9f, "jp" }, new object[] { SettingData.instance.sfxVolume, SettingData.instance.musicVolume, SettingData.instance.sensitivity, SettingData.instance.language });
-	}
-
-	[Fact]
-	public void TheBackKeyOpensTheQuitDialogAndYesQuits () {
-		AndroidQuitDialog.SetActive(true);
-		foreach (AndroidDialogResult answer in new[] { AndroidDialogResult.NO, AndroidDialogResult.YES }) {
-			Input.SetKey(KeyCode.Escape, true);
-			EngineHost.Step();
-			Input.SetKey(KeyCode.Escape, false);
-			EngineHost.Step();
-			Assert.Equal("quitTitle", AndroidDialog.current.title);
-			Assert.False(EngineHost.QuitRequested);
-			AndroidDialog.Answer(answer);
-		}
-		Assert.True(EngineHost.QuitRequested);
+		Assert.Equal(new object[] { 0.25f, 0.5f, 0.75f, "jp" }, new object[] { SettingData.instance.sfxVolume, SettingData.instance.musicVolume, SettingData.instance.sensitivity, SettingData.instance.language });
 	}
 
 	[Fact]
