@@ -5,8 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// The host: builds a game's first scene, runs the engine loop on the commands read from standard input (tap NAME,
-/// type NAME TEXT, swipe NAME DX DY, back, answer yes|no, wait SECONDS, quit) and prints, after each, the active labels, the
-/// native dialog's title when one is up, and the tappable objects.
+/// type NAME TEXT, swipe NAME DX DY, back, answer yes|no, wait SECONDS, quit) and prints, after each, the labels on screen,
+/// the native dialog's title or the tooltip when one is up, and the tappable objects.
 /// </summary>
 public static class Program {
 	static int Main (string[] args) {
