@@ -353,6 +353,11 @@ public class SheepSpawner : MBehaviour {
 						PlayerProfile.PetList[i].status = 1; // adult
 						FarmController.LogTab((string)SaveData.instance.sheepJSON[PlayerProfile.PetList[i].id.ToString()]["sheepName"] + TextLocalization.Language.text("growUp"));
 						ShepherdMission.AddGrow();
+						// The first lamb grown up ends the tutorial's wait (stage 1) and asks for a sale.
+						if(SaveData.instance.tutorialStage == 1){
+							SaveData.SetTutorialStage(2);
+							ShepherdTutorial.instance.Load(2);
+						}
 					}
 					
 					PlayerProfile.petQuery(new PetQuery(PetAction.updateStatus, PlayerProfile.PetList[i].id, PlayerProfile.PetList[i].status), OnSheepUpdate);

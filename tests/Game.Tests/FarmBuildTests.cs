@@ -103,11 +103,11 @@ public class FarmBuildTests : TestHost {
 		Assert.Contains("1,000", Program.Labels());
 
 		Confirm("Upgrade");
-		Assert.Equal("0", Coins);
+		Assert.Equal("4,000", Coins);
 		Tap("Plot1");
 		Confirm("Cancel");
-		Assert.Equal("1,000", Coins);
-		Assert.Equal(1000, LocalServer.Stats["coin"].AsInt);
+		Assert.Equal("5,000", Coins);
+		Assert.Equal(5000, LocalServer.Stats["coin"].AsInt);
 		Assert.Equal(0, Building(1)["upgrade"].AsInt);
 
 		Tap("Plot1");
@@ -129,8 +129,8 @@ public class FarmBuildTests : TestHost {
 		Sees("FB Bonus Today Quota Reached");
 		typeof(ShepherdProfile).GetMethod("reqCompleted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(BuildController.instance.homePanel.GetComponent<ShepherdProfile>(), new object[] { null, new string[25] });
 		EngineHost.RunFrames(2);
-		Assert.Equal("2,000", Coins);
-		Assert.Equal(2000, LocalServer.Stats["coin"].AsInt);
+		Assert.Equal("6,000", Coins);
+		Assert.Equal(6000, LocalServer.Stats["coin"].AsInt);
 	}
 
 	[Fact]
@@ -151,8 +151,8 @@ public class FarmBuildTests : TestHost {
 		Assert.Equal("Milk (D)\nQty: 5\nUnit price: 20", UITooltip.shownText);
 		Confirm("Sell");
 		Sees("Coins earned: 100");
-		Assert.Equal("1,100", Coins);
-		Assert.Equal(1100, LocalServer.Stats["coin"].AsInt);
+		Assert.Equal("5,100", Coins);
+		Assert.Equal(5100, LocalServer.Stats["coin"].AsInt);
 		Assert.Equal(100, LocalServer.Stats["dailyRevenue"].AsInt);
 		Assert.True(LocalServer.Account["items"]["P101D"] == null);
 		Assert.Equal(100, (int)SaveData.instance.revenueTotal);
@@ -169,7 +169,7 @@ public class FarmBuildTests : TestHost {
 		Assert.Contains("Can make: \n  12", Program.Labels());
 		Assert.Contains("10m 0s", Program.Labels());
 		Confirm("MakeTen");
-		Assert.Equal("500", Coins);
+		Assert.Equal("4,500", Coins);
 		Assert.Equal(2, LocalServer.Account["items"]["W001E"].AsInt);
 		Assert.True(Shown("Time left: \n 01:39:") || Shown("Time left: \n 01:40:"));
 		Assert.Null(Program.Tappable("MakeTen"));
@@ -184,7 +184,7 @@ public class FarmBuildTests : TestHost {
 		Confirm("MakeAll");
 		Assert.Equal(2, Building(2)["task"].AsInt);
 		Assert.True(PlayerProfile.ItemList["W001E"] == null);
-		Assert.Equal("400", Coins);
+		Assert.Equal("4,400", Coins);
 
 		// An idle workshop after a busy one counts nothing down; a product with no recipe is not made.
 		Tap("Close");

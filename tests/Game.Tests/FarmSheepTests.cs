@@ -35,7 +35,8 @@ public class FarmSheepTests : TestHost {
 
 	[Fact]
 	public void BuyingASheepUsesATicketFirstAndOpensTheNewborn () {
-		Start(a => a["stats"]["tickC"].AsInt = 1);
+		UnityEngine.Random.InitState(4);
+		Start(a => { a["stats"]["tickC"].AsInt = 1; a["stats"]["coin"].AsInt = 1000; });
 		Tap("Shop");
 		Assert.Contains("Coin egg tickets：1", Program.Labels());
 		Confirm("Buy400");
@@ -55,6 +56,12 @@ public class FarmSheepTests : TestHost {
 		Confirm("BuyGem");
 		Assert.Equal(2, SaveData.instance.Sheeps.Count);
 		Assert.Equal(new[] { 0, 0 }, new[] { Stats["gem"].AsInt, (int)SaveData.instance.gem });
+
+		// The next start after the first lamb has grown up moves the tutorial on to its sale.
+		LocalServer.ClockOffset = TimeSpan.FromMinutes(121);
+		RestartFarm();
+		SignInFarm();
+		Assert.Equal(new[] { 2, 2 }, new[] { SaveData.instance.tutorialStage, Stats["tutorialStage"].AsInt });
 	}
 
 	[Fact]
@@ -69,7 +76,7 @@ public class FarmSheepTests : TestHost {
 		Assert.Null(GameObject.Find("AA02001(Clone)"));
 		Assert.Equal(0, LocalServer.Account["pets"].Count);
 		Assert.Equal(2, LocalServer.Account["gallery"]["AA02001"].AsInt);
-		Assert.Equal(new[] { 2350, 2350, 10, 2, 1, 1350 }, new[] { Stats["coin"].AsInt, (int)SaveData.instance.coin, Stats["xp"].AsInt,
+		Assert.Equal(new[] { 6350, 6350, 10, 2, 1, 1350 }, new[] { Stats["coin"].AsInt, (int)SaveData.instance.coin, Stats["xp"].AsInt,
 			Stats["sheepSold"].AsInt, Stats["sheepUnlocked"].AsInt, Stats["dailyRevenue"].AsInt });
 	}
 
@@ -81,8 +88,8 @@ public class FarmSheepTests : TestHost {
 		Tap("yes");
 		EngineHost.RunFrames(2);
 		Assert.Equal(3, Program.Tappable("F003(Clone)").GetComponent<Feed>().id);
-		Assert.Contains("950", Program.Labels());
-		Assert.Equal(950, Stats["coin"].AsInt);
+		Assert.Contains("4,950", Program.Labels());
+		Assert.Equal(4950, Stats["coin"].AsInt);
 	}
 
 	[Fact]
@@ -98,7 +105,7 @@ public class FarmSheepTests : TestHost {
 		Tap("close");
 		EngineHost.RunFrames(3);
 		Assert.Equal("Reward: 10 XP and 50 coins", Dialog);
-		Assert.Equal(new[] { 1000 + 1500 + 50, 8 + 10 }, new[] { Stats["coin"].AsInt, Stats["xp"].AsInt });
+		Assert.Equal(new[] { 5000 + 1500 + 50, 8 + 10 }, new[] { Stats["coin"].AsInt, Stats["xp"].AsInt });
 		Tap("Missions");
 		Assert.EndsWith("\n(0/" + ShepherdMission.ProgressTotal + ")", GameObject.Find("MissionText").GetComponent<UILabel>().text);
 

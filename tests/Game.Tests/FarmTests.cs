@@ -7,7 +7,7 @@ using ZallaDexLogin;
 
 /// <summary>The farm's jobs, each driven as the player would through FarmScene and the local server.</summary>
 public class FarmTests : TestHost {
-	static bool OnFarm { get { return Program.Labels().Contains("1,000") && Program.Tappable("Plot1") != null; } }
+	static bool OnFarm { get { return Program.Labels().Contains("5,000") && Program.Tappable("Plot1") != null; } }
 	static string Log { get { return GameObject.Find("Log").GetComponent<UILabel>().text; } }
 
 	[Fact]

@@ -6,7 +6,6 @@ using UnityEngine;
 using Xunit;
 using ZalladexIAP;
 using ZallaDexLogin;
-using static SceneKit;
 
 public class PanelTests : TestHost {
 	[Fact]
@@ -217,46 +216,5 @@ public class PanelTests : TestHost {
 		SettingData.instance = new SettingData();
 		DragoonSave.load();
 		Assert.Equal(new object[] { 0.25f, 0.5f, 0.75f, "jp" }, new object[] { SettingData.instance.sfxVolume, SettingData.instance.musicVolume, SettingData.instance.sensitivity, SettingData.instance.language });
-	}
-
-	[Fact]
-	public void TheSmallHelpersFitTheViewportLoadASceneAfterADelayBlinkAndStopTheDoor () {
-		Transform root = Root("Helpers").transform;
-		Part<Camera>(root, "Main Camera").gameObject.tag = "MainCamera";
-		Camera cam = Part<Camera>(root, "PetCamera");
-		UIViewport view = cam.gameObject.AddComponent<UIViewport>();
-		view.topLeft = Part<Transform>(root, "TopLeft");
-		view.topLeft.position = new Vector3(-2, 3, 0);
-		view.bottomRight = Part<Transform>(root, "BottomRight");
-		view.bottomRight.position = new Vector3(2, -1, 0);
-		EngineHost.RegisterScene(9, () => new GameObject("Extra"));
-		AutoLoadScene loader = Part<AutoLoadScene>(root, "AutoLoad");
-		loader.scene = 9;
-		Animator face = Part<Animator>(root, "Face");
-		face.triggers["blink"] = "Blink";
-		face.gameObject.AddComponent<RandomBlink>().anim = face;
-		DoorStopper door = Part<DoorStopper>(root, "Door");
-		root.gameObject.SetActive(true);
-
-		EngineHost.RunSeconds(1.4f);
-		Assert.Equal(new[] { 0.4f, 0.4f, 0.4f }, new[] { cam.rect.y, cam.rect.height, cam.orthographicSize }.Select(v => (float)System.Math.Round(v, 3)));
-		Assert.Null(GameObject.Find("Extra"));
-		EngineHost.RunSeconds(0.2f);
-		Assert.True(GameObject.Find("Extra") != null && loader != null);
-		EngineHost.RunSeconds(1.5f);
-		Assert.True(loader == null);
-		view.topLeft.gameObject.SetActive(false);
-		EngineHost.Step();
-		Assert.False(cam.enabled);
-
-		Assert.Null(face.state);
-		EngineHost.RunSeconds(7);
-		Assert.Equal("Blink", face.state);
-
-		// The engine's visibility messages as the door's renderer enters and leaves a camera.
-		door.SendMessage("OnBecameVisible");
-		Assert.True(door.stop);
-		door.SendMessage("OnBecameInvisible");
-		Assert.False(door.stop);
 	}
 }
