@@ -58,6 +58,8 @@ public static class Program {
 			UIInput input = w.Length > 2 ? Array.Find(UnityEngine.Object.FindObjectsOfType<UIInput>(), i => i.name == w[1]) : null;
 			if (input == null) return "usage: type NAME TEXT (an active input field)";
 			input.value = string.Join(" ", w, 2, w.Length - 2);
+			// Then the keyboard's return key: the input's On Submit list (the support chat sends its line).
+			input.SendMessage("OnSubmit", null, SendMessageOptions.DontRequireReceiver);
 			return null;
 		case "swipe":
 			float dx, dy;

@@ -152,9 +152,7 @@ public class PanelTests : TestHost {
 		Tap("Support");
 		EngineHost.RunSeconds(0.1f);
 		UIInput input = Program.Tappable("ChatInput").GetComponent<UIInput>();
-		input.value = "[b]My ship is stuck[/b]";
-		// The keyboard's return key: the input's On Submit list calls BugReportInput.OnSubmit.
-		input.SendMessage("OnSubmit");
+		Program.Run("type", "ChatInput", "[b]My", "ship", "is", "stuck[/b]");
 		EngineHost.RunSeconds(0.1f);
 		string line = DragoonSave.instance.playerName + ": My ship is stuck";
 		UITextList chat = Get<BugReportController>().textList;
