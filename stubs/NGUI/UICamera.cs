@@ -49,6 +49,8 @@ public static class UICamera {
 		GameObject target = go == null ? fallThrough : go.activeInHierarchy && c != null && c.enabled && IsVisible(go) ? go : null;
 		if (target == null) return null;
 		lastTouchPosition = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
+		// A new touch ends the tooltip that an earlier one brought up.
+		UITooltip.Hide();
 		Send(target, "OnPress", true);
 		return target;
 	}

@@ -132,6 +132,8 @@ public class FarmSheepTests : TestHost {
 		EngineHost.RunSeconds(0.5f);
 		Assert.Equal(Color.black, GameObject.Find("AA02001(Clone)").GetComponent<SpriteRenderer>().color);
 		Assert.Null(GameObject.Find("AA01001(Clone)"));
+		Tap("Slot1");
+		Assert.Null(UITooltip.shownText);
 
 		Tap("Shop");
 		Transform showcase = GameObject.Find("Showcase").transform;
