@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// The host: builds a game's first scene, runs the engine loop on the commands read from standard input (tap NAME,
-/// type NAME TEXT, swipe NAME DX DY, back, answer yes|no, wait SECONDS, quit) and prints, after each, the labels on screen,
+/// type NAME TEXT, swipe NAME DX DY, back, answer yes|no, network off|on, focus off|on, wait SECONDS, quit) and prints, after each, the labels on screen,
 /// the native dialog's title or the tooltip when one is up, and the tappable objects.
 /// </summary>
 public static class Program {
@@ -17,6 +17,10 @@ public static class Program {
 			Console.Error.WriteLine("usage: dotnet run --project start -- shooter|farm");
 			return 1;
 		}
+		// The device's language is the machine's locale.
+		string lang = Environment.GetEnvironmentVariable("LANG") ?? "";
+		Application.systemLanguage = lang.StartsWith("ja") ? SystemLanguage.Japanese : lang.StartsWith("zh_TW") ? SystemLanguage.ChineseTraditional
+			: lang.StartsWith("zh") ? SystemLanguage.ChineseSimplified : SystemLanguage.English;
 		build();
 		EngineHost.Step();
 		Print();
@@ -54,6 +58,16 @@ public static class Program {
 			if (w.Length < 2 || (w[1] != "yes" && w[1] != "no") || AndroidDialog.current == null) return "usage: answer yes|no (while a native dialog is up)";
 			AndroidDialog.Answer(w[1] == "yes" ? AndroidDialogResult.YES : AndroidDialogResult.NO);
 			return null;
+		case "network":
+			if (w.Length < 2 || (w[1] != "off" && w[1] != "on")) return "usage: network off|on";
+			Application.internetReachability = w[1] == "on" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+			return null;
+		case "focus":
+			// The player leaves the app (off) or comes back to it (on); then one frame passes.
+			if (w.Length < 2 || (w[1] != "off" && w[1] != "on")) return "usage: focus off|on";
+			EngineHost.SendToAll("OnApplicationFocus", w[1] == "on");
+			EngineHost.Step();
+			return null;
 		case "type":
 			UIInput input = w.Length > 2 ? Array.Find(UnityEngine.Object.FindObjectsOfType<UIInput>(), i => i.name == w[1]) : null;
 			if (input == null) return "usage: type NAME TEXT (an active input field)";
@@ -70,7 +84,7 @@ public static class Program {
 			UICamera.Swipe(go, new Vector2(dx, dy));
 			return null;
 		}
-		return "commands: tap NAME, type NAME TEXT, swipe NAME DX DY, back, answer yes|no, wait SECONDS, quit";
+		return "commands: tap NAME, type NAME TEXT, swipe NAME DX DY, back, answer yes|no, network off|on, focus off|on, wait SECONDS, quit";
 	}
 
 	/// <summary>Taps the tappable object called name, then lets one frame pass, as no screen takes two taps in one frame.</summary>

@@ -89,6 +89,11 @@ namespace UnityEngine {
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) Step(); }
 		public static void RunSeconds(float seconds) { RunFrames((int)Math.Ceiling(seconds * 60f - 1e-4)); }
 
+		/// <summary>Sends the message with its argument to every active script, as Unity sends OnApplicationFocus.</summary>
+		public static void SendToAll(string message, object arg) {
+			foreach (MonoBehaviour mb in behaviours.ToArray()) if (Live(mb)) mb.Call(message, arg, true);
+		}
+
 		/// <summary>Runs the action at the start of the next frame.</summary>
 		public static void Schedule(Action action) { scheduled.Add(action); }
 

@@ -83,7 +83,7 @@ public class StartTests : TestHost {
 	[Fact]
 	public void OfflineTheGuestLoginShowsTheOfflineAlertAndAFailedStartHidesTheLoadingOverlay () {
 		DragoonSave.instance.playerName = "Rin";
-		Application.internetReachability = NetworkReachability.NotReachable;
+		Program.Run("network", "off");
 		ShooterScene.Build();
 		EngineHost.RunSeconds(2);
 		Tap("Guest");
@@ -92,7 +92,7 @@ public class StartTests : TestHost {
 		// Restarted while still offline, the server time does not load; back online, the sign-in goes through but the start fails.
 		Tap("Retry");
 		EngineHost.RunSeconds(2);
-		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Program.Run("network", "on");
 		Tap("Guest");
 		EngineHost.RunSeconds(1);
 		Assert.Contains("Cannot reach the server", Program.Labels());
@@ -128,8 +128,10 @@ public class StartTests : TestHost {
 		EngineHost.RunSeconds(1.1f);
 		Assert.InRange(before - TimeSpan.ParseExact(DragoonTown.instance.ergTimerLabel.text, @"mm\:ss", null).TotalSeconds, 119, 122);
 		LocalServer.ClockOffset = TimeSpan.FromMinutes(9);
-		EngineHost.RunSeconds(1.1f);
+		// The tick that shows the point back counts to the next one.
+		for (int i = 0; i < 70 && !Program.Labels().Contains("3 / 5"); i++) EngineHost.Step();
 		Assert.Contains("3 / 5", Program.Labels());
+		Assert.InRange(TimeSpan.ParseExact(DragoonTown.instance.ergTimerLabel.text, @"mm\:ss", null).TotalSeconds, 340, 370);
 		LocalServer.ClockOffset = TimeSpan.FromHours(1);
 		EngineHost.RunSeconds(1.1f);
 		Assert.Contains("5 / 5", Program.Labels());
@@ -139,9 +141,12 @@ public class StartTests : TestHost {
 	[Fact]
 	public void ComingBackAfterFifteenMinutesAndRestartShowTheStartScreenAgain () {
 		StartShooterInTown();
-		DragoonTown.instance.SendMessage("OnApplicationFocus", false);
+		Program.Run("focus", "off");
+		Program.Run("focus", "on");
+		Assert.Contains("1,000", Program.Labels());
+		Program.Run("focus", "off");
 		typeof(DragoonTown).GetField("suspendTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(DragoonTown.instance, DateTime.Now.AddMinutes(-16));
-		DragoonTown.instance.SendMessage("OnApplicationFocus", true);
+		Program.Run("focus", "on");
 		EngineHost.RunSeconds(2);
 		Assert.Contains("ID 100001", Program.Labels());
 		Assert.DoesNotContain("1,000", Program.Labels());
