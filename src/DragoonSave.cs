@@ -183,6 +183,8 @@ public class DragoonSave
 		data["music"].AsFloat = SettingData.instance.musicVolume;
 		data["sensitivity"].AsFloat = SettingData.instance.sensitivity;
 		data["lang"] = SettingData.instance.language;
+		data["cloudSave"].AsInt = SettingData.instance.cloudSave;
+		data["nametag"].AsInt = SettingData.instance.nametag;
 		
 		data["hash"] = EncryptionHash.Md5Sum(instance.playerID+instance.playerName+instance.coin.ToString()+instance.gem.ToString());
 		
@@ -357,6 +359,9 @@ public class DragoonSave
 			SettingData.instance.musicVolume = data["music"].AsFloat;
 			SettingData.instance.language = data["lang"];
 			SettingData.instance.sensitivity = data["sensitivity"].AsFloat;
+			SettingData.instance.cloudSave = data["cloudSave"].AsInt;
+			if(data["nametag"] != null)
+				SettingData.instance.nametag = data["nametag"].AsInt;
 			instance.tutorialStage = data["tutorialStage"].AsInt;
 			instance.saveJSON = data;
 		}

@@ -139,8 +139,8 @@ public class DragoonTown : MonoBehaviour
         timer += Time.deltaTime;
         if(timer < 1f) return;
         timer = 0;
-        ergTimerLabel.text = TextLocalization.Language.shortTimer(DragoonSave.instance.erg1Next);
         int erg = DragoonSave.instance.erg1;
+        ergTimerLabel.text = TextLocalization.Language.shortTimer(DragoonSave.instance.erg1Next);
         ergLabel.text = erg + " / " + DragoonSave.instance.erg1max;
         if (erg >= DragoonSave.instance.erg1max) {
             ergTimerLabel.text = string.Empty;

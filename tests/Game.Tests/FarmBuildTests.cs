@@ -97,7 +97,7 @@ public class FarmBuildTests : TestHost {
 		Tap("Plot1");
 		EngineHost.RunSeconds(0.5f);
 		Assert.True(Program.Labels().Exists(l => l.Contains("4,321")));
-		Assert.True(Program.Labels().Exists(l => l.Contains("Curly Sheep")));
+		Assert.True(Program.Labels().Exists(l => l.Contains("Curly Sheep\n\nStar rank: 2")));
 		Assert.NotNull(GameObject.Find("AA02001(Clone)"));
 		Assert.Contains("Home, rank 1", Program.Labels());
 		Assert.Contains("1,000", Program.Labels());
@@ -123,6 +123,7 @@ public class FarmBuildTests : TestHost {
 		Tap("ShareFB");
 		Tap("ShareG");
 		Assert.Equal(new[] { "fb", "google" }, PlayerProfile.Shared.Select(s => s[0]));
+		Assert.Equal("Come and play with me!", PlayerProfile.Shared[0][2]);
 		Assert.Contains("4,321", PlayerProfile.Shared[1][2]);
 		// Invites find no friends here; the SDK's answer for 25 friends pays 20 of them.
 		Tap("Invite");
@@ -177,7 +178,7 @@ public class FarmBuildTests : TestHost {
 		LocalServer.ClockOffset = TimeSpan.FromMinutes(100);
 		Sees("Production complete");
 		Tap("Collect");
-		Sees("You got: Fine wool (E)");
+		Sees("You got: Yarn (E)");
 		Assert.Equal(10, PlayerProfile.ItemList["W002E"].AsInt);
 		Assert.Equal(10, LocalServer.Account["items"]["W002E"].AsInt);
 

@@ -214,5 +214,6 @@ public class PanelTests : TestHost {
 		SettingData.instance = new SettingData();
 		DragoonSave.load();
 		Assert.Equal(new object[] { 0.25f, 0.5f, 0.75f, "jp" }, new object[] { SettingData.instance.sfxVolume, SettingData.instance.musicVolume, SettingData.instance.sensitivity, SettingData.instance.language });
+		Assert.Equal(new[] { 1, 0 }, new[] { SettingData.instance.cloudSave, SettingData.instance.nametag });
 	}
 }
