@@ -175,6 +175,9 @@ public class DragoonInit : MonoBehaviour {
 			offlineAlert.SetActive(true);
 		}else{
 			DragoonSave.UpdateStats(ZallaDexLogin.PlayerProfile.playerStats);
+			DragoonSave.CloudLoad();
+			while(DragoonSave.cloudLoading)
+				yield return null;
 			LoadLevel ();
 		}
 	}

@@ -191,6 +191,7 @@ public class DragoonSave
 		try
 		{
 		PlayerPrefs.SetString("data",StringCipher.Encrypt(data.ToString()));
+		PlayerProfile.uploadSave(data.ToString(),instance.OnCloudSaveComplete);
 		}
 		catch(Exception e)
 		{

@@ -17,6 +17,8 @@ public static class Program {
 			Console.Error.WriteLine("usage: dotnet run --project start -- shooter|farm");
 			return 1;
 		}
+		// Each game is its own app with its own storage: .gamedata/shooter or .gamedata/farm.
+		Application.persistentDataPath = System.IO.Path.Combine(System.IO.Directory.GetCurrentDirectory(), ".gamedata", args[0]);
 		// The device's language is the machine's locale.
 		string lang = Environment.GetEnvironmentVariable("LANG") ?? "";
 		Application.systemLanguage = lang.StartsWith("ja") ? SystemLanguage.Japanese : lang.StartsWith("zh_TW") ? SystemLanguage.ChineseTraditional

@@ -122,7 +122,9 @@ public static partial class ShooterScene {
 		}
 		Click(Button("Apply", options.gameObject), settings, "applySettings");
 		Button("CloudOn", options.gameObject).AddComponent<CloudButton>().on = true;
+		Button("CloudOff", options.gameObject).AddComponent<CloudButton>();
 		Button("NametagOff", options.gameObject).AddComponent<NametagOptionButt>();
+		Button("NametagOn", options.gameObject).AddComponent<NametagOptionButt>().on = 1;
 
 		PetTab pets = Panel<PetTab>(town, "Pets");
 		GameObject p = pets.gameObject;

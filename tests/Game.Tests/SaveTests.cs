@@ -3,6 +3,7 @@ using SimpleJSON;
 using Spine;
 using UnityEngine;
 using Xunit;
+using ZallaDexLogin;
 
 public class SaveTests : TestHost {
 	[Fact]
@@ -32,6 +33,36 @@ public class SaveTests : TestHost {
 		scale.Apply(skeleton, 0, 1.5f, null, 1);
 		Assert.Equal(2.5f, skeleton.bones[0].scaleX, 3);
 		Assert.Equal(1.75f, skeleton.bones[0].scaleY, 3);
+	}
+
+	[Fact]
+	public void TheShootersSaveGoesToTheServerAndSignInLoadsItBackOnlyWhileTheCloudSaveIsOn () {
+		// The server's copy gets another language than the device's own save; then the game starts again and signs in.
+		void RestartWithCloudLanguage (string lang) {
+			LocalServer.Player["save"] = System.Text.RegularExpressions.Regex.Replace(LocalServer.Player["save"], "\"lang\":\"[a-z-]+\"", "\"lang\":\"" + lang + "\"");
+			SetStatic(typeof(DragoonSave), "_instance", null);
+			SystemSettings.SettingData.instance = new SystemSettings.SettingData();
+			Application.LoadLevel(0);
+			EngineHost.RunSeconds(2);
+			Tap("Guest");
+			EngineHost.RunSeconds(6);
+			Tap("Close");
+		}
+		StartShooterInTown();
+		Tap("Settings");
+		Tap("CloudOn");
+		Tap("Apply");
+		EngineHost.RunSeconds(0.1f);
+		Assert.Equal(1, JSONNode.Parse(LocalServer.Player["save"])["cloudSave"].AsInt);
+		RestartWithCloudLanguage("jp");
+		Assert.Equal("購入", Text("buy"));
+		Tap("Settings");
+		Tap("en");
+		Tap("CloudOff");
+		Tap("Apply");
+		EngineHost.RunSeconds(0.1f);
+		RestartWithCloudLanguage("zh-tw");
+		Assert.Equal("Buy", Text("buy"));
 	}
 
 	[Fact]
