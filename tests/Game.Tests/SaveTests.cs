@@ -42,10 +42,7 @@ public class SaveTests : TestHost {
 			LocalServer.Player["save"] = System.Text.RegularExpressions.Regex.Replace(LocalServer.Player["save"], "\"lang\":\"[a-z-]+\"", "\"lang\":\"" + lang + "\"");
 			SetStatic(typeof(DragoonSave), "_instance", null);
 			SystemSettings.SettingData.instance = new SystemSettings.SettingData();
-			Application.LoadLevel(0);
-			EngineHost.RunSeconds(2);
-			Tap("Guest");
-			EngineHost.RunSeconds(6);
+			SignInShooterAgain();
 			Tap("Close");
 		}
 		StartShooterInTown();

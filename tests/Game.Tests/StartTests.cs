@@ -54,19 +54,13 @@ public class StartTests : TestHost {
 	public void AReturningPlayerSignsBackInAndFacebookAndGoogleSignInReachTheTownToo () {
 		StartShooterInTown(1);
 		LocalServer.GainXP(150);
-		Application.LoadLevel(0);
-		EngineHost.RunSeconds(2);
-		Tap("Guest");
-		EngineHost.RunSeconds(6);
+		SignInShooterAgain();
 		Assert.Equal("100001", DragoonSave.instance.playerID);
 		Assert.True(DragoonTown.instance.chars[1].gameObject.activeSelf);
 		Assert.Equal(2, (int)DragoonSave.instance.level);
 		Assert.Equal(0.25f, DragoonTown.instance.xpBar.fillAmount, 2);
 
-		Application.LoadLevel(0);
-		EngineHost.RunSeconds(2);
-		Tap("Facebook");
-		EngineHost.RunSeconds(6);
+		SignInShooterAgain("Facebook");
 		Assert.Equal("100002", DragoonSave.instance.playerID);
 		Assert.StartsWith("FB", DragoonSave.instance.fbID);
 		Assert.Contains("5 / 5", Program.Labels());
@@ -117,10 +111,7 @@ public class StartTests : TestHost {
 		// Left by a battle nine minutes ago: one point back on the server.
 		LocalServer.Stats["erg1"].AsInt = 1;
 		LocalServer.Stats["ergTime1"] = LocalServer.Now.AddMinutes(-9).ToString("yyyy-MM-dd HH:mm:ss");
-		Application.LoadLevel(0);
-		EngineHost.RunSeconds(2);
-		Tap("Guest");
-		EngineHost.RunSeconds(6);
+		SignInShooterAgain();
 		Assert.Contains("2 / 5", Program.Labels());
 		double before = TimeSpan.ParseExact(DragoonTown.instance.ergTimerLabel.text, @"mm\:ss", null).TotalSeconds;
 		Assert.InRange(before, 410, 420);

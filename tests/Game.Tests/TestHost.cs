@@ -70,6 +70,14 @@ public abstract class TestHost : IDisposable {
 		Tap("Close");
 	}
 
+	/// <summary>Starts the shooter's scene 0 again and signs in with the button; a known player is back in the town.</summary>
+	protected static void SignInShooterAgain (string button = "Guest") {
+		Application.LoadLevel(0);
+		EngineHost.RunSeconds(2);
+		Tap(button);
+		EngineHost.RunSeconds(6);
+	}
+
 	protected static DragoonTown Town { get { return DragoonTown.instance; } }
 	/// <summary>The town's first part with the script T, open or not.</summary>
 	protected static T Get<T> () where T : Component { return Town.gameObject.GetComponentsInChildren<T>(true)[0]; }
