@@ -23,6 +23,8 @@ public class BuildController : MonoBehaviour
 	public Building[] buildings = new Building[15];
 	
 	int lastOpen = -1;
+	// Gems of the speed-up sent to the server, paid in OnUpgradeComplete once it has finished the building.
+	int speedGems;
 	public int LastOpen
 	{
 		get {return lastOpen;}
@@ -238,8 +240,8 @@ public class BuildController : MonoBehaviour
 		}
 		else
 		{
-			// Gems are taken before the server answers and are not returned if the query fails.
-			SaveData.pay(new ItemCost(InGameCurrency.gem,gemCost));
+			// Gems are taken only once the server has finished the building.
+			speedGems = gemCost;
 			Loading.Show();
 			PlayerProfile.buildQuery(new BuildQuery(ZallaDexLogin.BuildAction.complete,bID(lastOpen),gemCost), OnUpgradeComplete);
 		}
@@ -262,7 +264,7 @@ public class BuildController : MonoBehaviour
 		}
 		else
 		{
-			SaveData.pay(new ItemCost(InGameCurrency.gem,gemCost));
+			speedGems = gemCost;
 			Loading.Show();
 			PlayerProfile.buildQuery(new BuildQuery(ZallaDexLogin.BuildAction.complete,bID(lastOpen),gemCost), OnUpgradeComplete);
 		}
@@ -271,8 +273,11 @@ public class BuildController : MonoBehaviour
 	void OnUpgradeComplete(string error, string message)
 	{
 		Loading.Hide();
+		int gems = speedGems;
+		speedGems = 0;
 		if (error!=null)
 			return;
+		SaveData.pay(new ItemCost(InGameCurrency.gem,gems));
 		UpdateBuilding(lastOpen);
 		buildings[lastOpen].ReleaseTimer();
 		if (buildings[lastOpen].effect!=null)

@@ -53,7 +53,12 @@ public class FarmBuildTests : TestHost {
 		Assert.Equal(1200, LocalServer.Stats["coin"].AsInt);
 		Assert.True(Shown("00:04:"));
 
-		// Tapping it before its time offers to finish with gems: one per started 10 minutes.
+		// Tapping it before its time offers to finish with gems: one per started 10 minutes, taken only when the server
+		// has finished it (not while the device is offline).
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Confirm("Plot4");
+		Assert.Equal(10, (int)SaveData.instance.gem);
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Confirm("Plot4");
 		Sees("Building complete!");
 		Assert.Equal(9, LocalServer.Stats["gem"].AsInt);
