@@ -26,9 +26,9 @@ public class Warehouse : MonoBehaviour
         get
         {
             if (!sizeChecked) { UpdateSize(); }
-            // A player with no warehouse counts as full. Otherwise the warehouse is full only when
-            // there are more stacks than slots.
-            return (maxSlot == 0 || stacks.Count > maxSlot);
+            // A player with no warehouse counts as full. Otherwise the warehouse is full once every
+            // slot holds a stack.
+            return (maxSlot == 0 || stacks.Count >= maxSlot);
         }
     }
 
@@ -265,14 +265,14 @@ public class Warehouse : MonoBehaviour
             {
                 int q = ZallaDexLogin.PlayerProfile.ItemList[i].AsInt;
                 // Quantities are split into full stacks plus a remainder. For example, 45 with a
-                // cap of 20 becomes 20, 20 and 5. A quantity that is an exact multiple ends with a
-                // zero-quantity stack.
+                // cap of 20 becomes 20, 20 and 5. An item owned zero times takes no stack.
                 while (q > maxStack)
                 {
                     stacks.Add(new Stack(ZallaDexLogin.PlayerProfile.ItemList.getKeyAt(i), maxStack));
                     q -= maxStack;
                 }
-                stacks.Add(new Stack(ZallaDexLogin.PlayerProfile.ItemList.getKeyAt(i), q));
+                if (q > 0)
+                    stacks.Add(new Stack(ZallaDexLogin.PlayerProfile.ItemList.getKeyAt(i), q));
             }
         }
 

@@ -262,8 +262,8 @@ public class Workshop : MonoBehaviour
 
     void Make(int qty)
     {
-        // Warehouse capacity is checked before cost. Production is blocked only when the stack
-        // count already exceeds the slots.
+        // Warehouse capacity is checked before cost. Production is blocked once every slot holds
+        // a stack.
         if (Warehouse.isFull)
         {
             TextEffect.PlayAndForget(TextLocalization.Language.text("warehouseFull"), 120, new Vector3(0.5f * Screen.width, 0.8f * Screen.height), new TextEffectPackage(new TextColorTween(new Color(1, 1, 1, 0), new Color(1, 0.2f, 0.2f, 1), 3.8f), new TextScaleTween(0.3f, 1f, 3.8f), new TextPositionTween(new Vector3(0, 50), Vector3.zero, 3.8f)), 0.7f, new TextEffectPackage(new TextColorTween(new Color(1, 0.2f, 0.2f, 1), new Color(1, 0.5f, 0.5f, 0), 3)));

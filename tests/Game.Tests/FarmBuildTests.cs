@@ -141,15 +141,17 @@ public class FarmBuildTests : TestHost {
 
 	[Fact]
 	public void TheWarehouseShowsItsPalletsAndSellsAStack () {
-		StartFarm(a => { Plot(a, 2, "BD02", 2); a["items"]["W001E"].AsInt = 150; a["items"]["P101D"].AsInt = 5; });
+		StartFarm(a => { Plot(a, 2, "BD02", 2); a["items"]["W001E"].AsInt = 150; a["items"]["P101D"].AsInt = 5; a["items"]["P102E"].AsInt = 0; });
 		SaveData.instance.currentMission = ShepherdMissionEnum.sellMilk10;
 		Tap("Plot2");
-		// Rank 2: stacks of up to 20 on 15 pallets. 150 wool fill the first page; the milk is on the second.
+		// Rank 2: stacks of up to 20 on 15 pallets. 150 wool fill the first page; the milk is on the second, and no
+		// cheese, as none is owned.
 		Warehouse w = Warehouse.instance;
 		Assert.All(w.pallet, p => Assert.True(p.itemSprite.enabled));
 		Assert.Null(Program.Tappable("Prev"));
 		Tap("Next");
 		Assert.True(w.pallet[0].itemSprite.enabled);
+		Assert.False(w.pallet[1].itemSprite.enabled);
 		Assert.True(w.pallet[6].mySprite.enabled && !w.pallet[6].itemSprite.enabled);
 		Assert.False(w.pallet[7].mySprite.enabled);
 
@@ -199,6 +201,16 @@ public class FarmBuildTests : TestHost {
 		Assert.DoesNotContain("Production complete", Program.Labels());
 		Tap("Product5");
 		Tap("MakeOne");
+		Assert.Null(GameObject.Find("ConfirmationWindow"));
+
+		// Yarn, W001A and 80 wool: ten stacks on the rank-1 warehouse's ten pallets, so nothing more is made.
+		LocalServer.Account["items"]["W001E"].AsInt = 80;
+		RestartFarm();
+		SignInFarm();
+		Tap("Plot4");
+		Tap("Product1");
+		Tap("MakeOne");
+		Sees("The warehouse is full");
 		Assert.Null(GameObject.Find("ConfirmationWindow"));
 	}
 
