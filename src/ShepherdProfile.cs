@@ -21,7 +21,12 @@ public class ShepherdProfile : MonoBehaviour
 	public GameObject gemSpeedButton;
 
 	ItemCost upgradeCost;
-	int coinBonusLimit = 20;
+	// Invite bonuses left on the server's day, 20 a day; kept on the device so that a reopened screen or a restart
+	// does not renew them.
+	int coinBonusLimit {
+		get { return PlayerPrefs.GetString ("inviteBonusDay") == PlayerProfile.ServerTime.ToString ("yyyyMMdd") ? PlayerPrefs.GetInt ("inviteBonusLeft") : 20; }
+		set { PlayerPrefs.SetString ("inviteBonusDay", PlayerProfile.ServerTime.ToString ("yyyyMMdd")); PlayerPrefs.SetInt ("inviteBonusLeft", value); }
+	}
 
 	void OnEnable ()
 	{
@@ -180,7 +185,7 @@ public class ShepherdProfile : MonoBehaviour
 					0.7f,
 					new TextEffectPackage (
 						new TextColorTween (new Color (1f, 0.2f, 0.2f, 1f), new Color (1f, 0.5f, 0.5f, 0f), 3f)));
-			} else {
+			} else if (coinBonusLimit == 0) {
 				TextEffect.PlayOnQueueAndForget (
 					"FB Bonus Today Quota Reached",
 					120,

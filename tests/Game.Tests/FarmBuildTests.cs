@@ -130,12 +130,20 @@ public class FarmBuildTests : TestHost {
 		Assert.Equal(new[] { "fb", "google" }, PlayerProfile.Shared.Select(s => s[0]));
 		Assert.Equal("Come and play with me!", PlayerProfile.Shared[0][2]);
 		Assert.Contains("4,321", PlayerProfile.Shared[1][2]);
-		// Invites find no friends here; the SDK's answer for 25 friends pays 20 of them.
+		// Invites find no friends here; the SDK's answer for 25 friends pays 20 of them, 20 a day, a restart or not.
 		Tap("Invite");
-		Sees("FB Bonus Today Quota Reached");
-		typeof(ShepherdProfile).GetMethod("reqCompleted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(BuildController.instance.homePanel.GetComponent<ShepherdProfile>(), new object[] { null, new string[25] });
-		EngineHost.RunFrames(2);
+		Action invited25 = () => {
+			typeof(ShepherdProfile).GetMethod("reqCompleted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(BuildController.instance.homePanel.GetComponent<ShepherdProfile>(), new object[] { null, new string[25] });
+			EngineHost.RunFrames(2);
+		};
+		invited25();
 		Assert.Equal("6,000", Coins);
+		Assert.Equal(6000, LocalServer.Stats["coin"].AsInt);
+		RestartFarm();
+		SignInFarm();
+		Tap("Plot1");
+		invited25();
+		Sees("FB Bonus Today Quota Reached");
 		Assert.Equal(6000, LocalServer.Stats["coin"].AsInt);
 	}
 
