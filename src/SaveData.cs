@@ -119,6 +119,10 @@ public class SaveData
 			return instance.coin >= cost.amount;
 		case InGameCurrency.gem:
 			return instance.gem >= cost.amount;
+		case InGameCurrency.tickC:
+			return instance.ticketC >= cost.amount;
+		case InGameCurrency.tickG:
+			return instance.ticketG >= cost.amount;
 		}
 
 		return false;
@@ -316,7 +320,7 @@ public class SaveData
 				newSheep.hunger = 1f - minutesPass / maxHunger;
 				newSheep.hungerUpdate ();
 			}
-			if (newSheep.hunger < 0.05f)
+			if (newSheep.hunger < 0.05f && hourPass > 0)
 			{
 				newSheep.happiness -= hourPass * 0.05f;
 				newSheep.health -= hourPass * 0.05f;
@@ -499,10 +503,19 @@ public class SaveData
 		if(error != null || message == null || message.Length < 10)
 			return;
 		
-		SimpleJSON.JSONClass jsonObject = (SimpleJSON.JSONClass) SimpleJSON.JSONNode.Parse(message);
+		SimpleJSON.JSONClass jsonObject;
+		try{
+			jsonObject = (SimpleJSON.JSONClass) SimpleJSON.JSONNode.Parse(message);
+		}catch{
+			// Not a JSON object: the local data stays.
+			return;
+		}
 		
 		if(jsonObject["saveVersion"].AsInt > 0 || message[message.Length-1] != '}')
 		{
+			// A rejected cloud save leaves the player's id, name and best day as they were.
+			string keptID = instance.playerID, keptName = instance.playerName;
+			int keptHi = instance.dailyRevenueHi;
 			try 
 			{
 				instance.playerID = jsonObject["playerID"];
@@ -511,6 +524,9 @@ public class SaveData
 				if((string)jsonObject["hash"] != GameSecurity.EncryptionHash.Md5Sum(instance.playerID+instance.playerName+instance.dailyRevenueHi.ToString()))
 					throw new System.Exception();
 			}catch{
+				instance.playerID = keptID;
+				instance.playerName = keptName;
+				instance.dailyRevenueHi = keptHi;
 				if(!PlayerPrefs.HasKey("data"))
 					return;
 				
