@@ -38,10 +38,9 @@ public class SheepSprite : MonoBehaviour
 	public void TurnBlack ()
 	{
 		Animator anim = mySheep.GetComponentInChildren<Animator> ();
-		if (anim == null) {
-			return;
+		if (anim != null) {
+			anim.speed = 0;
 		}
-		anim.speed = 0;
 
 		for (int i = 0; i < sprites.Length; i++) {
 			sprites [i].color = Color.black;
