@@ -98,6 +98,9 @@ public class SellSheepButton : MonoBehaviour
 			PlayerProfile.statsQuery (new StatsQuery (StatsAction.earn, "coin", price), onCoinUpdate);
 
 			PlayerProfile.galleryQuery (subject, onGalleryUpdate);
+			// The first sale of a day starts the day's revenue anew.
+			if (SaveData.instance.salesDate != PlayerProfile.ServerTime.ToString ("MM-dd-yyyy"))
+				SaveData.instance.dailyRevenue = 0;
 			SaveData.instance.dailyRevenue += price;
 			if (SaveData.instance.dailyRevenue > SaveData.instance.dailyRevenueHi) {
 				SaveData.instance.dailyRevenueHi = SaveData.instance.dailyRevenue;

@@ -225,6 +225,8 @@ public class Warehouse : MonoBehaviour
         ShepherdMission.AddCoinEarned(int.Parse(message)); //collect coins Shepherd mission hook
         ShepherdMission.AddProductSold(tempItem, tempCnt); //products sold Shepherd mission hook
         
+        // The first sale of a day starts the day's revenue anew.
+        if (SaveData.instance.salesDate != ZallaDexLogin.PlayerProfile.ServerTime.ToString("MM-dd-yyyy")) { SaveData.instance.dailyRevenue = 0; }
         SaveData.instance.dailyRevenue = (GameSecurity.safeInt)((int)SaveData.instance.dailyRevenue + int.Parse(message));
         // dailyRevenueHi keeps the highest daily revenue seen. Only that high value is sent to the
         // stats query.

@@ -151,6 +151,9 @@ public class FarmBuildTests : TestHost {
 	public void TheWarehouseShowsItsPalletsAndSellsAStack () {
 		StartFarm(a => { Plot(a, 2, "BD02", 2); a["items"]["W001E"].AsInt = 150; a["items"]["P101D"].AsInt = 5; a["items"]["P102E"].AsInt = 0; });
 		SaveData.instance.currentMission = ShepherdMissionEnum.sellMilk10;
+		// Yesterday's 500 coins of revenue, the best day so far, are not today's.
+		SaveData.instance.dailyRevenue = SaveData.instance.dailyRevenueHi = 500;
+		SaveData.instance.salesDate = PlayerProfile.ServerTime.AddDays(-1).ToString("MM-dd-yyyy");
 		Tap("Plot2");
 		// Rank 2: stacks of up to 20 on 15 pallets. 150 wool fill the first page; the milk is on the second, and no
 		// cheese, as none is owned.
@@ -169,7 +172,7 @@ public class FarmBuildTests : TestHost {
 		Sees("Coins earned: 100");
 		Assert.Equal("5,100", Coins);
 		Assert.Equal(5100, LocalServer.Stats["coin"].AsInt);
-		Assert.Equal(100, LocalServer.Stats["dailyRevenue"].AsInt);
+		Assert.Equal(new[] { 500, 100 }, new[] { LocalServer.Stats["dailyRevenue"].AsInt, (int)SaveData.instance.dailyRevenue });
 		Assert.True(LocalServer.Account["items"]["P101D"] == null);
 		Assert.Equal(100, (int)SaveData.instance.revenueTotal);
 		Assert.Equal(5, (int)SaveData.instance.missionProgress);

@@ -67,6 +67,9 @@ public class FarmSheepTests : TestHost {
 	[Fact]
 	public void SellingAnAdultPaysItsPriceHalvedUnderACurse () {
 		Start(null, "AA02001:1", "AA02001:1");
+		// The save holds yesterday's 500 coins, the best day so far; today's revenue starts anew.
+		SaveData.instance.dailyRevenue = SaveData.instance.dailyRevenueHi = 500;
+		SaveData.instance.salesDate = PlayerProfile.ServerTime.AddDays(-1).ToString("MM-dd-yyyy");
 		for (int i = 0; i < 2; i++) {
 			SaveData.instance.curse = i;
 			Sell(SaveData.instance.Sheeps[0]);
@@ -76,8 +79,8 @@ public class FarmSheepTests : TestHost {
 		Assert.Null(GameObject.Find("AA02001(Clone)"));
 		Assert.Equal(0, LocalServer.Account["pets"].Count);
 		Assert.Equal(2, LocalServer.Account["gallery"]["AA02001"].AsInt);
-		Assert.Equal(new[] { 6350, 6350, 10, 2, 1, 1350 }, new[] { Stats["coin"].AsInt, (int)SaveData.instance.coin, Stats["xp"].AsInt,
-			Stats["sheepSold"].AsInt, Stats["sheepUnlocked"].AsInt, Stats["dailyRevenue"].AsInt });
+		Assert.Equal(new[] { 6350, 6350, 10, 2, 1, 1350, 1350 }, new[] { Stats["coin"].AsInt, (int)SaveData.instance.coin, Stats["xp"].AsInt,
+			Stats["sheepSold"].AsInt, Stats["sheepUnlocked"].AsInt, Stats["dailyRevenue"].AsInt, (int)SaveData.instance.dailyRevenue });
 	}
 
 	[Fact]
