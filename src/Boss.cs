@@ -539,12 +539,12 @@ public class Boss : Mob
             {
                 float rand = Random.value;
                 // maxHitpoint is spent as a reward budget here. A coin4 cuts it to a third, and
-                // coin3 and coin2 take 0.8 and 0.9 off it. The 50 and 20 thresholds stop the big
+                // coin3 and coin2 to 0.8 and 0.9 of it. The 50 and 20 thresholds stop the big
                 // coins once the budget runs low. This runs after the HP bar was last drawn from
                 // maxHitpoint.
                 if (rand < 0.15f) { if (Random.value < 0.3f && maxHitpoint >= 50f) { ObjectPool.instance.GetObj<Drop>("coin4").Setup(Center, Random.Range(10f, 40f)); maxHitpoint *= 0.33f; } //Waaay much score
-                    else if (Random.value < 0.3f && maxHitpoint >= 20f) { ObjectPool.instance.GetObj<Drop>("coin3").Setup(Center, Random.Range(10f, 40f)); maxHitpoint -= 0.8f; }
-                    else { ObjectPool.instance.GetObj<Drop>("coin2").Setup(Center, Random.Range(10f, 40f)); maxHitpoint -= 0.9f; }}
+                    else if (Random.value < 0.3f && maxHitpoint >= 20f) { ObjectPool.instance.GetObj<Drop>("coin3").Setup(Center, Random.Range(10f, 40f)); maxHitpoint *= 0.8f; }
+                    else { ObjectPool.instance.GetObj<Drop>("coin2").Setup(Center, Random.Range(10f, 40f)); maxHitpoint *= 0.9f; }}
                 else { ObjectPool.instance.GetObj<Drop>("coin1").Setup(Center, Random.Range(10f, 40f)); }
             }
             // Bossing is cleared and the other mobs are dismissed before the kill is reported and
