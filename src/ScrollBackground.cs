@@ -119,6 +119,8 @@ public class ScrollBackground : MBehaviour
 			AsyncBack[i] = _newGo.transform;
 		}
 		
+		// A null gfx readies no graphics, not the current ones again.
+		AsyncGfxGO = null;
 		if(gfx != null)
 		{
 			ResourceRequest _Request = Resources.LoadAsync("MapGFX/"+gfx);
@@ -182,7 +184,8 @@ public class ScrollBackground : MBehaviour
 			Destroy(gfxGO);
 		
 		gfxGO = AsyncGfxGO;
-		gfxGO.SetActive(true);
+		if(gfxGO != null)
+			gfxGO.SetActive(true);
 		
 		yield return new WaitForSeconds(4f);
 		
@@ -211,7 +214,8 @@ public class ScrollBackground : MBehaviour
 			Destroy(gfxGO);
 		
 		gfxGO = AsyncGfxGO;
-		gfxGO.SetActive(true);
+		if(gfxGO != null)
+			gfxGO.SetActive(true);
 		
 		inited = true;
 	}

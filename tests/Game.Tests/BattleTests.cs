@@ -160,6 +160,15 @@ public class BattleTests : TestHost {
 	[Fact]
 	public void TheMapScrollsAndCountsDistanceTheCameraShakesTheTintPulsesAndTheWaterFlows () {
 		EnterBattleRoom();
+		// An area with no graphics (gfx null) comes up as the first one and changes to another such.
+		for (int i = 0; i < 2; i++) {
+			scroll.ReadyBackground(null, "plain");
+			RunUntil(scroll.BackgroundIsReady);
+			scroll.SetBackground(0.4f, Color.white);
+			EngineHost.RunSeconds(12f);
+			Assert.Equal(4, scroll.GetComponentsInChildren<Transform>().Count(t => t.name == "plain(Clone)"));
+		}
+		scroll.Dispose();
 		Fly();
 		Transform tile = scroll.GetComponentsInChildren<Transform>().Where(t => t.parent == scroll.transform).OrderBy(t => t.localPosition.y).Last();
 		float y = tile.localPosition.y;
