@@ -24,7 +24,7 @@ public class BattleRoom : MonoBehaviour
 			return;
 		}
 		
-		// Energy is taken before the server replies, and a failed start does not give it back.
+		// Energy is taken before the server replies; a failed start gives it back.
 		DragoonSave.instance.erg1 -= 1;
 		
 		Loading.Show();
@@ -44,6 +44,11 @@ public class BattleRoom : MonoBehaviour
 				PlayerProfile.ItemList[UseItemTab.instance.items[i]].AsInt -= 1;
 			}
 			DragoonTown.instance.StartBattle();
+		}
+		else
+		{
+			DragoonSave.instance.erg1 += 1;
+			TextEffect.Notice(TextLocalization.Language.text("offline"));
 		}
 	}
 }

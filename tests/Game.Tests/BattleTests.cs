@@ -201,6 +201,14 @@ public class BattleTests : TestHost {
 	[Fact]
 	public void StartingABattleSpendsEnergyAndTheChosenItemsOrSaysEnergyIsLow () {
 		EnterBattleRoom();
+		// Offline the start fails: the energy comes back and the player is told.
+		Program.Run("network", "off");
+		Tap("Start");
+		EngineHost.RunSeconds(0.5f);
+		Assert.Contains("5 / 5", Program.Labels());
+		Assert.Contains(Text("offline"), Program.Labels());
+		Program.Run("network", "on");
+		EngineHost.RunSeconds(3f);
 		DragoonSave.instance.erg1 = 0;
 		LocalServer.Stats["erg1"].AsInt = 0;
 		Tap("Start");
