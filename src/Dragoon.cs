@@ -248,9 +248,8 @@ public class Dragoon : Actor
 			BattleController.instance.GestureVertical = new GenericCallback<bool>(this.ChangeBullet);
 		}
 		this.inTown = false;
-		// This runs after the item block and overrides the item's 6 seconds of invincibility with
-		// 2 seconds.
-		this.invincibleTime = 2f;
+		// At least 2 seconds; Max keeps the item's 6 seconds of invincibility for its charge.
+		this.invincibleTime = Mathf.Max(this.invincibleTime, 2f);
 		// Sensitivity in 0..1 maps to 0.5x..1.5x of the base speed. For example, 0.5 gives 0.05 *
 		// 1.0 = 0.05 per input unit.
 		this.actualSpeed = this.speed * Mathf.Lerp(0.5f, 1.5f, SystemSettings.SettingData.instance.sensitivity);

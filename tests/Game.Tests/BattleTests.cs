@@ -217,12 +217,14 @@ public class BattleTests : TestHost {
 		Assert.Null(GameObject.Find("Loading"));
 		Assert.Equal(0, LocalServer.Stats["erg1"].AsInt);
 
-		// 40 minutes later the energy is back; the player owns one coin doubler and chooses it.
+		// 40 minutes later the energy is back; the player owns one coin doubler and chooses it, and a charge start.
 		LocalServer.ClockOffset = System.TimeSpan.FromMinutes(40);
 		LocalServer.Player["items"]["CONSUM002C"].AsInt = 1;
+		LocalServer.Player["items"]["CONSUM007C"].AsInt = 1;
 		LocalServer.Fetch();
 		Tap("CONSUM002C");
 		Confirm("Use");
+		UseItemTab.instance.items.Add("CONSUM007C");
 		Tap("Start");
 		Assert.Equal(4, DragoonSave.instance.erg1);
 		EngineHost.RunSeconds(7f);
@@ -231,6 +233,11 @@ public class BattleTests : TestHost {
 		Assert.Equal(0, PlayerProfile.ItemList["CONSUM002C"].AsInt);
 		Assert.True(battle.protagonist.gameObject.activeSelf);
 		Assert.Equal(new Vector3(0f, -10.3f, -10f), battle.protagonist.transform.position);
+		// The ship charges for 6 s, and a foe's shot cannot hurt it meanwhile.
+		EngineHost.RunSeconds(2.5f);
+		Assert.True(battle.DropFX[2].activeSelf);
+		battle.protagonist.Hurt(new Damage(DamageType.basic, 99));
+		Assert.True(battle.protagonist.gameObject.activeSelf);
 	}
 
 	[Fact]
