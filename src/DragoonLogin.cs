@@ -17,6 +17,8 @@ public class DragoonLogin : MonoBehaviour {
 	private UISprite mySprite;
 	public GameObject parentPanel;
 	public GameObject registerPanel;
+	// The saved name that a social login puts back when it fails.
+	private string savedName;
 	void Start(){
 		mySprite = GetComponent<UISprite> ();
 	}
@@ -50,6 +52,7 @@ public class DragoonLogin : MonoBehaviour {
 				}else{
 					// The saved name is replaced with a random "DragoonNNNN" before the social
 					// login. The server's nick overwrites it in playerInfoFinished.
+					savedName = DragoonSave.instance.playerName;
 					DragoonSave.instance.playerName = "Dragoon" + Random.Range(1001,9999);
 					parentPanel.SetActive(false);
 					Loading.Show ();
@@ -61,6 +64,7 @@ public class DragoonLogin : MonoBehaviour {
 					parentPanel.SetActive(false);
 					registerPanel.SetActive(true);
 				}else{
+					savedName = DragoonSave.instance.playerName;
 					DragoonSave.instance.playerName = "Dragoon" + Random.Range(1001,9999);
 					parentPanel.SetActive(false);
 					Loading.Show ();
@@ -72,10 +76,11 @@ public class DragoonLogin : MonoBehaviour {
 	
 	/// <summary>
 	/// Login and player-info failures both go to the offline alert, with a prefix that tells them
-	/// apart.
+	/// apart, and a social login's failure gives the saved name back.
 	/// </summary>
 	void loginFinished(string error,string message){		
 		if (error != null) {
+			if (savedName != null) DragoonSave.instance.playerName = savedName;
 			Loading.Hide ();
 			DragoonInit.OfflineStart("login:"+error);
 			return;
@@ -85,6 +90,7 @@ public class DragoonLogin : MonoBehaviour {
 
 	void playerInfoFinished(string error ,string message){		
 		if(error!=null){
+			if (savedName != null) DragoonSave.instance.playerName = savedName;
 			Loading.Hide ();
 			DragoonInit.OfflineStart("info:"+error);
 			return;

@@ -82,6 +82,12 @@ public class StartTests : TestHost {
 		EngineHost.RunSeconds(2);
 		Tap("Guest");
 		Assert.Contains("Cannot reach the server", Program.Labels());
+		// A failed Facebook sign-in keeps the name.
+		Tap("Retry");
+		EngineHost.RunSeconds(2);
+		Tap("Facebook");
+		EngineHost.RunSeconds(0.1f);
+		Assert.Contains("Cannot reach the server", Program.Labels());
 
 		// Restarted while still offline, the server time does not load; back online, the sign-in goes through but the start fails.
 		Tap("Retry");
@@ -91,6 +97,7 @@ public class StartTests : TestHost {
 		EngineHost.RunSeconds(1);
 		Assert.Contains("Cannot reach the server", Program.Labels());
 		Assert.DoesNotContain("Loading...", Program.Labels());
+		Assert.Equal("Rin", DragoonSave.instance.playerName);
 	}
 
 	[Fact]
