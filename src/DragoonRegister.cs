@@ -24,10 +24,11 @@ public class DragoonRegister : MonoBehaviour {
 		// name. Random.Range with ints excludes the upper bound.
 		DragoonSave.instance.playerName = "Dragoon" + Random.Range(1001,9999);
 		SelectCharacter ();
+		AddSwipes ();
 	}
 
-	void Start(){
-		// Both swipe axes go to the same handler, subscribed in Start and unsubscribed in
+	void AddSwipes(){
+		// Both swipe axes go to the same handler, subscribed in OnEnable and unsubscribed in
 		// OnDisable.
 		touch.GestureVertical += OnDragSelect;
 		touch.GestureHorizontal += OnDragSelect;
@@ -102,6 +103,9 @@ public class DragoonRegister : MonoBehaviour {
 	}
 
 	void OnDragSelect(bool right){
+		// Swipes wait for the intro and each turn of the carousel, as clicks do.
+		if(!characters[selectedChar].activated)
+			return;
 		int idx = selectedChar;
 		// A right swipe steps to the previous index and a left swipe to the next, wrapping within
 		// 0 to 2.

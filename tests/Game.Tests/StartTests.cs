@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -31,10 +32,18 @@ public class StartTests : TestHost {
 		ShooterScene.Build();
 		EngineHost.RunSeconds(2);
 		Tap("Guest");
-		EngineHost.RunSeconds(1.5f);
+		// A swipe during the intro or while the carousel turns is not taken: each hero ends on a place of the three.
+		EngineHost.RunSeconds(0.5f);
+		UICamera.Swipe(null, new Vector2(-300, 0));
+		EngineHost.RunSeconds(1f);
+		StartPortrait[] heroes = DragoonInit.instance.register.characters;
+		Vector3[] places = heroes.Select(p => p.transform.localPosition).ToArray();
+		UICamera.Swipe(null, new Vector2(-300, 0));
+		EngineHost.RunSeconds(0.2f);
 		UICamera.Swipe(null, new Vector2(-300, 0));
 		EngineHost.RunSeconds(1);
 		Assert.Contains("Water Dragoon: fast water shots", Program.Labels());
+		Assert.All(heroes, h => Assert.Contains(places, p => (p - h.transform.localPosition).sqrMagnitude < 1e-4f));
 		Tap("Hero3");
 		EngineHost.RunSeconds(1);
 		Tap("Confirm");
