@@ -160,6 +160,15 @@ public class BattleTests : TestHost {
 	[Fact]
 	public void TheMapScrollsAndCountsDistanceTheCameraShakesTheTintPulsesAndTheWaterFlows () {
 		EnterBattleRoom();
+		// An area with no graphics (gfx null) comes up as the first one and changes to another such.
+		for (int i = 0; i < 2; i++) {
+			scroll.ReadyBackground(null, "plain");
+			RunUntil(scroll.BackgroundIsReady);
+			scroll.SetBackground(0.4f, Color.white);
+			EngineHost.RunSeconds(12f);
+			Assert.Equal(4, scroll.GetComponentsInChildren<Transform>().Count(t => t.name == "plain(Clone)"));
+		}
+		scroll.Dispose();
 		Fly();
 		Transform tile = scroll.GetComponentsInChildren<Transform>().Where(t => t.parent == scroll.transform).OrderBy(t => t.localPosition.y).Last();
 		float y = tile.localPosition.y;
@@ -192,6 +201,14 @@ public class BattleTests : TestHost {
 	[Fact]
 	public void StartingABattleSpendsEnergyAndTheChosenItemsOrSaysEnergyIsLow () {
 		EnterBattleRoom();
+		// Offline the start fails: the energy comes back and the player is told.
+		Program.Run("network", "off");
+		Tap("Start");
+		EngineHost.RunSeconds(0.5f);
+		Assert.Contains("5 / 5", Program.Labels());
+		Assert.Contains(Text("offline"), Program.Labels());
+		Program.Run("network", "on");
+		EngineHost.RunSeconds(3f);
 		DragoonSave.instance.erg1 = 0;
 		LocalServer.Stats["erg1"].AsInt = 0;
 		Tap("Start");
@@ -200,12 +217,14 @@ public class BattleTests : TestHost {
 		Assert.Null(GameObject.Find("Loading"));
 		Assert.Equal(0, LocalServer.Stats["erg1"].AsInt);
 
-		// 40 minutes later the energy is back; the player owns one coin doubler and chooses it.
+		// 40 minutes later the energy is back; the player owns one coin doubler and chooses it, and a charge start.
 		LocalServer.ClockOffset = System.TimeSpan.FromMinutes(40);
 		LocalServer.Player["items"]["CONSUM002C"].AsInt = 1;
+		LocalServer.Player["items"]["CONSUM007C"].AsInt = 1;
 		LocalServer.Fetch();
 		Tap("CONSUM002C");
 		Confirm("Use");
+		UseItemTab.instance.items.Add("CONSUM007C");
 		Tap("Start");
 		Assert.Equal(4, DragoonSave.instance.erg1);
 		EngineHost.RunSeconds(7f);
@@ -214,6 +233,11 @@ public class BattleTests : TestHost {
 		Assert.Equal(0, PlayerProfile.ItemList["CONSUM002C"].AsInt);
 		Assert.True(battle.protagonist.gameObject.activeSelf);
 		Assert.Equal(new Vector3(0f, -10.3f, -10f), battle.protagonist.transform.position);
+		// The ship charges for 6 s, and a foe's shot cannot hurt it meanwhile.
+		EngineHost.RunSeconds(2.5f);
+		Assert.True(battle.DropFX[2].activeSelf);
+		battle.protagonist.Hurt(new Damage(DamageType.basic, 99));
+		Assert.True(battle.protagonist.gameObject.activeSelf);
 	}
 
 	[Fact]

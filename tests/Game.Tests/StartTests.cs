@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -31,10 +32,18 @@ public class StartTests : TestHost {
 		ShooterScene.Build();
 		EngineHost.RunSeconds(2);
 		Tap("Guest");
-		EngineHost.RunSeconds(1.5f);
+		// A swipe during the intro or while the carousel turns is not taken: each hero ends on a place of the three.
+		EngineHost.RunSeconds(0.5f);
+		UICamera.Swipe(null, new Vector2(-300, 0));
+		EngineHost.RunSeconds(1f);
+		StartPortrait[] heroes = DragoonInit.instance.register.characters;
+		Vector3[] places = heroes.Select(p => p.transform.localPosition).ToArray();
+		UICamera.Swipe(null, new Vector2(-300, 0));
+		EngineHost.RunSeconds(0.2f);
 		UICamera.Swipe(null, new Vector2(-300, 0));
 		EngineHost.RunSeconds(1);
 		Assert.Contains("Water Dragoon: fast water shots", Program.Labels());
+		Assert.All(heroes, h => Assert.Contains(places, p => (p - h.transform.localPosition).sqrMagnitude < 1e-4f));
 		Tap("Hero3");
 		EngineHost.RunSeconds(1);
 		Tap("Confirm");
@@ -82,6 +91,12 @@ public class StartTests : TestHost {
 		EngineHost.RunSeconds(2);
 		Tap("Guest");
 		Assert.Contains("Cannot reach the server", Program.Labels());
+		// A failed Facebook sign-in keeps the name.
+		Tap("Retry");
+		EngineHost.RunSeconds(2);
+		Tap("Facebook");
+		EngineHost.RunSeconds(0.1f);
+		Assert.Contains("Cannot reach the server", Program.Labels());
 
 		// Restarted while still offline, the server time does not load; back online, the sign-in goes through but the start fails.
 		Tap("Retry");
@@ -91,6 +106,7 @@ public class StartTests : TestHost {
 		EngineHost.RunSeconds(1);
 		Assert.Contains("Cannot reach the server", Program.Labels());
 		Assert.DoesNotContain("Loading...", Program.Labels());
+		Assert.Equal("Rin", DragoonSave.instance.playerName);
 	}
 
 	[Fact]
