@@ -103,11 +103,11 @@ public class BattleReport : MBehaviour
 					spritePos += 1;
 					// Rank 2 pets use a step of 20 in XpReq, others 10; the fill is progress
 					// within the current level.
-					xpBar[i].fillAmount = (pet.xp - PetTab.XpReq(pet.level - 1, 20)) / PetTab.XpReq(pet.level, 20);
+					xpBar[i].fillAmount = (pet.xp - PetTab.XpReq(pet.level - 1, 20)) / (PetTab.XpReq(pet.level, 20) - PetTab.XpReq(pet.level - 1, 20));
 				}
 				else
 				{
-					xpBar[i].fillAmount = (pet.xp - PetTab.XpReq(pet.level - 1, 10)) / PetTab.XpReq(pet.level, 10);
+					xpBar[i].fillAmount = (pet.xp - PetTab.XpReq(pet.level - 1, 10)) / (PetTab.XpReq(pet.level, 10) - PetTab.XpReq(pet.level - 1, 10));
 				}
 				
 				petSprite[i].sprite2D = gallery.buttons[spritePos].itemSprite.sprite2D;
@@ -171,7 +171,7 @@ public class BattleReport : MBehaviour
 			DragoonSave.rightPet = pet;
 		}
 		
-		float newFill = (pet.xp - PetTab.XpReq(pet.level - 1, rank == 2 ? 20 : 10)) / PetTab.XpReq(pet.level, rank == 2 ? 20 : 10);
+		float newFill = (pet.xp - PetTab.XpReq(pet.level - 1, rank == 2 ? 20 : 10)) / (PetTab.XpReq(pet.level, rank == 2 ? 20 : 10) - PetTab.XpReq(pet.level - 1, rank == 2 ? 20 : 10));
 		
 		// Each level gained adds 1.0 to the target, so the bar wraps once per level. For example,
 		// start 0.8 with one level gained and 0.3 remaining gives 1.3.

@@ -105,9 +105,13 @@ public class Guild : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// A right swipe moves to the previous index, wrapping 0 back to 2.
+	/// A right swipe moves to the previous index, wrapping 0 back to 2; none while the portraits
+	/// are still turning.
 	/// </summary>
 	private void OnDragSelect (bool right) {
+		if (!characters [0].activated) {
+			return;
+		}
 		int toLook = selectedChar;
 		toLook += right ? -1 : 1;
 		if (toLook < 0) {

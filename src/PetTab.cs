@@ -37,12 +37,13 @@ public class PetTab : MonoBehaviour {
 		if( ZallaDexLogin.PlayerProfile.PetList.Length == 0)
 		{
 			buttonTemplate.SetActive(false);
-			// Index 0 is the template, which is hidden rather than destroyed. The stale array
-			// stays as it is.
+			// Index 0 is the template, which is hidden rather than destroyed; the pool starts
+			// empty again.
 			for( int i = 1; i < buttons.Length; ++i)
 			{
 				Destroy(buttons[i].gameObject);
 			}
+			buttons = new PetButton[0];
 			return ;
 		}
 		buttonTemplate.SetActive(true);
@@ -91,11 +92,10 @@ public class PetTab : MonoBehaviour {
 		// The digit at position 4 of the type selects a level cap of 20 when it is 2, and 10
 		// otherwise.
 		int maxLvl = int.Parse(pet.type.Substring(4,1));
-		// The fill is the xp gained beyond the previous level's total, divided by the current
-		// level's cumulative total (not the size of that one level). At the level cap XpReq
-		// returns infinity, so the fill becomes 0.
+		// The fill is the xp gained beyond the previous level's total, divided by the size of
+		// the current level. At the level cap XpReq returns infinity, so the fill becomes 0.
 		xpBar.fillAmount = (float) (pet.xp - XpReq(pet.level-1,(maxLvl==2)?20:10) )
-						/ (float) (XpReq(pet.level,(maxLvl==2)?20:10) );
+						/ (float) (XpReq(pet.level,(maxLvl==2)?20:10) - XpReq(pet.level-1,(maxLvl==2)?20:10) );
 	}
 	
 	public void Left()

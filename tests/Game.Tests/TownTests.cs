@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using SimpleJSON;
 using UnityEngine;
 using Xunit;
@@ -32,6 +33,19 @@ public class TownTests : TestHost {
 		Press("Release", "yes");
 		Assert.Equal(1, LocalServer.Player["pets"].Count);
 		Assert.Null(Program.Tappable("PetButton(Clone)"));
+
+		// With two pets listed, all go elsewhere; then two are gained and the tab shows both.
+		void Gain (int id, string type) { Account(a => a["pets"].Add(JSONNode.Parse("{\"id\": " + id + ", \"type\": \"" + type + "\", \"level\": 1, \"xp\": 0}"))); }
+		Gain(103, "P01_1");
+		Press("Pets");
+		Assert.NotNull(Program.Tappable("PetButton(Clone)"));
+		Account(a => { a["pets"] = new JSONArray(); a["decks"][0]["pets"][0].AsInt = 0; });
+		Press("Pets");
+		Assert.Null(Program.Tappable("PetButton"));
+		Gain(104, "P02_1");
+		Gain(105, "P04_2");
+		Press("Pets", "PetButton(Clone)");
+		Assert.Equal(Text("P04_2") + " (Lv1)\n" + Text("P04_2des"), Get<PetTab>().desLabel.text);
 	}
 
 	[Fact]
@@ -193,6 +207,12 @@ public class TownTests : TestHost {
 		Guild guild = Get<Guild>();
 		Press("Guild");
 		Run(1.5f);
+		// A second swipe while the portraits still turn is not taken: the one swiped to stands in front.
+		Assert.Null(Program.Run("swipe", "Background", "300", "0"));
+		Assert.Null(Program.Run("swipe", "Background", "300", "0"));
+		Run(1.5f);
+		Assert.Equal(Text("H003des"), guild.charDes.text);
+		Assert.Equal(new[] { -0.47f, -0.25f, 1f }, new[] { guild.characters[2].transform.localPosition.x, guild.characters[2].transform.localPosition.y, guild.characters[2].character.transform.localScale.x }.Select(f => (float)Math.Round(f, 2)));
 		Press("GuildHero2");
 		Run(1);
 		Assert.Equal(Text("H002des"), guild.charDes.text);
