@@ -14,10 +14,15 @@ public class MailController : MonoBehaviour {
 	}
 
 	public void OnEnable () {
-		// With no mail the template is hidden and any button pool is left as it is.
+		// With no mail the template is hidden and the buttons made after it are destroyed.
 		if( ZallaDexLogin.PlayerProfile.Mail.Length == 0)
 		{
 			buttonTemplate.SetActive(false);
+			for( int i = 1; i < buttons.Length; ++i)
+			{
+				Destroy(buttons[i].gameObject);
+			}
+			buttons = new MailButton[0];
 			scrollView.gameObject.SetActive(true);
 			panel.SetActive(false);
 			return ;

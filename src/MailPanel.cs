@@ -130,8 +130,8 @@ public class MailPanel : MBehaviour {
 	
 	public void collectReward()
 	{
-		// The collecting flag blocks a second request while one is in flight. It is never cleared
-		// on error, so a failed collect can only be retried after setup runs again.
+		// The collecting flag blocks a second request while one is in flight; the answer clears
+		// it, so a failed collect can be tapped again.
 		if(collecting)
 			return;
 		collecting = true;
@@ -140,6 +140,7 @@ public class MailPanel : MBehaviour {
 	
 	void OnRewardCollected(string error, string message)
 	{
+		collecting = false;
 		if( error == null )
 		{
 			// The reward is granted on the client only after the server reports success.

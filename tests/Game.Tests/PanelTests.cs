@@ -106,6 +106,17 @@ public class PanelTests : TestHost {
 		Assert.Equal(0, LocalServer.Player["mail"].Count);
 		Assert.Equal(new[] { false, true }, new[] { mailList.panel.activeSelf, mailList.scrollView.gameObject.activeSelf });
 		Assert.Null(Program.Tappable("MailButton"));
+
+		// Two mails come and are listed, then go elsewhere: the list opened again holds none of them.
+		for (int i = 7; i < 9; i++) LocalServer.Player["mail"].Add(JSONNode.Parse("{\"mid\": " + i + ", \"subject\": \"News\", \"date\": \"2030-01-01\"}"));
+		LocalServer.Fetch();
+		Tap("Mail");
+		Assert.NotNull(Program.Tappable("MailButton(Clone)"));
+		LocalServer.Player["mail"] = new JSONArray();
+		LocalServer.Fetch();
+		Tap("Mail");
+		Assert.Null(Program.Tappable("MailButton(Clone)"));
+		Assert.DoesNotContain("News", Program.Labels());
 	}
 
 	[Fact]
