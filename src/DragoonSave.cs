@@ -113,6 +113,8 @@ public class DragoonSave
 		{
 		case InGameCurrency.coin:	return (int)instance.coin >= cost.amount;
 		case InGameCurrency.gem:	return (int)instance.gem >= cost.amount;
+		case InGameCurrency.tickC:	return (int)instance.ticketC >= cost.amount;
+		case InGameCurrency.tickG:	return (int)instance.ticketG >= cost.amount;
 		default:					return false;
 		}
 	}

@@ -119,6 +119,10 @@ public class SaveData
 			return instance.coin >= cost.amount;
 		case InGameCurrency.gem:
 			return instance.gem >= cost.amount;
+		case InGameCurrency.tickC:
+			return instance.ticketC >= cost.amount;
+		case InGameCurrency.tickG:
+			return instance.ticketG >= cost.amount;
 		}
 
 		return false;
