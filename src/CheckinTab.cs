@@ -50,9 +50,12 @@ public class CheckinTab : MonoBehaviour {
 	public static string[] currencyString = new string[] {"coin", "credit", "gem", "tickC", "tickR", "tickG"};
 	
 	private int day;
+	// A slot's own sprite, which the current day's "b6" replaces.
+	private string slotSprite;
 	
 	void Awake () {
 		instance = this;
+		slotSprite = buttons [0].mySprite.spriteName;
 	}
 	void OnEnable () {
 		// The day shown is the next claimable one when a check-in is open, otherwise the last
@@ -63,9 +66,11 @@ public class CheckinTab : MonoBehaviour {
 			day = 28;
 		}
 		dayLabel.text = TextLocalization.Language.text ("checkinCount") + day.ToString();
-		// Every day before the current one is already claimed.
-		for (int i = 0; i < day - 1; i++) {
-			buttons [i].tick.enabled = true;
+		// Every day before the current one is already claimed; the rest, of an earlier opening or
+		// cycle, lose their tick and mark.
+		for (int i = 0; i < buttons.Length; i++) {
+			buttons [i].tick.enabled = i < day - 1;
+			buttons [i].mySprite.spriteName = slotSprite;
 		}
 		if (PlayerProfile.playerInfo.canCheckin) {
 			// Assumes day is at least 1; with row 0 and no open check-in, index -1 would throw.

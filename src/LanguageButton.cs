@@ -16,7 +16,7 @@ public class LanguageButton : MonoBehaviour {
 	
 	void OnPress (bool pressed) {
 		if (pressed) {
-			// Release plays the click and applies the language but leaves the sprite grey.
+			// Release plays the click and applies the language, whose button chooseLanguage turns white.
 			mySprite.color = Color.grey;
 		} else {
 			MasterAudio.PlaySoundAndForget ("Click");
