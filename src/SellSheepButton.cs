@@ -56,17 +56,7 @@ public class SellSheepButton : MonoBehaviour
 	{
 		Loading.Hide ();
 		if (error != null) {
-			TextEffect.PlayOnQueueAndForget (
-				TextLocalization.Language.text ("offline"),
-				120,
-				new Vector3 (0.5f * Screen.width, 0.8f * Screen.height),
-				new TextEffectPackage (
-					new TextColorTween (new Color (1f, 1f, 1f, 0f), new Color (1f, 0.2f, 0.2f, 1f), 3.8f),
-					new TextScaleTween (0.3f, 1f, 3.8f),
-					new TextPositionTween (new Vector3 (0f, 50f), Vector3.zero, 3.8f)),
-				0.7f,
-				new TextEffectPackage (
-					new TextColorTween (new Color (1f, 0.2f, 0.2f, 1f), new Color (1f, 0.5f, 0.5f, 0f), 3f)));
+			TextEffect.Notice (TextLocalization.Language.text ("offline"));
 			return;
 		}
 		price = 0;
