@@ -458,6 +458,8 @@ public class Dragoon : Actor
 				if (Random.value < this.wpnUpBonusPower)
 				{
 					int num = Random.Range(0, 5);
+					// The bonus shows its indicator as a picked-up power-up does (powerUp6 is slot 5).
+					BattleController.instance.DropFX[(num == 4) ? 5 : num].SetActive(true);
 					if (num == 0)
 					{
 						goto case Drop.DropEnum.powerUp1;

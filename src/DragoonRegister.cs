@@ -14,6 +14,7 @@ public class DragoonRegister : MonoBehaviour {
 	public SpriteRenderer dark;
 
 	int selectedChar=0;
+	bool shown;
 	public GameObject charConfirm;
 	public UILabel charDes;
 	public TouchBackground touch;
@@ -35,6 +36,7 @@ public class DragoonRegister : MonoBehaviour {
 	}
 
 	void OnDisable(){
+		shown = false;
 		touch.GestureVertical -= OnDragSelect;
 		touch.GestureHorizontal -= OnDragSelect;
 	}
@@ -47,11 +49,11 @@ public class DragoonRegister : MonoBehaviour {
 		} else {
 			mySprite.color = Color.white;
 			DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget("Click");
-			// An empty name does nothing. Offline, the typed name is kept and the offline alert is
+			// An empty name does nothing. The typed name is kept; offline, the offline alert is
 			// shown.
 			if(nameInput.value!=null && nameInput.value.Length>0){
+				DragoonSave.instance.playerName = nameInput.value;
 				if(Application.internetReachability == NetworkReachability.NotReachable){
-					DragoonSave.instance.playerName = nameInput.value;
 					parentPanel.SetActive(false);
 					DragoonInit.OfflineStart("No internet");
 				}else{
@@ -62,6 +64,10 @@ public class DragoonRegister : MonoBehaviour {
 	}
 
 	void SelectCharacter(){
+		// Once an opening: the panel is already out of view and the intro has started.
+		if(shown)
+			return;
+		shown = true;
 		// Moves the name panel 10 units down, out of view, instead of deactivating it.
 		parentPanel.transform.position -= Vector3.up * 10;
 		StartCoroutine (ShowCharacters());

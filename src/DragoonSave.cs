@@ -178,6 +178,7 @@ public class DragoonSave
 		data["ticketC"].AsInt = instance.ticketC;
 		data["ticketG"].AsInt = instance.ticketG;
 		data["selectedChar"].AsInt = instance.selectedChar;
+		data["tutorialStage"].AsInt = instance.tutorialStage;
 		
 		instance.saveTime = DateTime.Now;
         data["timeStamp"] = PlayerProfile.ServerTime.ToString("MM-dd-yyyy HH:mm:ss");
@@ -223,6 +224,8 @@ public class DragoonSave
 		JSONClass data = (JSONClass)JSONClass.Parse(message);
 		if(data["saveVersion"].AsInt > 0 || message[message.Length-1] != '}')
 		{
+			// A rejected cloud save leaves the player's id and name as they were.
+			string keptID = instance.playerID, keptName = instance.playerName;
 			try{
 				instance.playerID = data["playerID"];
 				instance.playerName = data["playerName"];
@@ -231,6 +234,8 @@ public class DragoonSave
 			}
 			catch(Exception e)
 			{
+				instance.playerID = keptID;
+				instance.playerName = keptName;
 				if(PlayerPrefs.HasKey("data"))
 				{
 					try

@@ -245,7 +245,7 @@ public class Guild : MonoBehaviour {
 		Loading.Hide ();
 		if (error == null) {
 			// The local selection is saved only after the deck update succeeds; on error the
-			// screen stays open.
+			// screen stays open and says so.
 			DragoonSave.instance.selectedChar = (safeInt)selectedChar;
 			DragoonSave.save ();
 			
@@ -256,6 +256,10 @@ public class Guild : MonoBehaviour {
 			}
 			guildUI.alpha = 0f;
 			StartCoroutine (exitSequence ());
+		} else {
+			// The first deck goes back to the saved hero, as the server's deck still holds it.
+			PlayerProfile.DeckList [0].hero = DragoonSave.GetHeroID ((int)DragoonSave.instance.selectedChar);
+			TextEffect.Notice (TextLocalization.Language.text ("offline"));
 		}
 	}
 	

@@ -173,6 +173,7 @@ public class PetTab : MonoBehaviour {
 		{
 			selectedPet = -1;
 			desLabel.text = string.Empty;
+			xpBar.gameObject.SetActive(false);
 			Refresh();
 		}
 	}

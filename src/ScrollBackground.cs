@@ -101,7 +101,8 @@ public class ScrollBackground : MBehaviour
 	
 	private IEnumerator AsyncBackground(string gfx, params string[] mapNames)
 	{
-		for (int i = 0; i < mapNames.Length; i++)
+		// Four slots: names past the fourth are not loaded.
+		for (int i = 0; i < mapNames.Length && i < AsyncBack.Length; i++)
 		{
 			ResourceRequest _Request = Resources.LoadAsync("Map/"+mapNames[i]);
 			yield return _Request;
