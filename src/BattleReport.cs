@@ -101,13 +101,13 @@ public class BattleReport : MBehaviour
 				if(int.Parse(pet.type.Substring(4,1)) == 2)
 				{
 					spritePos += 1;
-					// Rank 2 pets use a step of 20 in XpReq, others 10; the fill is progress
+					// Rank 2 pets use a step of 20 in XpFill, others 10; the fill is progress
 					// within the current level.
-					xpBar[i].fillAmount = (pet.xp - PetTab.XpReq(pet.level - 1, 20)) / (PetTab.XpReq(pet.level, 20) - PetTab.XpReq(pet.level - 1, 20));
+					xpBar[i].fillAmount = PetTab.XpFill(pet.xp, pet.level, 20);
 				}
 				else
 				{
-					xpBar[i].fillAmount = (pet.xp - PetTab.XpReq(pet.level - 1, 10)) / (PetTab.XpReq(pet.level, 10) - PetTab.XpReq(pet.level - 1, 10));
+					xpBar[i].fillAmount = PetTab.XpFill(pet.xp, pet.level, 10);
 				}
 				
 				petSprite[i].sprite2D = gallery.buttons[spritePos].itemSprite.sprite2D;
@@ -171,7 +171,7 @@ public class BattleReport : MBehaviour
 			DragoonSave.rightPet = pet;
 		}
 		
-		float newFill = (pet.xp - PetTab.XpReq(pet.level - 1, rank == 2 ? 20 : 10)) / (PetTab.XpReq(pet.level, rank == 2 ? 20 : 10) - PetTab.XpReq(pet.level - 1, rank == 2 ? 20 : 10));
+		float newFill = PetTab.XpFill(pet.xp, pet.level, rank == 2 ? 20 : 10);
 		
 		// Each level gained adds 1.0 to the target, so the bar wraps once per level. For example,
 		// start 0.8 with one level gained and 0.3 remaining gives 1.3.

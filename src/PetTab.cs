@@ -92,10 +92,7 @@ public class PetTab : MonoBehaviour {
 		// The digit at position 4 of the type selects a level cap of 20 when it is 2, and 10
 		// otherwise.
 		int maxLvl = int.Parse(pet.type.Substring(4,1));
-		// The fill is the xp gained beyond the previous level's total, divided by the size of
-		// the current level. At the level cap XpReq returns infinity, so the fill becomes 0.
-		xpBar.fillAmount = (float) (pet.xp - XpReq(pet.level-1,(maxLvl==2)?20:10) )
-						/ (float) (XpReq(pet.level,(maxLvl==2)?20:10) - XpReq(pet.level-1,(maxLvl==2)?20:10) );
+		xpBar.fillAmount = XpFill(pet.xp, pet.level, (maxLvl==2)?20:10);
 	}
 	
 	public void Left()
@@ -229,5 +226,11 @@ public class PetTab : MonoBehaviour {
 		else if( lvl <= 10 ) return 10*lvl + (1+lvl)*lvl*15/2;
 		else if( lvl <= 20 ) return 20*lvl + (1+lvl)*lvl*25/2 - 650;
 		else   		         return 20*lvl + (1+lvl)*lvl*35/2 - 2750;
+	}
+	// The fill is the xp gained beyond the previous level's total, divided by the size of the
+	// current level. At the level cap XpReq returns infinity, so the fill becomes 0.
+	public static float XpFill( int xp, int lvl, int maxLvl)
+	{
+		return (xp - XpReq(lvl-1, maxLvl)) / (XpReq(lvl, maxLvl) - XpReq(lvl-1, maxLvl));
 	}
 }
