@@ -1,5 +1,5 @@
 using UnityEngine;
-using PrinoLix.ZallaDex.SJson;
+using SimpleJSON;
 using DarkTonic.MasterAudio;
 
 /// <summary>

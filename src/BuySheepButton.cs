@@ -1,6 +1,6 @@
 using UnityEngine;
 using DarkTonic.MasterAudio;
-using PrinoLix.ZallaDex.SJson;
+using SimpleJSON;
 
 /// <summary>
 /// Sheep purchase button for three offers: 400 coins or a coin ticket, 1200 coins, or 10 gems or a

@@ -1,5 +1,5 @@
 using UnityEngine;
-using PrinoLix.ZallaDex.SJson;
+using SimpleJSON;
 /// <summary>
 /// One gallery slot; a breed the profile gallery does not list is shown in black.
 /// </summary>

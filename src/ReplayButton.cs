@@ -1,6 +1,6 @@
 using UnityEngine;
 using DarkTonic.MasterAudio;
-using PrinoLix.ZallaDex.SJson;
+using SimpleJSON;
 
 /// <summary>
 /// Replays a finished tutorial's dialog lines after confirmation.
