@@ -212,8 +212,8 @@ public class BuildController : MonoBehaviour
 				else
 				{
 					// Shows one gem per started 10 minutes. Example: 1,500 s left gives 3 gems.
-					int buildSec = Mathf.CeilToInt((float)(remainingSeconds/600d));
-					ConfirmationWindow.Create(Language.text("gemSpeed"),new ItemCost(InGameCurrency.gem,buildSec), OnGemSpeedUp);
+					int gemCost = Mathf.CeilToInt((float)(remainingSeconds/600d));
+					ConfirmationWindow.Create(Language.text("gemSpeed"),new ItemCost(InGameCurrency.gem,gemCost), OnGemSpeedUp);
 				}
 			}
 		}
@@ -231,12 +231,12 @@ public class BuildController : MonoBehaviour
 		int gemCost = Mathf.CeilToInt(((float)(BuildList[lastOpen].upgradeFinish - PlayerProfile.ServerTime).TotalMinutes)*0.1f);
 		if (!SaveData.canAfford(new ItemCost(InGameCurrency.gem,gemCost)))
 		{
-			var eSize = new Vector3(0.5f*Screen.width,0.8f*Screen.height);
-			var p1 = new TextEffectPackage(new TextColorTween   (new Color(1f,1f,1f,0), new Color(1f,0.2f,0.2f,1f),3.8f),
+			var screenPos = new Vector3(0.5f*Screen.width,0.8f*Screen.height);
+			var intro = new TextEffectPackage(new TextColorTween   (new Color(1f,1f,1f,0), new Color(1f,0.2f,0.2f,1f),3.8f),
 			                               new TextScaleTween   (0.3f, 1f, 3.8f),
 			                               new TextPositionTween(new Vector3(0f,50f), new Vector3(0f,0f),3.8f));
-			var p2 = new TextEffectPackage(new TextColorTween(new Color(1f,0.2f,0.2f,1f), new Color(1f,0.5f,0.5f,0f),3f));
-			TextEffect.PlayAndForget(Language.text("cannotAffordGem"),120,eSize, p1,0.7f, p2);
+			var outro = new TextEffectPackage(new TextColorTween(new Color(1f,0.2f,0.2f,1f), new Color(1f,0.5f,0.5f,0f),3f));
+			TextEffect.PlayAndForget(Language.text("cannotAffordGem"),120,screenPos, intro,0.7f, outro);
 		}
 		else
 		{
@@ -255,12 +255,12 @@ public class BuildController : MonoBehaviour
 		int gemCost = Mathf.CeilToInt(((float)(BuildList[lastOpen].upgradeFinish - PlayerProfile.ServerTime).TotalMinutes)*0.1f);
 		if (!SaveData.canAfford(new ItemCost(InGameCurrency.gem,gemCost)))
 		{
-			var eSize = new Vector3(0.5f*Screen.width,0.8f*Screen.height);
-			var p1 = new TextEffectPackage(new TextColorTween   (new Color(1f,1f,1f,0), new Color(1f,0.2f,0.2f,1f),3.8f),
+			var screenPos = new Vector3(0.5f*Screen.width,0.8f*Screen.height);
+			var intro = new TextEffectPackage(new TextColorTween   (new Color(1f,1f,1f,0), new Color(1f,0.2f,0.2f,1f),3.8f),
 			                               new TextScaleTween   (0.3f, 1f, 3.8f),
 			                               new TextPositionTween(new Vector3(0f,50f), new Vector3(0f,0f),3.8f));
-			var p2 = new TextEffectPackage(new TextColorTween(new Color(1f,0.2f,0.2f,1f), new Color(1f,0.5f,0.5f,0f),3f));
-			TextEffect.PlayAndForget(Language.text("cannotAffordGem"),120,eSize, p1,0.7f, p2);
+			var outro = new TextEffectPackage(new TextColorTween(new Color(1f,0.2f,0.2f,1f), new Color(1f,0.5f,0.5f,0f),3f));
+			TextEffect.PlayAndForget(Language.text("cannotAffordGem"),120,screenPos, intro,0.7f, outro);
 		}
 		else
 		{
@@ -297,12 +297,12 @@ public class BuildController : MonoBehaviour
 		for (int i = StartLand; i<landUnlocked; i++)
 			UpdateBuilding(i);
 
-		var eSize = new Vector3(0.5f*Screen.width,0.8f*Screen.height);
-		var p1 = new TextEffectPackage(new TextColorTween   (new Color(1f,1f,1f,0), new Color(1f,0.2f,0.2f,1f),3.8f),
+		var screenPos = new Vector3(0.5f*Screen.width,0.8f*Screen.height);
+		var intro = new TextEffectPackage(new TextColorTween   (new Color(1f,1f,1f,0), new Color(1f,0.2f,0.2f,1f),3.8f),
 		                               new TextScaleTween   (0.3f, 1f, 3.8f),
 		                               new TextPositionTween(new Vector3(0f,50f), new Vector3(0f,0f),3.8f));
-		var p2 = new TextEffectPackage(new TextColorTween(new Color(1f,0.2f,0.2f,1f), new Color(1f,0.5f,0.5f,0f),3f));
-		TextEffect.PlayOnQueueAndForget(Language.text("buildComplete"),120,eSize, p1,0.7f, p2);
+		var outro = new TextEffectPackage(new TextColorTween(new Color(1f,0.2f,0.2f,1f), new Color(1f,0.5f,0.5f,0f),3f));
+		TextEffect.PlayOnQueueAndForget(Language.text("buildComplete"),120,screenPos, intro,0.7f, outro);
 		
 		// Stage 7 waits for a finished build; finishing one moves the tutorial to stage 8.
 		if (SaveData.instance.tutorialStage == 7)
@@ -317,12 +317,12 @@ public class BuildController : MonoBehaviour
 			return;
 		if (!SaveData.canAfford(buildings[lastOpen].upgradeCost))
 		{
-			var eSize = new Vector3(0.5f*Screen.width,0.8f*Screen.height);
-			var p1 = new TextEffectPackage(new TextColorTween   (new Color(1f,1f,1f,0), new Color(1f,0.2f,0.2f,1f),3.8f),
+			var screenPos = new Vector3(0.5f*Screen.width,0.8f*Screen.height);
+			var intro = new TextEffectPackage(new TextColorTween   (new Color(1f,1f,1f,0), new Color(1f,0.2f,0.2f,1f),3.8f),
 			                               new TextScaleTween   (0.3f, 1f, 3.8f),
 			                               new TextPositionTween(new Vector3(0f,50f), new Vector3(0f,0f),3.8f));
-			var p2 = new TextEffectPackage(new TextColorTween(new Color(1f,0.2f,0.2f,1f), new Color(1f,0.5f,0.5f,0f),3f));
-			TextEffect.PlayAndForget(buildings[lastOpen].upgradeCost.currency==InGameCurrency.gem?Language.text("cannotAffordGem"):Language.text("cannotAfford"),120,eSize, p1,0.7f, p2);
+			var outro = new TextEffectPackage(new TextColorTween(new Color(1f,0.2f,0.2f,1f), new Color(1f,0.5f,0.5f,0f),3f));
+			TextEffect.PlayAndForget(buildings[lastOpen].upgradeCost.currency==InGameCurrency.gem?Language.text("cannotAffordGem"):Language.text("cannotAfford"),120,screenPos, intro,0.7f, outro);
 		}
 		else
 		{
@@ -356,12 +356,12 @@ public class BuildController : MonoBehaviour
 		if (buildings[lastOpen].effect!=null)
 			Destroy(buildings[lastOpen].effect);
 
-		var eSize = new Vector3(0.5f*Screen.width,0.8f*Screen.height);
-		var p1 = new TextEffectPackage(new TextColorTween   (new Color(1f,1f,1f,0), new Color(1f,0.2f,0.2f,1f),3.8f),
+		var screenPos = new Vector3(0.5f*Screen.width,0.8f*Screen.height);
+		var intro = new TextEffectPackage(new TextColorTween   (new Color(1f,1f,1f,0), new Color(1f,0.2f,0.2f,1f),3.8f),
 		                               new TextScaleTween   (0.3f, 1f, 3.8f),
 		                               new TextPositionTween(new Vector3(0f,50f), new Vector3(0f,0f),3.8f));
-		var p2 = new TextEffectPackage(new TextColorTween(new Color(1f,0.2f,0.2f,1f), new Color(1f,0.5f,0.5f,0f),3f));
-		TextEffect.PlayOnQueueAndForget(Language.text("landBought"),120,eSize, p1,0.7f, p2);
+		var outro = new TextEffectPackage(new TextColorTween(new Color(1f,0.2f,0.2f,1f), new Color(1f,0.5f,0.5f,0f),3f));
+		TextEffect.PlayOnQueueAndForget(Language.text("landBought"),120,screenPos, intro,0.7f, outro);
 	}
 
 	public void CancelOperation()
@@ -375,11 +375,11 @@ public class BuildController : MonoBehaviour
 		Loading.Hide();
 		if (error!=null)
 			return;
-		int cost = 0;
+		int refund = 0;
 		// The message may carry a coin refund; if it is missing or not a number, the refund is 0.
-		int.TryParse(message, out cost);
-		if (cost>0)
-			SaveData.earnCurrency(InGameCurrency.coin, cost);
+		int.TryParse(message, out refund);
+		if (refund>0)
+			SaveData.earnCurrency(InGameCurrency.coin, refund);
 		OpenPanelButton.Open(null);
 		buildings[lastOpen].ReleaseTimer();
 		if (buildings[lastOpen].effect!=null)
@@ -398,12 +398,12 @@ public class BuildController : MonoBehaviour
 	{
 		if (!SaveData.canAfford(buildings[lastOpen].upgradeCost))
 		{
-			var eSize = new Vector3(0.5f*Screen.width,0.8f*Screen.height);
-			var p1 = new TextEffectPackage(new TextColorTween   (new Color(1f,1f,1f,0), new Color(1f,0.2f,0.2f,1f),3.8f),
+			var screenPos = new Vector3(0.5f*Screen.width,0.8f*Screen.height);
+			var intro = new TextEffectPackage(new TextColorTween   (new Color(1f,1f,1f,0), new Color(1f,0.2f,0.2f,1f),3.8f),
 			                               new TextScaleTween   (0.3f, 1f, 3.8f),
 			                               new TextPositionTween(new Vector3(0f,50f), new Vector3(0f,0f),3.8f));
-			var p2 = new TextEffectPackage(new TextColorTween(new Color(1f,0.2f,0.2f,1f), new Color(1f,0.5f,0.5f,0f),3f));
-			TextEffect.PlayAndForget(buildings[lastOpen].upgradeCost.currency==InGameCurrency.gem?Language.text("cannotAffordGem"):Language.text("cannotAfford"),120,eSize, p1,0.7f, p2);
+			var outro = new TextEffectPackage(new TextColorTween(new Color(1f,0.2f,0.2f,1f), new Color(1f,0.5f,0.5f,0f),3f));
+			TextEffect.PlayAndForget(buildings[lastOpen].upgradeCost.currency==InGameCurrency.gem?Language.text("cannotAffordGem"):Language.text("cannotAfford"),120,screenPos, intro,0.7f, outro);
 		}
 		else
 		{
@@ -412,12 +412,12 @@ public class BuildController : MonoBehaviour
 			int brIDX =  GetBrIDX(BuildList[lastOpen].type,BuildList[lastOpen].rank);
 			if (!CanBuild(brIDX))
 			{
-				var eSize = new Vector3(0.5f*Screen.width,0.8f*Screen.height);
-				var p1 = new TextEffectPackage(new TextColorTween   (new Color(1f,1f,1f,0), new Color(1f,0.2f,0.2f,1f),3.8f),
+				var screenPos = new Vector3(0.5f*Screen.width,0.8f*Screen.height);
+				var intro = new TextEffectPackage(new TextColorTween   (new Color(1f,1f,1f,0), new Color(1f,0.2f,0.2f,1f),3.8f),
 				                               new TextScaleTween   (0.3f, 1f, 3.8f),
 				                               new TextPositionTween(new Vector3(0f,50f), new Vector3(0f,0f),3.8f));
-				var p2 = new TextEffectPackage(new TextColorTween(new Color(1f,0.2f,0.2f,1f), new Color(1f,0.5f,0.5f,0f),3f));
-				TextEffect.PlayAndForget(Language.text("reqNotMet"),120,eSize, p1,0.7f, p2);
+				var outro = new TextEffectPackage(new TextColorTween(new Color(1f,0.2f,0.2f,1f), new Color(1f,0.5f,0.5f,0f),3f));
+				TextEffect.PlayAndForget(Language.text("reqNotMet"),120,screenPos, intro,0.7f, outro);
 				return;
 			}
 			Loading.Show();

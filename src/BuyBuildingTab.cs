@@ -47,12 +47,12 @@ public class BuyBuildingTab : MonoBehaviour
 	{
 		if (!SaveData.canAfford(cost))
 		{
-			var eSize = new Vector3(0.5f*Screen.width,0.8f*Screen.height);
-			var p1 = new TextEffectPackage(new TextColorTween   (new Color(1f,1f,1f,0), new Color(1f,0.2f,0.2f,1f),3.8f),
+			var screenPos = new Vector3(0.5f*Screen.width,0.8f*Screen.height);
+			var intro = new TextEffectPackage(new TextColorTween   (new Color(1f,1f,1f,0), new Color(1f,0.2f,0.2f,1f),3.8f),
 			                               new TextScaleTween   (0.3f, 1f, 3.8f),
 			                               new TextPositionTween(new Vector3(0f,50f), new Vector3(0f,0f),3.8f));
-			var p2 = new TextEffectPackage(new TextColorTween(new Color(1f,0.2f,0.2f,1f), new Color(1f,0.5f,0.5f,0f),3f));
-			TextEffect.PlayAndForget(cost.currency==InGameCurrency.gem?Language.text("cannotAffordGem"):Language.text("cannotAfford"),120,eSize, p1,0.7f, p2);
+			var outro = new TextEffectPackage(new TextColorTween(new Color(1f,0.2f,0.2f,1f), new Color(1f,0.5f,0.5f,0f),3f));
+			TextEffect.PlayAndForget(cost.currency==InGameCurrency.gem?Language.text("cannotAffordGem"):Language.text("cannotAfford"),120,screenPos, intro,0.7f, outro);
 		}
 		else
 		{
@@ -62,24 +62,24 @@ public class BuyBuildingTab : MonoBehaviour
 				{
 					if (ZallaDexLogin.PlayerProfile.BuildList[i].type == chosenItem)
 					{
-						var eSize = new Vector3(0.5f*Screen.width,0.8f*Screen.height);
-						var p1 = new TextEffectPackage(new TextColorTween   (new Color(1f,1f,1f,0), new Color(1f,0.2f,0.2f,1f),3.8f),
+						var screenPos = new Vector3(0.5f*Screen.width,0.8f*Screen.height);
+						var intro = new TextEffectPackage(new TextColorTween   (new Color(1f,1f,1f,0), new Color(1f,0.2f,0.2f,1f),3.8f),
 						                               new TextScaleTween   (0.3f, 1f, 3.8f),
 						                               new TextPositionTween(new Vector3(0f,50f), new Vector3(0f,0f),3.8f));
-						var p2 = new TextEffectPackage(new TextColorTween(new Color(1f,0.2f,0.2f,1f), new Color(1f,0.5f,0.5f,0f),3f));
-						TextEffect.PlayAndForget(Language.text("oneOnly"),120,eSize, p1,0.7f, p2);
+						var outro = new TextEffectPackage(new TextColorTween(new Color(1f,0.2f,0.2f,1f), new Color(1f,0.5f,0.5f,0f),3f));
+						TextEffect.PlayAndForget(Language.text("oneOnly"),120,screenPos, intro,0.7f, outro);
 						return;
 					}
 				}
 			
 			if (!BuildController.CanBuild(BrIDX))
 			{
-				var eSize = new Vector3(0.5f*Screen.width,0.8f*Screen.height);
-				var p1 = new TextEffectPackage(new TextColorTween   (new Color(1f,1f,1f,0), new Color(1f,0.2f,0.2f,1f),3.8f),
+				var screenPos = new Vector3(0.5f*Screen.width,0.8f*Screen.height);
+				var intro = new TextEffectPackage(new TextColorTween   (new Color(1f,1f,1f,0), new Color(1f,0.2f,0.2f,1f),3.8f),
 				                               new TextScaleTween   (0.3f, 1f, 3.8f),
 				                               new TextPositionTween(new Vector3(0f,50f), new Vector3(0f,0f),3.8f));
-				var p2 = new TextEffectPackage(new TextColorTween(new Color(1f,0.2f,0.2f,1f), new Color(1f,0.5f,0.5f,0f),3f));
-				TextEffect.PlayAndForget(Language.text("reqNotMet"),120,eSize, p1,0.7f, p2);
+				var outro = new TextEffectPackage(new TextColorTween(new Color(1f,0.2f,0.2f,1f), new Color(1f,0.5f,0.5f,0f),3f));
+				TextEffect.PlayAndForget(Language.text("reqNotMet"),120,screenPos, intro,0.7f, outro);
 				return;
 			}
 			

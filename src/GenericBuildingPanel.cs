@@ -9,7 +9,7 @@ public class GenericBuildingPanel : MonoBehaviour
     public UILabel priceLabel;
     public UILabel timeLabel;
 	
-	private ZallaDexLogin.Build temp;
+	private ZallaDexLogin.Build building;
     public string chosenItem;
     private int BrIDX;
     public GameObject upgradeButton;
@@ -23,21 +23,21 @@ public class GenericBuildingPanel : MonoBehaviour
 	private ItemCost upgradeCost;
     void OnEnable()
     {            
-        temp = BuildController.LastBuilding;
+        building = BuildController.LastBuilding;
         BrIDX = GetBrIDX();
         upgradeCost = BuildController.UpgradeCost;
 		
 		// Type codes carry a two-digit number at characters 2-3, and subtracting 2 maps it onto
 		// the sprite array. For example, "BD02" gives index 0. Type codes with a number below 2
 		// give a negative index, and then no sprite is shown.
-		spriteID = int.Parse(temp.type.Substring(2,2))-2; //get sprite index		
+		spriteID = int.Parse(building.type.Substring(2,2))-2; //get sprite index		
 		for (int i =0; i < buildingSprite.Length; i++)
 		{
 			buildingSprite[i].enabled = (i == spriteID); //show correct sprite
 		}
 		
-		message.text = TextLocalization.Language.text(temp.type + temp.rank);
-        title.text = TextLocalization.Language.text(temp.type);		
+		message.text = TextLocalization.Language.text(building.type + building.rank);
+        title.text = TextLocalization.Language.text(building.type);		
 
         // Sprite indices 0, 6, 7 and 9 open an inner panel through Enter. Index 1 gets the barn
         // button and index 8 gets the breed button.
@@ -52,7 +52,7 @@ public class GenericBuildingPanel : MonoBehaviour
             timeLabel.text = TextLocalization.Language.duration(ZallaDexLogin.PlayerProfile.BuildReq["array"][BrIDX]["buildSec"].AsInt);
 			
             //completed = destroy & upgrade | upgrading = gemspeed up
-            if (temp.status == 1)
+            if (building.status == 1)
             {
                 upgradeButton.SetActive(true);
                 destroyButton.SetActive(true);
@@ -83,7 +83,7 @@ public class GenericBuildingPanel : MonoBehaviour
     {
         for (int i = 0; i < ZallaDexLogin.PlayerProfile.BuildReq["array"].Count; i++)
         {
-            if ((string)ZallaDexLogin.PlayerProfile.BuildReq["array"][i]["type"] == temp.type && ZallaDexLogin.PlayerProfile.BuildReq["array"][i]["rank"].AsInt == (temp.rank + 1))
+            if ((string)ZallaDexLogin.PlayerProfile.BuildReq["array"][i]["type"] == building.type && ZallaDexLogin.PlayerProfile.BuildReq["array"][i]["rank"].AsInt == (building.rank + 1))
             {
                 return i;
             }

@@ -6,8 +6,7 @@ using UnityEngine;
 public class RandomSheepSprite : MBehaviour {
 	private GameObject mySheep;
 	void OnEnable(){
-		string obj = "SheepSprite/" + ShephardConfig.SheepCfg.getKeyAt(Random.Range(0, ShephardConfig.SheepCfg.Count));
-		mySheep = (GameObject)Instantiate(Resources.Load(obj));
+		mySheep = (GameObject)Instantiate(Resources.Load("SheepSprite/" + ShephardConfig.SheepCfg.getKeyAt(Random.Range(0, ShephardConfig.SheepCfg.Count))));
 		Transform sT = mySheep.transform;
         sT.parent = transform;
         sT.localPosition = Vector3.zero;

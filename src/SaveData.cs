@@ -363,8 +363,8 @@ public class SaveData
 		UILabel tag = newNameTag.GetComponent<UILabel>();
 		tag.transform.parent = FarmController.instance.nameTagTemplate.transform.parent;
 		tag.transform.localScale = FarmController.instance.nameTagTemplate.transform.localScale;
-		NameTagLabel nitmp = newSheep.gameObject.AddComponent<NameTagLabel>();
-		nitmp.setup(tag, "[000000]" + newSheep.sheepName, Camera.main, FarmController.instance.UiCamera, new Vector3(0, 1.5f, 0));
+		NameTagLabel nameTagLabel = newSheep.gameObject.AddComponent<NameTagLabel>();
+		nameTagLabel.setup(tag, "[000000]" + newSheep.sheepName, Camera.main, FarmController.instance.UiCamera, new Vector3(0, 1.5f, 0));
 	}
 
 	public Sheep SpeedGrow(Sheep sheep)

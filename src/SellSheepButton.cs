@@ -60,7 +60,7 @@ public class SellSheepButton : MonoBehaviour
 			return;
 		}
 		price = 0;
-		string subject = ObservePanel.subject.breedName;
+		string breed = ObservePanel.subject.breedName;
 		int xp = 3 * ((ShephardConfig.SheepCfg [ObservePanel.subject.breedName] ["star"].AsInt - 1) / 2) + 5;
 		if (ObservePanel.subject.status == 1) {
 			price = ShephardConfig.SheepCfg [ObservePanel.subject.breedName] ["price"].AsInt;
@@ -87,7 +87,7 @@ public class SellSheepButton : MonoBehaviour
 			SaveData.earnCurrency (InGameCurrency.coin, price);
 			PlayerProfile.statsQuery (new StatsQuery (StatsAction.earn, "coin", price), onCoinUpdate);
 
-			PlayerProfile.galleryQuery (subject, onGalleryUpdate);
+			PlayerProfile.galleryQuery (breed, onGalleryUpdate);
 			// The first sale of a day starts the day's revenue anew.
 			if (SaveData.instance.salesDate != PlayerProfile.ServerTime.ToString ("MM-dd-yyyy"))
 				SaveData.instance.dailyRevenue = 0;

@@ -221,15 +221,15 @@ public class SheepSpawner : MBehaviour {
 		}
 		
 		if(SaveData.instance.curse == 0) {
-			float sum = 0f;
+			float curseChance = 0f;
 			// Each ghost sheep adds 10% to the curse chance, so ten or more ghosts make it
 			// certain.
 			for(int i = 0; i < PlayerProfile.PetList.Length; i++) {
 				if(PlayerProfile.PetList[i].status == 4) {
-					sum += 0.1f;
+					curseChance += 0.1f;
 				}
 			}
-			if(UnityEngine.Random.value < sum) {
+			if(UnityEngine.Random.value < curseChance) {
 				FarmController.LogTab(TextLocalization.Language.text("curse"));
 				SaveData.instance.curse = 1;
 				SaveData.instance.curseTime = PlayerProfile.ServerTime.AddHours(23d);
@@ -444,10 +444,9 @@ public class SheepSpawner : MBehaviour {
 		}
 		
 		if(SaveData.instance.tutorialStage > 11) {
-			string prefix = "tut";
 			// Range with ints excludes 10, so the tip dialog is one of tut0 to tut9.
 			int i = UnityEngine.Random.Range(0, 10);
-			DialogWindow.Add(TextLocalization.Language.dialog(prefix + i, null));
+			DialogWindow.Add(TextLocalization.Language.dialog("tut" + i, null));
 		}
 		
 		// Saving last keeps the birth times, statuses, event state and item removals made above.
@@ -471,8 +470,8 @@ public class SheepSpawner : MBehaviour {
 		GameObject sheepObj = (GameObject)GameObject.Instantiate(Resources.Load(sheepname));
 		Sheep sheep = sheepObj.GetComponent<Sheep>();
 		sheep.transform.position = transform.position;
-		Vector3 tmp = TouchBackground.ClosestMovableNonStack(sheep.draggable, new Vector3(spawnPos.x, spawnPos.y, transform.position.z), 0.4f, 5, true);
-		sheep.transform.position = new Vector3(tmp.x, tmp.y, transform.position.z);
+		Vector3 newPos = TouchBackground.ClosestMovableNonStack(sheep.draggable, new Vector3(spawnPos.x, spawnPos.y, transform.position.z), 0.4f, 5, true);
+		sheep.transform.position = new Vector3(newPos.x, newPos.y, transform.position.z);
 		sheeps.Add(sheep);
 		return sheep;
 	}
@@ -488,16 +487,16 @@ public class SheepSpawner : MBehaviour {
 			spawnPos += new Vector2(-2, -2);
 		else
 			spawnPos += instance.spawnPoint;
-		GameObject Feed = (GameObject)GameObject.Instantiate(Resources.Load("Item/" + ItemName));
-		Feed.transform.position = new Vector3(spawnPos.x, spawnPos.y, instance.transform.position.z);
+		GameObject item = (GameObject)GameObject.Instantiate(Resources.Load("Item/" + ItemName));
+		item.transform.position = new Vector3(spawnPos.x, spawnPos.y, instance.transform.position.z);
 	}
 	
 	public static Feed AddFeed(string feedID){
 		// Bought feed appears around the camera, not around the spawner, so it lands within view.
 		Vector2 spawnPos = UnityEngine.Random.insideUnitCircle * instance.feedSpawnRad;
 		spawnPos += new Vector2(instance.CamTrans.position.x, instance.CamTrans.position.y);
-		GameObject Feed = (GameObject)GameObject.Instantiate(Resources.Load("Feed/" + feedID));
-		Feed.transform.position = new Vector3(spawnPos.x, spawnPos.y, instance.transform.position.z);
-		return Feed.GetComponent<Feed>();
+		GameObject feed = (GameObject)GameObject.Instantiate(Resources.Load("Feed/" + feedID));
+		feed.transform.position = new Vector3(spawnPos.x, spawnPos.y, instance.transform.position.z);
+		return feed.GetComponent<Feed>();
 	}
 }

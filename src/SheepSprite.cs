@@ -23,8 +23,7 @@ public class SheepSprite : MonoBehaviour
 			sprites = new SpriteRenderer[0];
 		}
 
-		string rz = "SheepSprite/" + sheep;
-		mySheep = (GameObject)Instantiate (Resources.Load (rz));
+		mySheep = (GameObject)Instantiate (Resources.Load ("SheepSprite/" + sheep));
 
 		Transform trans = mySheep.transform;
 		trans.parent = transform;

@@ -17,11 +17,11 @@ public class ShephardConfig : MonoBehaviour
 			if(!_instantiated)
 			{
 				_instantiated = true;
-				GameObject G = new GameObject();
-				_instance = G.AddComponent<ShephardConfig>();
-				G.name = "Shepard Config";
+				GameObject go = new GameObject();
+				_instance = go.AddComponent<ShephardConfig>();
+				go.name = "Shepard Config";
 				_instance.Init();
-				DontDestroyOnLoad(G);
+				DontDestroyOnLoad(go);
 			}
 
 			return _instance;

@@ -80,10 +80,10 @@ public class ShepherdProfile : MonoBehaviour
 	void Start ()
 	{
 		sheepBreed = "AA01001";
-		int totalUnlocked = 0;
+		int mostSold = 0;
 		for (int i = 0; i < PlayerProfile.GalleryList.Count; i++) {
-			if (PlayerProfile.GalleryList [i].AsInt >= totalUnlocked) {
-				totalUnlocked = PlayerProfile.GalleryList [i].AsInt;
+			if (PlayerProfile.GalleryList [i].AsInt >= mostSold) {
+				mostSold = PlayerProfile.GalleryList [i].AsInt;
 				sheepBreed = PlayerProfile.GalleryList.getKeyAt (i);
 			}
 		}
@@ -96,7 +96,7 @@ public class ShepherdProfile : MonoBehaviour
 		sb.Append ((string)ShephardConfig.SheepCfg [sheepBreed] ["star"]);
 		sb.Append ("\n\n");
 		sb.Append (TextLocalization.Language.text ("sheepSold"));
-		sb.Append (totalUnlocked.ToString ("N0"));
+		sb.Append (mostSold.ToString ("N0"));
 
 		farmStats.text = sb.ToString ();
 

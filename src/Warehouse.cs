@@ -19,7 +19,7 @@ public class Warehouse : MonoBehaviour
     static int maxStack; //per pallet
     public static bool sizeChecked;
 
-    string tempItem; int tempCnt;
+    string soldItem; int soldCount;
 
     public static bool isFull
     {
@@ -37,10 +37,10 @@ public class Warehouse : MonoBehaviour
         public string item;
         public int qty;
 
-        public Stack(string s, int i)
+        public Stack(string item, int qty)
         {
-            item = s;
-            qty = i;
+            this.item = item;
+            this.qty = qty;
         }
     }
     static List<Stack> stacks;
@@ -196,8 +196,8 @@ public class Warehouse : MonoBehaviour
         Loading.Show();
         // The item and count are kept so the mission hooks in OnSold can report what was sold
         // after the async reply.
-        tempItem = stacks[(page * 8) + selected].item;
-        tempCnt = stacks[(page * 8) + selected].qty;
+        soldItem = stacks[(page * 8) + selected].item;
+        soldCount = stacks[(page * 8) + selected].qty;
         ZallaDexLogin.PlayerProfile.itemQuery(new ZallaDexLogin.ItemQuery(ZallaDexLogin.ItemAction.sell, stacks[(page * 8) + selected].item, stacks[(page * 8) + selected].qty), new ZallaDexLogin.ZallaDexProfileCallback(OnSold));
     }
 
@@ -223,7 +223,7 @@ public class Warehouse : MonoBehaviour
 
         TextEffect.PlayOnQueueAndForget(TextLocalization.Language.text("getCoin") + message, 120, new Vector3(0.5f * Screen.width, 0.8f * Screen.height), new TextEffectPackage(new TextColorTween(new Color(1, 1, 1, 0), new Color(1, 0.2f, 0.2f, 1), 3.8f), new TextScaleTween(0.3f, 1f, 3.8f), new TextPositionTween(new Vector3(0, 50), Vector3.zero, 3.8f)), 0.7f, new TextEffectPackage(new TextColorTween(new Color(1, 0.2f, 0.2f, 1), new Color(1, 0.5f, 0.5f, 0), 3)));
         ShepherdMission.AddCoinEarned(int.Parse(message)); //collect coins Shepherd mission hook
-        ShepherdMission.AddProductSold(tempItem, tempCnt); //products sold Shepherd mission hook
+        ShepherdMission.AddProductSold(soldItem, soldCount); //products sold Shepherd mission hook
         
         // The first sale of a day starts the day's revenue anew.
         if (SaveData.instance.salesDate != ZallaDexLogin.PlayerProfile.ServerTime.ToString("MM-dd-yyyy")) { SaveData.instance.dailyRevenue = 0; }
