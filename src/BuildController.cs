@@ -473,7 +473,7 @@ public class BuildController : MonoBehaviour
 		if (brIDX < 0)
 			return false;
 		// Check Player Level
-		if ((int)SaveData.instance.level < PlayerProfile.BuildReq["array"][brIDX]["lvReq"].AsInt)
+		if (SaveData.instance.level < PlayerProfile.BuildReq["array"][brIDX]["lvReq"].AsInt)
 			return false;
 		// Check First Build requirement
 		if (PlayerProfile.BuildReq["array"][brIDX]["bRankReqA"].AsInt > 0)
@@ -572,7 +572,7 @@ public class BuildController : MonoBehaviour
 	}
 	ItemCost CostAt(int idx)
 	{
-		// The currency field "gem" maps to value 2; every other value maps to 0.
-		return new ItemCost((InGameCurrency)((string)PlayerProfile.BuildReq["array"][idx]["currency"]=="gem"?2:0), PlayerProfile.BuildReq["array"][idx]["price"].AsInt);
+		// The currency field "gem" maps to gem; every other value maps to coin.
+		return new ItemCost((string)PlayerProfile.BuildReq["array"][idx]["currency"]=="gem"?InGameCurrency.gem:InGameCurrency.coin, PlayerProfile.BuildReq["array"][idx]["price"].AsInt);
 	}
 }

@@ -26,8 +26,8 @@ public class BuyBuildingTab : MonoBehaviour
 	{
 		// Looks up the rank-1 row; an unknown type falls back to row 0.
 		BrIDX = GetBrIDX(chosenItem);
-		// Same mapping as CostAt: "gem" becomes currency 2, anything else becomes coin.
-		cost = new ItemCost((InGameCurrency)((string)ZallaDexLogin.PlayerProfile.BuildReq["array"][BrIDX]["currency"]=="gem"?2:0), ZallaDexLogin.PlayerProfile.BuildReq["array"][BrIDX]["price"].AsInt);
+		// Same mapping as CostAt: "gem" becomes gem, anything else becomes coin.
+		cost = new ItemCost((string)ZallaDexLogin.PlayerProfile.BuildReq["array"][BrIDX]["currency"]=="gem"?InGameCurrency.gem:InGameCurrency.coin, ZallaDexLogin.PlayerProfile.BuildReq["array"][BrIDX]["price"].AsInt);
 		priceLabel.text = ZallaDexLogin.PlayerProfile.BuildReq["array"][BrIDX]["price"].AsInt.ToString("N0");
 		timeLabel.text = Language.duration(ZallaDexLogin.PlayerProfile.BuildReq["array"][BrIDX]["buildSec"].AsInt);
 		itemDescription.text = Language.text("" + chosenItem + "des");

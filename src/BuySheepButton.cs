@@ -183,7 +183,7 @@ public class BuySheepButton : MonoBehaviour {
         }
         // The new sheep is the "child" form of the type the server drew, stored under the server's
         // pet id.
-        Sheep newborn = SheepSpawner.AddSheep((string)ShephardConfig.SheepCfg[ZallaDexLogin.PlayerProfile.LastPet.type]["child"]);
+        Sheep newborn = SheepSpawner.AddSheep(ShephardConfig.SheepCfg[ZallaDexLogin.PlayerProfile.LastPet.type]["child"]);
         SaveData.instance.AddSheep(newborn, ZallaDexLogin.PlayerProfile.LastPet.id);
         ObservePanel.subject = newborn;
         OpenPanelButton.Open(observePanel); 

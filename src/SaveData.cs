@@ -274,7 +274,7 @@ public class SaveData
 
 		if (sheepJSON[sheepID] != null)
 		{
-			newSheep.sheepName = (string)sheepJSON[sheepID]["sheepName"];
+			newSheep.sheepName = sheepJSON[sheepID]["sheepName"];
 			newSheep.hunger = sheepJSON[sheepID]["hunger"].AsFloat;
 			newSheep.happiness = sheepJSON[sheepID]["happiness"].AsFloat;
 			newSheep.health = sheepJSON[sheepID]["health"].AsFloat;
@@ -287,19 +287,19 @@ public class SaveData
 			newSheep.favefood = new int[sheepJSON[sheepID]["favefood"].Count];
 			for (int i = 0; i < newSheep.favefood.Length; i++)
 			{
-				newSheep.favefood[i] = (int)sheepJSON[sheepID]["favefood"][i].AsInt;
+				newSheep.favefood[i] = sheepJSON[sheepID]["favefood"][i].AsInt;
 			}
 
 			for (int i = 0; i < sheepJSON[sheepID]["knownfood"].Count; i++)
 			{
-				newSheep.knownfood[i] = (int)sheepJSON[sheepID]["knownfood"][i].AsInt;
+				newSheep.knownfood[i] = sheepJSON[sheepID]["knownfood"][i].AsInt;
 			}
 
 			if (sheepJSON[sheepID]["birthtime"] != null)
 			{
-				newSheep.birthtime = DateTime.ParseExact((string)sheepJSON[sheepID]["birthtime"], "MM-dd-yyyy HH:mm:ss", DateTimeFormatInfo.CurrentInfo, DateTimeStyles.None);
+				newSheep.birthtime = DateTime.ParseExact(sheepJSON[sheepID]["birthtime"], "MM-dd-yyyy HH:mm:ss", DateTimeFormatInfo.CurrentInfo, DateTimeStyles.None);
 			}
-			newSheep.feedtime = DateTime.ParseExact((string)sheepJSON[sheepID]["feedtime"], "MM-dd-yyyy HH:mm:ss", DateTimeFormatInfo.CurrentInfo, DateTimeStyles.None);
+			newSheep.feedtime = DateTime.ParseExact(sheepJSON[sheepID]["feedtime"], "MM-dd-yyyy HH:mm:ss", DateTimeFormatInfo.CurrentInfo, DateTimeStyles.None);
 			if(minutesFed > 0)
 				newSheep.feedtime = newSheep.feedtime.AddMinutes(minutesFed);
 			if(newSheep.feedtime > ZallaDexLogin.PlayerProfile.ServerTime)

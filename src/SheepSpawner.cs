@@ -270,7 +270,7 @@ public class SheepSpawner : MBehaviour {
 		for(int i = 0; i < PlayerProfile.PetList.Length; i++) {
 			// update sheep
 			if (SaveData.instance.sheepJSON[PlayerProfile.PetList[i].id.ToString()] != null) {
-				System.DateTime birthTime = System.DateTime.ParseExact((string)SaveData.instance.sheepJSON[PlayerProfile.PetList[i].id.ToString()]["birthtime"], "MM-dd-yyyy HH:mm:ss", DateTimeFormatInfo.CurrentInfo, DateTimeStyles.None);
+				System.DateTime birthTime = System.DateTime.ParseExact(SaveData.instance.sheepJSON[PlayerProfile.PetList[i].id.ToString()]["birthtime"], "MM-dd-yyyy HH:mm:ss", DateTimeFormatInfo.CurrentInfo, DateTimeStyles.None);
 				if(SaveData.instance.minutesFed > 0) {
 					
 					// Feeding delays ageing: the birth time moves forward by the minutes fed,

@@ -32,7 +32,7 @@ public class ShepherdMission
             // The int overload of Random.Range excludes the maximum, so values 1 to 17 are drawn.
             mission = (ShepherdMissionEnum)UnityEngine.Random.Range(1, 18);
             // Values 15 and up are the breed missions, and all of them need BD10.
-            if ((int)mission >= 15 && !HasBuilding("BD10"))
+            if (mission >= ShepherdMissionEnum.breed1 && !HasBuilding("BD10"))
                 continue;
             if (mission == ShepherdMissionEnum.sellCheese5 && !HasBuilding("BD09"))
                 continue;
@@ -47,7 +47,7 @@ public class ShepherdMission
 
         // The type ranges (1–5 coin, 6–9 grow, 10–14 product, 15 and up breed) must agree with the
         // range checks in the Add methods.
-        string type = ((int)mission <= 5) ? "coinMission" : ((int)mission <= 9) ? "growMission" : ((int)mission <= 14) ? "productMission" : "breedMission";
+        string type = (mission <= ShepherdMissionEnum.coin5k) ? "coinMission" : (mission <= ShepherdMissionEnum.evolve15) ? "growMission" : (mission <= ShepherdMissionEnum.sellCheese5) ? "productMission" : "breedMission";
         DialogWindow.Add(Language.dialog("A059", Language.text(type), (GenericCallback<bool>)null));
         DialogWindow.Add(Language.dialog("A060", Language.text(mission.ToString()), (GenericCallback<bool>)null));
 
@@ -70,16 +70,16 @@ public class ShepherdMission
     /// </summary>
     public static void AddCoinEarned(int coin)
     {
-        if ((int)SaveData.instance.currentMission > 0 && (int)SaveData.instance.currentMission <= 5) 
+        if (SaveData.instance.currentMission > ShepherdMissionEnum.none && SaveData.instance.currentMission <= ShepherdMissionEnum.coin5k) 
         {
             // Progress sums coin amounts rather than counting events. For example, 700 then 400
             // gives 1100, which completes coin1k, and the extra 100 is dropped when progress
             // resets.
-            SaveData.instance.missionProgress = (GameSecurity.safeInt)((int)SaveData.instance.missionProgress + coin);
+            SaveData.instance.missionProgress = SaveData.instance.missionProgress + coin;
             switch (SaveData.instance.currentMission)
             {
                 case ShepherdMissionEnum.coin1k:
-                    if ((int)SaveData.instance.missionProgress >= 1000)
+                    if (SaveData.instance.missionProgress >= 1000)
                     {
                         // A061 pays out through Rewarded. A062 shows XP then coins, and its
                         // strings must match the GetReward values for this mission in Rewarded (10
@@ -90,43 +90,43 @@ public class ShepherdMission
                         // Progress is reset after the new mission is stored, so the next mission
                         // starts from zero.
                         SaveData.instance.currentMission = Generate();
-                        SaveData.instance.missionProgress = (GameSecurity.safeInt)0;
+                        SaveData.instance.missionProgress = 0;
                     }
                     break;
                 case ShepherdMissionEnum.coin2k:
-                    if ((int)SaveData.instance.missionProgress >= 2000)
+                    if (SaveData.instance.missionProgress >= 2000)
                     {
                         DialogWindow.Add(Language.dialog("A061", new GenericCallback<bool>(Rewarded)));
                         DialogWindow.Add(Language.dialog("A062", "30", "150", (GenericCallback<bool>)null));
                         SaveData.instance.currentMission = Generate();
-                        SaveData.instance.missionProgress = (GameSecurity.safeInt)0;
+                        SaveData.instance.missionProgress = 0;
                     }
                     break;
                 case ShepherdMissionEnum.coin3k:
-                    if ((int)SaveData.instance.missionProgress >= 3000)
+                    if (SaveData.instance.missionProgress >= 3000)
                     {
                         DialogWindow.Add(Language.dialog("A061", new GenericCallback<bool>(Rewarded)));
                         DialogWindow.Add(Language.dialog("A062", "50", "250", (GenericCallback<bool>)null));
                         SaveData.instance.currentMission = Generate();
-                        SaveData.instance.missionProgress = (GameSecurity.safeInt)0;
+                        SaveData.instance.missionProgress = 0;
                     }
                     break;
                 case ShepherdMissionEnum.coin4k:
-                    if ((int)SaveData.instance.missionProgress >= 4000)
+                    if (SaveData.instance.missionProgress >= 4000)
                     {
                         DialogWindow.Add(Language.dialog("A061", new GenericCallback<bool>(Rewarded)));
                         DialogWindow.Add(Language.dialog("A062", "70", "350", (GenericCallback<bool>)null));
                         SaveData.instance.currentMission = Generate();
-                        SaveData.instance.missionProgress = (GameSecurity.safeInt)0;
+                        SaveData.instance.missionProgress = 0;
                     }
                     break;
                 case ShepherdMissionEnum.coin5k:
-                    if ((int)SaveData.instance.missionProgress >= 5000)
+                    if (SaveData.instance.missionProgress >= 5000)
                     {
                         DialogWindow.Add(Language.dialog("A061", new GenericCallback<bool>(Rewarded)));
                         DialogWindow.Add(Language.dialog("A062", "100", "500", (GenericCallback<bool>)null));
                         SaveData.instance.currentMission = Generate();
-                        SaveData.instance.missionProgress = (GameSecurity.safeInt)0;
+                        SaveData.instance.missionProgress = 0;
                     }
                     break;
             }
@@ -140,25 +140,25 @@ public class ShepherdMission
     {
         if (SaveData.instance.currentMission == ShepherdMissionEnum.grow5 || SaveData.instance.currentMission == ShepherdMissionEnum.grow20)
         {
-            SaveData.instance.missionProgress = (GameSecurity.safeInt)((int)SaveData.instance.missionProgress + 1);
+            SaveData.instance.missionProgress = SaveData.instance.missionProgress + 1;
             switch (SaveData.instance.currentMission)
             {
                 case ShepherdMissionEnum.grow5:
-                    if ((int)SaveData.instance.missionProgress >= 5)
+                    if (SaveData.instance.missionProgress >= 5)
                     {
                         DialogWindow.Add(Language.dialog("A061", new GenericCallback<bool>(Rewarded)));
                         DialogWindow.Add(Language.dialog("A062", "20", "100", (GenericCallback<bool>)null));
                         SaveData.instance.currentMission = Generate();
-                        SaveData.instance.missionProgress = (GameSecurity.safeInt)0;
+                        SaveData.instance.missionProgress = 0;
                     }
                     break;
                 case ShepherdMissionEnum.grow20:
-                    if ((int)SaveData.instance.missionProgress >= 20)
+                    if (SaveData.instance.missionProgress >= 20)
                     {
                         DialogWindow.Add(Language.dialog("A061", new GenericCallback<bool>(Rewarded)));
                         DialogWindow.Add(Language.dialog("A062", "100", "700", (GenericCallback<bool>)null));
                         SaveData.instance.currentMission = Generate();
-                        SaveData.instance.missionProgress = (GameSecurity.safeInt)0;
+                        SaveData.instance.missionProgress = 0;
                     }
                     break;
             }
@@ -172,25 +172,25 @@ public class ShepherdMission
     {
         if (SaveData.instance.currentMission == ShepherdMissionEnum.evolve3 || SaveData.instance.currentMission == ShepherdMissionEnum.evolve15)
         {
-            SaveData.instance.missionProgress = (GameSecurity.safeInt)((int)SaveData.instance.missionProgress + 1);
+            SaveData.instance.missionProgress = SaveData.instance.missionProgress + 1;
             switch (SaveData.instance.currentMission)
             {
                 case ShepherdMissionEnum.evolve3:
-                    if ((int)SaveData.instance.missionProgress >= 3)
+                    if (SaveData.instance.missionProgress >= 3)
                     {
                         DialogWindow.Add(Language.dialog("A061", new GenericCallback<bool>(Rewarded)));
                         DialogWindow.Add(Language.dialog("A062", "60", "300", (GenericCallback<bool>)null));
                         SaveData.instance.currentMission = Generate();
-                        SaveData.instance.missionProgress = (GameSecurity.safeInt)0;
+                        SaveData.instance.missionProgress = 0;
                     }
                     break;
                 case ShepherdMissionEnum.evolve15:
-                    if ((int)SaveData.instance.missionProgress >= 15)
+                    if (SaveData.instance.missionProgress >= 15)
                     {
                         DialogWindow.Add(Language.dialog("A061", new GenericCallback<bool>(Rewarded)));
                         DialogWindow.Add(Language.dialog("A062", "250", "1200", (GenericCallback<bool>)null));
                         SaveData.instance.currentMission = Generate();
-                        SaveData.instance.missionProgress = (GameSecurity.safeInt)0;
+                        SaveData.instance.missionProgress = 0;
                     }
                     break;
             }
@@ -203,20 +203,20 @@ public class ShepherdMission
     /// </summary>
     public static void AddProductSold(string item, int count)
     {
-        if ((int)SaveData.instance.currentMission >= 10 && (int)SaveData.instance.currentMission <= 14)
+        if (SaveData.instance.currentMission >= ShepherdMissionEnum.sellAny20 && SaveData.instance.currentMission <= ShepherdMissionEnum.sellCheese5)
         {
             switch (SaveData.instance.currentMission)
             {
                 // Every sold item counts, whatever its code, and progress grows by count rather
                 // than by one.
                 case ShepherdMissionEnum.sellAny20:
-                    SaveData.instance.missionProgress = (GameSecurity.safeInt)((int)SaveData.instance.missionProgress + count);
-                    if ((int)SaveData.instance.missionProgress >= 20)
+                    SaveData.instance.missionProgress = SaveData.instance.missionProgress + count;
+                    if (SaveData.instance.missionProgress >= 20)
                     {
                         DialogWindow.Add(Language.dialog("A061", new GenericCallback<bool>(Rewarded)));
                         DialogWindow.Add(Language.dialog("A062", "20", "250", (GenericCallback<bool>)null));
                         SaveData.instance.currentMission = Generate();
-                        SaveData.instance.missionProgress = (GameSecurity.safeInt)0;
+                        SaveData.instance.missionProgress = 0;
                     }
                     break;
                 case ShepherdMissionEnum.sellWool10:
@@ -224,53 +224,53 @@ public class ShepherdMission
                     // still runs on other sales, but progress is unchanged there.
                     if (item.Substring(0, 4) == "W001")
                     {
-                        SaveData.instance.missionProgress = (GameSecurity.safeInt)((int)SaveData.instance.missionProgress + count);
+                        SaveData.instance.missionProgress = SaveData.instance.missionProgress + count;
                     }
-                    if ((int)SaveData.instance.missionProgress >= 10)
+                    if (SaveData.instance.missionProgress >= 10)
                     {
                         DialogWindow.Add(Language.dialog("A061", new GenericCallback<bool>(Rewarded)));
                         DialogWindow.Add(Language.dialog("A062", "30", "300", (GenericCallback<bool>)null));
                         SaveData.instance.currentMission = Generate();
-                        SaveData.instance.missionProgress = (GameSecurity.safeInt)0;
+                        SaveData.instance.missionProgress = 0;
                     }
                     break;
                 case ShepherdMissionEnum.sellMilk10:
                     if (item.Substring(0, 4) == "P101")
                     {
-                        SaveData.instance.missionProgress = (GameSecurity.safeInt)((int)SaveData.instance.missionProgress + count);
+                        SaveData.instance.missionProgress = SaveData.instance.missionProgress + count;
                     }
-                    if ((int)SaveData.instance.missionProgress >= 10)
+                    if (SaveData.instance.missionProgress >= 10)
                     {
                         DialogWindow.Add(Language.dialog("A061", new GenericCallback<bool>(Rewarded)));
                         DialogWindow.Add(Language.dialog("A062", "45", "500", (GenericCallback<bool>)null));
                         SaveData.instance.currentMission = Generate();
-                        SaveData.instance.missionProgress = (GameSecurity.safeInt)0;
+                        SaveData.instance.missionProgress = 0;
                     }
                     break;
                 case ShepherdMissionEnum.sellYarn5:
                     if (item.Substring(0, 4) == "W002")
                     {
-                        SaveData.instance.missionProgress = (GameSecurity.safeInt)((int)SaveData.instance.missionProgress + count);
+                        SaveData.instance.missionProgress = SaveData.instance.missionProgress + count;
                     }
-                    if ((int)SaveData.instance.missionProgress >= 5)
+                    if (SaveData.instance.missionProgress >= 5)
                     {
                         DialogWindow.Add(Language.dialog("A061", new GenericCallback<bool>(Rewarded)));
                         DialogWindow.Add(Language.dialog("A062", "50", "500", (GenericCallback<bool>)null));
                         SaveData.instance.currentMission = Generate();
-                        SaveData.instance.missionProgress = (GameSecurity.safeInt)0;
+                        SaveData.instance.missionProgress = 0;
                     }
                     break;
                 case ShepherdMissionEnum.sellCheese5:
                     if (item.Substring(0, 4) == "P102")
                     {
-                        SaveData.instance.missionProgress = (GameSecurity.safeInt)((int)SaveData.instance.missionProgress + count);
+                        SaveData.instance.missionProgress = SaveData.instance.missionProgress + count;
                     }
-                    if ((int)SaveData.instance.missionProgress >= 5)
+                    if (SaveData.instance.missionProgress >= 5)
                     {
                         DialogWindow.Add(Language.dialog("A061", new GenericCallback<bool>(Rewarded)));
                         DialogWindow.Add(Language.dialog("A062", "80", "800", (GenericCallback<bool>)null));
                         SaveData.instance.currentMission = Generate();
-                        SaveData.instance.missionProgress = (GameSecurity.safeInt)0;
+                        SaveData.instance.missionProgress = 0;
                     }
                     break;
             }
@@ -282,36 +282,36 @@ public class ShepherdMission
     /// </summary>
     public static void AddBreed()
     {
-        if ((int)SaveData.instance.currentMission >= 15)
+        if (SaveData.instance.currentMission >= ShepherdMissionEnum.breed1)
         {
-            SaveData.instance.missionProgress = (GameSecurity.safeInt)((int)SaveData.instance.missionProgress + 1);
+            SaveData.instance.missionProgress = SaveData.instance.missionProgress + 1;
             switch (SaveData.instance.currentMission)
             {
                 case ShepherdMissionEnum.breed1:
-                    if ((int)SaveData.instance.missionProgress >= 1)
+                    if (SaveData.instance.missionProgress >= 1)
                     {
                         DialogWindow.Add(Language.dialog("A061", new GenericCallback<bool>(Rewarded)));
                         DialogWindow.Add(Language.dialog("A062", "15", "300", (GenericCallback<bool>)null));
                         SaveData.instance.currentMission = Generate();
-                        SaveData.instance.missionProgress = (GameSecurity.safeInt)0;
+                        SaveData.instance.missionProgress = 0;
                     }
                     break;
                 case ShepherdMissionEnum.breed3:
-                    if ((int)SaveData.instance.missionProgress >= 3)
+                    if (SaveData.instance.missionProgress >= 3)
                     {
                         DialogWindow.Add(Language.dialog("A061", new GenericCallback<bool>(Rewarded)));
                         DialogWindow.Add(Language.dialog("A062", "60", "1200", (GenericCallback<bool>)null));
                         SaveData.instance.currentMission = Generate();
-                        SaveData.instance.missionProgress = (GameSecurity.safeInt)0;
+                        SaveData.instance.missionProgress = 0;
                     }
                     break;
                 case ShepherdMissionEnum.breed5:
-                    if ((int)SaveData.instance.missionProgress >= 5)
+                    if (SaveData.instance.missionProgress >= 5)
                     {
                         DialogWindow.Add(Language.dialog("A061", new GenericCallback<bool>(Rewarded)));
                         DialogWindow.Add(Language.dialog("A062", "120", "1800", (GenericCallback<bool>)null));
                         SaveData.instance.currentMission = Generate();
-                        SaveData.instance.missionProgress = (GameSecurity.safeInt)0;
+                        SaveData.instance.missionProgress = 0;
                     }
                     break;
             }

@@ -227,14 +227,14 @@ public class Warehouse : MonoBehaviour
         
         // The first sale of a day starts the day's revenue anew.
         if (SaveData.instance.salesDate != ZallaDexLogin.PlayerProfile.ServerTime.ToString("MM-dd-yyyy")) { SaveData.instance.dailyRevenue = 0; }
-        SaveData.instance.dailyRevenue = (GameSecurity.safeInt)((int)SaveData.instance.dailyRevenue + int.Parse(message));
+        SaveData.instance.dailyRevenue = SaveData.instance.dailyRevenue + int.Parse(message);
         // dailyRevenueHi keeps the highest daily revenue seen. Only that high value is sent to the
         // stats query.
-        if ((int)SaveData.instance.dailyRevenue > (int)SaveData.instance.dailyRevenueHi) { SaveData.instance.dailyRevenueHi = SaveData.instance.dailyRevenue; }
+        if (SaveData.instance.dailyRevenue > SaveData.instance.dailyRevenueHi) { SaveData.instance.dailyRevenueHi = SaveData.instance.dailyRevenue; }
         
-        SaveData.instance.revenueTotal = (GameSecurity.safeInt)((int)SaveData.instance.revenueTotal + int.Parse(message));
+        SaveData.instance.revenueTotal = SaveData.instance.revenueTotal + int.Parse(message);
         SaveData.instance.salesDate = ZallaDexLogin.PlayerProfile.ServerTime.ToString("MM-dd-yyyy");
-        ZallaDexLogin.PlayerProfile.statsQuery(new ZallaDexLogin.StatsQuery(ZallaDexLogin.StatsAction.set, "dailyRevenue", (int)SaveData.instance.dailyRevenueHi), new ZallaDexLogin.ZallaDexProfileCallback(onUpdate));
+        ZallaDexLogin.PlayerProfile.statsQuery(new ZallaDexLogin.StatsQuery(ZallaDexLogin.StatsAction.set, "dailyRevenue", SaveData.instance.dailyRevenueHi), new ZallaDexLogin.ZallaDexProfileCallback(onUpdate));
 
         SaveData.save();
     }

@@ -92,7 +92,7 @@ public class Workshop : MonoBehaviour
             recipesIdx = GetRecipesIdx(BuildController.LastBuilding.rID);
             if (recipesIdx > -1)
             {
-                material = (string)ZallaDexLogin.PlayerProfile.AlchemyRecipes[recipesIdx]["item1"];
+                material = ZallaDexLogin.PlayerProfile.AlchemyRecipes[recipesIdx]["item1"];
                 // Character 4 of the recipe input is the rarity letter. It selects the colour
                 // template, with A mapped to index 4 and E to index 0.
                 switch (material[4]) //rarity calculation
@@ -288,7 +288,7 @@ public class Workshop : MonoBehaviour
         if (!result) { return; }
 
         Loading.Show();
-        ZallaDexLogin.PlayerProfile.buildQuery(new ZallaDexLogin.BuildQuery(ZallaDexLogin.BuildAction.task, BuildController.LastBuilding.id, (string)ZallaDexLogin.PlayerProfile.AlchemyRecipes[recipesIdx]["rID"], multiple), new ZallaDexLogin.ZallaDexProfileCallback(OnMake));
+        ZallaDexLogin.PlayerProfile.buildQuery(new ZallaDexLogin.BuildQuery(ZallaDexLogin.BuildAction.task, BuildController.LastBuilding.id, ZallaDexLogin.PlayerProfile.AlchemyRecipes[recipesIdx]["rID"], multiple), new ZallaDexLogin.ZallaDexProfileCallback(OnMake));
     }
 
     void OnMake(string error, string message)
@@ -366,7 +366,7 @@ public class Workshop : MonoBehaviour
         // message.
         JSONClass result = (JSONClass)JSONNode.Parse(message);
         int amount = result["count"].AsInt;
-        string item = (string)result["item"];
+        string item = result["item"];
 
         collectbuttons.SetActive(false);
         producebuttons.SetActive(true);
