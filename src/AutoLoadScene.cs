@@ -7,7 +7,7 @@ using System.Collections;
 public class AutoLoadScene : MonoBehaviour {
 	public int scene;
 	
-	float startTime;
+	float endTime;
 	public float delay = 1.5f, delay2 = 1.5f;
 	
 	void Start(){
@@ -17,10 +17,9 @@ public class AutoLoadScene : MonoBehaviour {
 		yield return new WaitForSeconds(delay);
 		// The deadline is measured from the start of the load, so delay2 also covers the load
 		// time.
-		startTime = Time.time + delay2;
-		AsyncOperation lvl = Application.LoadLevelAdditiveAsync(scene);
-		yield return lvl;
-		while(Time.time < startTime) yield return null;
+		endTime = Time.time + delay2;
+		yield return Application.LoadLevelAdditiveAsync(scene);
+		while(Time.time < endTime) yield return null;
 		Destroy(gameObject);
 	}
 }

@@ -57,7 +57,7 @@ public class DragoonConfig
 		HatchlingStats hs= new HatchlingStats();
 		hs.rof = HatchlingCfg[type]["rof"].AsFloat;
 		hs.power = HatchlingCfg[type]["power"].AsFloat;
-		hs.attack = ParseEnum<AttackMode>((string)HatchlingCfg[type]["bullet"]);
+		hs.attack = ParseEnum<AttackMode>(HatchlingCfg[type]["bullet"]);
 		return hs;
 	}
 	

@@ -86,7 +86,7 @@ public class DragoonInit : MonoBehaviour {
 	/// it finishes.
 	/// </summary>
 	IEnumerator protagonistFlyin(){
-		StartPortrait p = register.characters[(int)DragoonSave.instance.selectedChar];
+		StartPortrait p = register.characters[DragoonSave.instance.selectedChar];
 		p.character.transform.localScale = Vector3.one;
 		float timer = 0;
 		while(timer<1){
@@ -202,18 +202,18 @@ public class DragoonInit : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// b and c are the other two heroes, wrapping round. For example, a=2 gives b=0 and c=1.
+	/// left and right are the other two heroes, wrapping round. For example, chosen=2 gives left=0 and right=1.
 	/// </summary>
 	IEnumerator MenuSequence(){
 		float timer=0;
-		int a = (int)DragoonSave.instance.selectedChar;
-		int b = a+1;
-		int c = b+1;
-		if(b>2){
-			b-=3;
+		int chosen = DragoonSave.instance.selectedChar;
+		int left = chosen+1;
+		int right = left+1;
+		if(left>2){
+			left-=3;
 		}
-		if(c>2){
-			c-=3;
+		if(right>2){
+			right-=3;
 		}
 		float darkA = register.dark.color.a;
 		float logoA = logo.color.a;
@@ -230,9 +230,9 @@ public class DragoonInit : MonoBehaviour {
 			idLabel[2].alpha = Mathf.Lerp (1,0,timer);
 			// The chosen hero drops straight down while the other two leave diagonally left and
 			// right. Each moves 24 or 24.248 units per second for about one second.
-			register.characters[a].transform.Translate (new Vector3(0,-24 * Time.deltaTime,0));
-			register.characters[b].transform.Translate (new Vector3(-24.248f * Time.deltaTime,14 * Time.deltaTime,0));
-			register.characters[c].transform.Translate (new Vector3(24.248f * Time.deltaTime,14 * Time.deltaTime,0));
+			register.characters[chosen].transform.Translate (new Vector3(0,-24 * Time.deltaTime,0));
+			register.characters[left].transform.Translate (new Vector3(-24.248f * Time.deltaTime,14 * Time.deltaTime,0));
+			register.characters[right].transform.Translate (new Vector3(24.248f * Time.deltaTime,14 * Time.deltaTime,0));
 			yield return null;
 		}
 		Loading.Hide ();

@@ -48,30 +48,30 @@ public class DragoonProfile : MonoBehaviour {
 	/// Builds a single comma-separated line of level, score and distance as the share description.
 	/// </summary>
 	public void shareFB () {
-		StringBuilder score = new StringBuilder ();
-		score.Append(TextLocalization.Language.text("playerLvl"));
-		score.Append(DragoonSave.instance.level.ToString("N0"));
-		score.Append(",");
-		score.Append(TextLocalization.Language.text("topScore"));
-		score.Append(DragoonSave.instance.score.ToString("N0"));
-		score.Append(",");
-		score.Append(TextLocalization.Language.text("topDistance"));
-		score.Append(DragoonSave.instance.distance.ToString("N0"));
+		StringBuilder description = new StringBuilder ();
+		description.Append(TextLocalization.Language.text("playerLvl"));
+		description.Append(DragoonSave.instance.level.ToString("N0"));
+		description.Append(",");
+		description.Append(TextLocalization.Language.text("topScore"));
+		description.Append(DragoonSave.instance.score.ToString("N0"));
+		description.Append(",");
+		description.Append(TextLocalization.Language.text("topDistance"));
+		description.Append(DragoonSave.instance.distance.ToString("N0"));
 		PlayerProfile.shareToFB ("https://play.google.com/store/apps/details?id=com.zalladex.hiryuumonogatari", 
-		                         TextLocalization.Language.text ("shareTitle"), TextLocalization.Language.text ("shareCaption"), score.ToString(), "http://www.studio.example/dragoon.jpg");
+		                         TextLocalization.Language.text ("shareTitle"), TextLocalization.Language.text ("shareCaption"), description.ToString(), "http://www.studio.example/dragoon.jpg");
 	}
 	
 	public void shareG () {
-		StringBuilder score = new StringBuilder ();
-		score.Append(TextLocalization.Language.text("playerLvl"));
-		score.Append(DragoonSave.instance.level.ToString("N0"));
-		score.Append(",");
-		score.Append(TextLocalization.Language.text("topScore"));
-		score.Append(DragoonSave.instance.score.ToString("N0"));
-		score.Append(",");
-		score.Append(TextLocalization.Language.text("topDistance"));
-		score.Append(DragoonSave.instance.distance.ToString("N0"));
-		PlayerProfile.shareToGoogle (TextLocalization.Language.text ("shareTitle"), score.ToString(), "http://www.studio.example/dragoon.jpg");
+		StringBuilder description = new StringBuilder ();
+		description.Append(TextLocalization.Language.text("playerLvl"));
+		description.Append(DragoonSave.instance.level.ToString("N0"));
+		description.Append(",");
+		description.Append(TextLocalization.Language.text("topScore"));
+		description.Append(DragoonSave.instance.score.ToString("N0"));
+		description.Append(",");
+		description.Append(TextLocalization.Language.text("topDistance"));
+		description.Append(DragoonSave.instance.distance.ToString("N0"));
+		PlayerProfile.shareToGoogle (TextLocalization.Language.text ("shareTitle"), description.ToString(), "http://www.studio.example/dragoon.jpg");
 	}
 	
 	public void reqFB () {

@@ -205,7 +205,7 @@ public class DragoonRegister : MonoBehaviour {
 	}
 
 	public void confirmChar(){
-		DragoonSave.instance.selectedChar = (GameSecurity.safeInt)selectedChar;
+		DragoonSave.instance.selectedChar = selectedChar;
 		charConfirm.SetActive (false);
 		Loading.Show ();
 		// Uses the method stored by the button that opened this screen. Anything else leaves the

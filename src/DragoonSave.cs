@@ -65,12 +65,12 @@ public class DragoonSave
 			{
 				return erg1Actual;
 			}
-			int date = (int)(PlayerProfile.ServerTime - ergTime1).TotalSeconds;
-			int energy = date/(8*60);
+			int elapsed = (int)(PlayerProfile.ServerTime - ergTime1).TotalSeconds;
+			int energy = elapsed/(8*60);
 			if(energy>0)
 			{
 				erg1Actual = Mathf.Min(erg1Actual+energy,erg1max);
-				ergTime1 = PlayerProfile.ServerTime.AddSeconds(-(date % (8 * 60)));
+				ergTime1 = PlayerProfile.ServerTime.AddSeconds(-(elapsed % (8 * 60)));
 			}
 			return erg1Actual;
 		}
@@ -111,10 +111,10 @@ public class DragoonSave
 	{
 		switch(cost.currency)
 		{
-		case InGameCurrency.coin:	return (int)instance.coin >= cost.amount;
-		case InGameCurrency.gem:	return (int)instance.gem >= cost.amount;
-		case InGameCurrency.tickC:	return (int)instance.ticketC >= cost.amount;
-		case InGameCurrency.tickG:	return (int)instance.ticketG >= cost.amount;
+		case InGameCurrency.coin:	return instance.coin >= cost.amount;
+		case InGameCurrency.gem:	return instance.gem >= cost.amount;
+		case InGameCurrency.tickC:	return instance.ticketC >= cost.amount;
+		case InGameCurrency.tickG:	return instance.ticketG >= cost.amount;
 		default:					return false;
 		}
 	}

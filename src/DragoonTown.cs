@@ -75,7 +75,7 @@ public class DragoonTown : MonoBehaviour
 
     IEnumerator wakeSequence()
     {
-        protagonist = chars[(int)DragoonSave.instance.selectedChar];
+        protagonist = chars[DragoonSave.instance.selectedChar];
         protagonist.GoToTown();
         // A hatchling is shown only when the first deck has a nonzero pet id in that slot.
         if (PlayerProfile.DeckList[0].pets[0] > 0) {
@@ -110,7 +110,7 @@ public class DragoonTown : MonoBehaviour
     }
 
     IEnumerator guildSequence() {
-        protagonist = chars[(int)DragoonSave.instance.selectedChar];
+        protagonist = chars[DragoonSave.instance.selectedChar];
         protagonist.GoToTown();
 
         float timer = 0f;

@@ -30,7 +30,7 @@ public class Guild : MonoBehaviour {
 		Ready = true;
 		instance = this;
 		
-		selectedChar = (int)DragoonSave.instance.selectedChar;
+		selectedChar = DragoonSave.instance.selectedChar;
 		
 		DragoonTown.instance.ToggleButtons (false);
 		DragoonTown.instance.hudSprite.alpha = 0f;
@@ -50,7 +50,7 @@ public class Guild : MonoBehaviour {
 	private IEnumerator ShowCharacters () {
 		float timer = 0f;
 		
-		int c0 = (int)DragoonSave.instance.selectedChar;
+		int c0 = DragoonSave.instance.selectedChar;
 		// Indices wrap modulo 3; e.g. selected 2 gives c1 0 and c2 1.
 		int c1 = c0 + 1;
 		int c2 = c1 + 1;
@@ -71,7 +71,7 @@ public class Guild : MonoBehaviour {
 		characters [c2].character.transform.localScale = Vector3.one * 0.6f;
 		guildUI.alpha = 0f;
 		dark.enabled = true;
-		DragoonTown.instance.chars [(int)DragoonSave.instance.selectedChar].anim.SetBool ("town", false);
+		DragoonTown.instance.chars [DragoonSave.instance.selectedChar].anim.SetBool ("town", false);
 		MasterAudio.PlaySoundAndForget ("Wind");
 		while (timer < 1f) {
 			timer += Time.deltaTime * 1f;
@@ -82,11 +82,11 @@ public class Guild : MonoBehaviour {
 			                                                        , new Vector3 (-2.19f, 2.5f, 0f), timer);
 			characters [c2].transform.localPosition = Vector3.Lerp (new Vector3 (22.04f, 13.96f, 0f)
 			                                                        , new Vector3 (2.19f, 2.5f, 0f), timer);
-			DragoonTown.instance.chars [(int)DragoonSave.instance.selectedChar].transform.position = Vector3.Lerp (
+			DragoonTown.instance.chars [DragoonSave.instance.selectedChar].transform.position = Vector3.Lerp (
 				new Vector3 (0f, -36.5f, -10f), new Vector3 (0f, -46.5f, -10f), timer);
 			yield return null;
 		}
-		DragoonTown.instance.chars [(int)DragoonSave.instance.selectedChar].gameObject.SetActive (false);
+		DragoonTown.instance.chars [DragoonSave.instance.selectedChar].gameObject.SetActive (false);
 		
 		// Portraits accept touches only after the intro finishes.
 		for (int i = 0; i < 3; i++) {
@@ -246,7 +246,7 @@ public class Guild : MonoBehaviour {
 		if (error == null) {
 			// The local selection is saved only after the deck update succeeds; on error the
 			// screen stays open and says so.
-			DragoonSave.instance.selectedChar = (safeInt)selectedChar;
+			DragoonSave.instance.selectedChar = selectedChar;
 			DragoonSave.save ();
 			
 			touch.GestureVertical -= new GenericCallback<bool> (OnDragSelect);
@@ -258,7 +258,7 @@ public class Guild : MonoBehaviour {
 			StartCoroutine (exitSequence ());
 		} else {
 			// The first deck goes back to the saved hero, as the server's deck still holds it.
-			PlayerProfile.DeckList [0].hero = DragoonSave.GetHeroID ((int)DragoonSave.instance.selectedChar);
+			PlayerProfile.DeckList [0].hero = DragoonSave.GetHeroID (DragoonSave.instance.selectedChar);
 			TextEffect.Notice (TextLocalization.Language.text ("offline"));
 		}
 	}
@@ -266,7 +266,7 @@ public class Guild : MonoBehaviour {
 	private void SelectCharacter () {
 		// Only a change of hero needs a server deck update; reselecting the current hero just
 		// leaves.
-		if ((int)DragoonSave.instance.selectedChar != selectedChar) {
+		if (DragoonSave.instance.selectedChar != selectedChar) {
 							
 			Deck deck = PlayerProfile.DeckList [0];
 			deck.hero = DragoonSave.GetHeroID (selectedChar);
@@ -291,7 +291,7 @@ public class Guild : MonoBehaviour {
 		float timer = 0f;
 		
 		// Uses the saved selection, which after a successful confirm equals the hero just chosen.
-		int c0 = (int)DragoonSave.instance.selectedChar;
+		int c0 = DragoonSave.instance.selectedChar;
 		int c1 = c0 + 1;
 		int c2 = c1 + 1;
 		if (c1 > 2) {

@@ -26,21 +26,21 @@ public class UIViewport : MonoBehaviour
 		{
 			if (this.topLeft.gameObject.activeInHierarchy)
 			{
-				Vector3 vector = this.sourceCamera.WorldToScreenPoint(this.topLeft.position);
-				Vector3 vector2 = this.sourceCamera.WorldToScreenPoint(this.bottomRight.position);
+				Vector3 topLeftPoint = this.sourceCamera.WorldToScreenPoint(this.topLeft.position);
+				Vector3 bottomRightPoint = this.sourceCamera.WorldToScreenPoint(this.bottomRight.position);
 				// Screen points become a 0..1 viewport rect; bottomRight gives the bottom edge, so
 				// height is top y minus bottom y.
-				Rect rect = new Rect(vector.x / (float)Screen.width, vector2.y / (float)Screen.height, (vector2.x - vector.x) / (float)Screen.width, (vector.y - vector2.y) / (float)Screen.height);
+				Rect rect = new Rect(topLeftPoint.x / Screen.width, bottomRightPoint.y / Screen.height, (bottomRightPoint.x - topLeftPoint.x) / Screen.width, (topLeftPoint.y - bottomRightPoint.y) / Screen.height);
 				// Ortho size shrinks with the rect, e.g. fullSize 1 and half-screen height give
 				// 0.5.
-				float num = this.fullSize * rect.height;
+				float size = this.fullSize * rect.height;
 				if (rect != this.mCam.rect)
 				{
 					this.mCam.rect = rect;
 				}
-				if (this.mCam.orthographicSize != num)
+				if (this.mCam.orthographicSize != size)
 				{
-					this.mCam.orthographicSize = num;
+					this.mCam.orthographicSize = size;
 				}
 				this.mCam.enabled = true;
 			}
