@@ -47,25 +47,24 @@ public class AsteroidControl : MBehaviour
 		{
 			return;
 		}
-		Vector3 position = BattleController.instance.protagonist.transform.position;
-		float num = position.x - base.transform.position.x;
-		if (num > 0f)
+		float step = BattleController.instance.protagonist.transform.position.x - base.transform.position.x;
+		if (step > 0f)
 		{
 			// Caps movement at trackingSpeed per second, e.g. speed 5 at 0.02 s frames gives at
 			// most 0.1.
-			if (num > this.trackingSpeed * Time.deltaTime)
+			if (step > this.trackingSpeed * Time.deltaTime)
 			{
-				num = this.trackingSpeed * Time.deltaTime;
+				step = this.trackingSpeed * Time.deltaTime;
 			}
-			base.transform.position = new Vector3(base.transform.position.x + num, 14.15f, 0f);
+			base.transform.position = new Vector3(base.transform.position.x + step, 14.15f, 0f);
 		}
-		else if (num < 0f)
+		else if (step < 0f)
 		{
-			if (num < -this.trackingSpeed * Time.deltaTime)
+			if (step < -this.trackingSpeed * Time.deltaTime)
 			{
-				num = -this.trackingSpeed * Time.deltaTime;
+				step = -this.trackingSpeed * Time.deltaTime;
 			}
-			base.transform.position = new Vector3(base.transform.position.x + num, 14.15f, 0f);
+			base.transform.position = new Vector3(base.transform.position.x + step, 14.15f, 0f);
 		}
 	}
 }

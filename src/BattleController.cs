@@ -181,7 +181,7 @@ public class BattleController : MonoBehaviour {
 																					 background["fog"][3].AsFloat));
 		ScrollBackground.instance.SetSpeed(5f);
 		
-		protagonist = chars[(int)DragoonSave.instance.selectedChar];
+		protagonist = chars[DragoonSave.instance.selectedChar];
 		bomb = 0;
 		if(ZallaDexLogin.PlayerProfile.ItemList["CONSUM009C"] != null)
 			bomb = ZallaDexLogin.PlayerProfile.ItemList["CONSUM009C"].AsInt;
@@ -473,12 +473,12 @@ public class BattleController : MonoBehaviour {
 			// i runs from -2 to 2, giving five columns 3.5 units apart. The columns at ±1 start at
 			// height 23 and the rest at 19, so the formation is staggered.
 			for (int i = -2; i < 3; i++){
-				int w = RandomMob(wave);
-				ObjectPool.instance.GetObj<Mob>(DragoonConfig.instance.MobCfg["mob"][w]["prefab"]).Setup(
-					DragoonConfig.instance.MobCfg["mob"][w][mobElement[i+2]],
+				int mobType = RandomMob(wave);
+				ObjectPool.instance.GetObj<Mob>(DragoonConfig.instance.MobCfg["mob"][mobType]["prefab"]).Setup(
+					DragoonConfig.instance.MobCfg["mob"][mobType][mobElement[i+2]],
 					Vector3.up * ((i * i) == 1 ? 23f : 19f) + Vector3.right * 3.5f * i,
 					mobspeed * 1.6f,
-					Random.Range(0.16f, 0.24f + w * 0.05f) * Mathf.Max(1f, wave - 3f)
+					Random.Range(0.16f, 0.24f + mobType * 0.05f) * Mathf.Max(1f, wave - 3f)
 					);
 			}
 			yield return new WaitForSeconds(interval * (Dragoon.ChargeAtkOn ? 0.33f : 1f));

@@ -61,23 +61,23 @@ public class BattleReport : MBehaviour
 		// Comma-separated payload in a fixed order: score, coin, distance, bomb, six group-0
 		// kills, then five group-1 kills. OnConfirmResend builds the same string, so both must
 		// change together.
-		System.Text.StringBuilder Killed = new System.Text.StringBuilder();
+		System.Text.StringBuilder report = new System.Text.StringBuilder();
 		
-		Killed.Append(BattleController.Report.score).Append(',');
-		Killed.Append(BattleController.Report.coin).Append(',');
-		Killed.Append(BattleController.Report.distance).Append(',');
-		Killed.Append(BattleController.Report.bomb).Append(',');
-		Killed.Append(BattleController.Report.mobKilled[0]["imp"].AsInt).Append(',');
-		Killed.Append(BattleController.Report.mobKilled[0]["gargoyle"].AsInt).Append(',');
-		Killed.Append(BattleController.Report.mobKilled[0]["harpy"].AsInt).Append(',');
-		Killed.Append(BattleController.Report.mobKilled[0]["devil"].AsInt).Append(',');
-		Killed.Append(BattleController.Report.mobKilled[0]["chimera"].AsInt).Append(',');
-		Killed.Append(BattleController.Report.mobKilled[0]["drake"].AsInt).Append(',');
-		Killed.Append(BattleController.Report.mobKilled[1]["fairy"].AsInt).Append(',');
-		Killed.Append(BattleController.Report.mobKilled[1]["whelp"].AsInt).Append(',');
-		Killed.Append(BattleController.Report.mobKilled[1]["serpent"].AsInt).Append(',');
-		Killed.Append(BattleController.Report.mobKilled[1]["golem"].AsInt).Append(',');
-		Killed.Append(BattleController.Report.mobKilled[1]["dragon"].AsInt);
+		report.Append(BattleController.Report.score).Append(',');
+		report.Append(BattleController.Report.coin).Append(',');
+		report.Append(BattleController.Report.distance).Append(',');
+		report.Append(BattleController.Report.bomb).Append(',');
+		report.Append(BattleController.Report.mobKilled[0]["imp"].AsInt).Append(',');
+		report.Append(BattleController.Report.mobKilled[0]["gargoyle"].AsInt).Append(',');
+		report.Append(BattleController.Report.mobKilled[0]["harpy"].AsInt).Append(',');
+		report.Append(BattleController.Report.mobKilled[0]["devil"].AsInt).Append(',');
+		report.Append(BattleController.Report.mobKilled[0]["chimera"].AsInt).Append(',');
+		report.Append(BattleController.Report.mobKilled[0]["drake"].AsInt).Append(',');
+		report.Append(BattleController.Report.mobKilled[1]["fairy"].AsInt).Append(',');
+		report.Append(BattleController.Report.mobKilled[1]["whelp"].AsInt).Append(',');
+		report.Append(BattleController.Report.mobKilled[1]["serpent"].AsInt).Append(',');
+		report.Append(BattleController.Report.mobKilled[1]["golem"].AsInt).Append(',');
+		report.Append(BattleController.Report.mobKilled[1]["dragon"].AsInt);
 		
 		Pet pet;
 		for(int i = 0; i < 2; i++)
@@ -123,7 +123,7 @@ public class BattleReport : MBehaviour
 		}
 		
 		Loading.Show();
-		PlayerProfile.reportBattle(Killed.ToString(), OnBattleReport);
+		PlayerProfile.reportBattle(report.ToString(), OnBattleReport);
 	}
 	
 	/// <summary>
@@ -144,12 +144,12 @@ public class BattleReport : MBehaviour
 	}
 	
 	/// <summary>
-	/// Adds xp to the pet in slot 'left' (0 = left, 1 = right), raises its level while xp meets the
+	/// Adds xp to the pet in the given slot (0 = left, 1 = right), raises its level while xp meets the
 	/// requirement, stores it back, then animates the bar.
 	/// </summary>
-	IEnumerator PetXpUp(int left, int xp)
+	IEnumerator PetXpUp(int slot, int xp)
 	{
-		Pet pet = left == 0 ? DragoonSave.leftPet : DragoonSave.rightPet;
+		Pet pet = slot == 0 ? DragoonSave.leftPet : DragoonSave.rightPet;
 		
 		pet.xp += xp;
 		int rank = int.Parse(pet.type.Substring(4,1));
@@ -161,7 +161,7 @@ public class BattleReport : MBehaviour
 			pet.level ++;
 		}
 		
-		if(left == 0)
+		if(slot == 0)
 		{
 			// The pet is written back, since the change may not reach the saved pet otherwise.
 			DragoonSave.leftPet = pet;
@@ -175,9 +175,9 @@ public class BattleReport : MBehaviour
 		
 		// Each level gained adds 1.0 to the target, so the bar wraps once per level. For example,
 		// start 0.8 with one level gained and 0.3 remaining gives 1.3.
-		newFill += (pet.level - petStartLv[left]) * 1f;
+		newFill += (pet.level - petStartLv[slot]) * 1f;
 		
-		float startfill = xpBar[left].fillAmount;
+		float startfill = xpBar[slot].fillAmount;
 		float timer = 0;
 		
 		while(timer < 1f)
@@ -192,9 +192,9 @@ public class BattleReport : MBehaviour
 				finalFill -= 1;
 				lvlUpCount ++;
 			}
-			xpBar[left].fillAmount = finalFill;
+			xpBar[slot].fillAmount = finalFill;
 			
-			petLvl[left].text = "Lv" + (petStartLv[left] + lvlUpCount).ToString();
+			petLvl[slot].text = "Lv" + (petStartLv[slot] + lvlUpCount).ToString();
 			
 			yield return null;
 		}
@@ -254,9 +254,9 @@ public class BattleReport : MBehaviour
 			
 			// The server reply carries the xp earned, battleXP for the player and petXP for each
 			// active pet.
-			JSONClass JSON = (JSONClass)SimpleJSON.JSONNode.Parse(message);
-			int battleXP = JSON["battleXP"].AsInt;
-			int petXP = JSON["petXP"].AsInt;
+			JSONClass reply = (JSONClass)SimpleJSON.JSONNode.Parse(message);
+			int battleXP = reply["battleXP"].AsInt;
+			int petXP = reply["petXP"].AsInt;
 			
 			StartCoroutine(numberUp(xp, battleXP));
 			
@@ -304,26 +304,26 @@ public class BattleReport : MBehaviour
 	{
 		if(confirm)
 		{
-			System.Text.StringBuilder Killed = new System.Text.StringBuilder();
+			System.Text.StringBuilder report = new System.Text.StringBuilder();
 			
-			Killed.Append(BattleController.Report.score).Append(',');
-			Killed.Append(BattleController.Report.coin).Append(',');
-			Killed.Append(BattleController.Report.distance).Append(',');
-			Killed.Append(BattleController.Report.bomb).Append(',');
-			Killed.Append(BattleController.Report.mobKilled[0]["imp"].AsInt).Append(',');
-			Killed.Append(BattleController.Report.mobKilled[0]["gargoyle"].AsInt).Append(',');
-			Killed.Append(BattleController.Report.mobKilled[0]["harpy"].AsInt).Append(',');
-			Killed.Append(BattleController.Report.mobKilled[0]["devil"].AsInt).Append(',');
-			Killed.Append(BattleController.Report.mobKilled[0]["chimera"].AsInt).Append(',');
-			Killed.Append(BattleController.Report.mobKilled[0]["drake"].AsInt).Append(',');
-			Killed.Append(BattleController.Report.mobKilled[1]["fairy"].AsInt).Append(',');
-			Killed.Append(BattleController.Report.mobKilled[1]["whelp"].AsInt).Append(',');
-			Killed.Append(BattleController.Report.mobKilled[1]["serpent"].AsInt).Append(',');
-			Killed.Append(BattleController.Report.mobKilled[1]["golem"].AsInt).Append(',');
-			Killed.Append(BattleController.Report.mobKilled[1]["dragon"].AsInt);
+			report.Append(BattleController.Report.score).Append(',');
+			report.Append(BattleController.Report.coin).Append(',');
+			report.Append(BattleController.Report.distance).Append(',');
+			report.Append(BattleController.Report.bomb).Append(',');
+			report.Append(BattleController.Report.mobKilled[0]["imp"].AsInt).Append(',');
+			report.Append(BattleController.Report.mobKilled[0]["gargoyle"].AsInt).Append(',');
+			report.Append(BattleController.Report.mobKilled[0]["harpy"].AsInt).Append(',');
+			report.Append(BattleController.Report.mobKilled[0]["devil"].AsInt).Append(',');
+			report.Append(BattleController.Report.mobKilled[0]["chimera"].AsInt).Append(',');
+			report.Append(BattleController.Report.mobKilled[0]["drake"].AsInt).Append(',');
+			report.Append(BattleController.Report.mobKilled[1]["fairy"].AsInt).Append(',');
+			report.Append(BattleController.Report.mobKilled[1]["whelp"].AsInt).Append(',');
+			report.Append(BattleController.Report.mobKilled[1]["serpent"].AsInt).Append(',');
+			report.Append(BattleController.Report.mobKilled[1]["golem"].AsInt).Append(',');
+			report.Append(BattleController.Report.mobKilled[1]["dragon"].AsInt);
 			
 			Loading.Show();
-			PlayerProfile.reportBattle(Killed.ToString(), OnBattleReport);
+			PlayerProfile.reportBattle(report.ToString(), OnBattleReport);
 		}
 	}
 }

@@ -132,13 +132,13 @@ public class BossPart : Mob
 			{
 				// Elements form a cycle of three: a difference of -1 or 2 gives 1.3x and 1 or -2
 				// gives 0.7x, while an unaligned limb always takes 1.5x from any element.
-				int val = (int)element - (int)damage.type;
-				if(val == -1 || val == 2)
+				int elementDifference = (int)element - (int)damage.type;
+				if(elementDifference == -1 || elementDifference == 2)
 				{
 					trauma*=1.3f;
 				}
 				else
-				if(val == 1 || val == -2)
+				if(elementDifference == 1 || elementDifference == -2)
 				{
 					trauma*=0.7f;
 				}

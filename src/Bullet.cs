@@ -43,9 +43,9 @@ public class Bullet : MBehaviour
 			{
 				// Squared radius is compared with squared distance so no square root is needed;
 				// only x and y count.
-				float radius=m.Size.x*m.Size.x;
+				float sqrRadius=m.Size.x*m.Size.x;
 				Vector2 dist=new Vector2(transform.position.x - m.Center.x, transform.position.y - m.Center.y);
-				if(dist.sqrMagnitude < radius)
+				if(dist.sqrMagnitude < sqrRadius)
 				{
 					gameObject.SetActive(false);
 					m.Hurt(actualDamage*Dragoon.CriticalMultiplier);

@@ -19,7 +19,7 @@ public class CameraShake : MBehaviour {
 		new Keyframe(0.66f,0),
 		new Keyframe(1f,0.5f)
 	});
-	int setCurveTime;
+	int lastShakeFrame;
 	
 	void Start(){
 		camShake = this;
@@ -38,7 +38,7 @@ public class CameraShake : MBehaviour {
 		while(t <= duration){
 			// If another shake already set the position this frame, the offset is added to it so
 			// that overlapping shakes combine.
-			if(Time.frameCount == setCurveTime)
+			if(Time.frameCount == lastShakeFrame)
 				transform.localPosition += posForce * (earthquake ? (equakeC.Evaluate((t < 0.25f || duration - t < 0.25f) ? t % 1f : (t-0.25f) % 0.5f)-0.5f)*5 : (shakeC.Evaluate(t/duration)-0.5f)*8);
 			else
 				transform.localPosition = posForce * (earthquake ? (equakeC.Evaluate((t < 0.25f || duration - t < 0.25f) ? t % 1f : (t-0.25f) % 0.5f)-0.5f)*5 : (shakeC.Evaluate(t/duration)-0.5f)*8);
@@ -46,7 +46,7 @@ public class CameraShake : MBehaviour {
 			if(!earthquake)
 				transform.localRotation = Quaternion.Euler((shakeC.Evaluate(t/duration)-0.5f)*rotForce);
 			
-			setCurveTime = Time.frameCount;
+			lastShakeFrame = Time.frameCount;
 			
 			t += Time.deltaTime;
 			yield return null;

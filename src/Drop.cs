@@ -21,18 +21,18 @@ public class Drop : MBehaviour
 		}
 		base.transform.position = position;
 		Vector2 insideUnitCircle = Random.insideUnitCircle;
-		float num = insideUnitCircle.y;
-		if (num < 0f)
+		float lift = insideUnitCircle.y;
+		if (lift < 0f)
 		{
-			num = -num;
+			lift = -lift;
 		}
 		// The upward launch factor is forced into 0.2..1 of the force, so every drop rises at
 		// first. Horizontal spread is half of that.
-		if (num < 0.2f)
+		if (lift < 0.2f)
 		{
-			num = 0.2f;
+			lift = 0.2f;
 		}
-		this.path = new Vector3(insideUnitCircle.x * 0.5f, num, 0f) * force;
+		this.path = new Vector3(insideUnitCircle.x * 0.5f, lift, 0f) * force;
 		base.gameObject.SetActive(true);
 	}
 	
@@ -56,13 +56,13 @@ public class Drop : MBehaviour
 		}
 		if (Dragoon.MagnetOn)
 		{
-			Vector3 vector = BattleController.instance.protagonist.Center - base.transform.position;
-			vector.z = 0f;
+			Vector3 direction = BattleController.instance.protagonist.Center - base.transform.position;
+			direction.z = 0f;
 			// The magnet pulls only within 7 units (49 = 7 squared), at 48 units per second, with
 			// z ignored.
-			if (vector.sqrMagnitude <= 49f)
+			if (direction.sqrMagnitude <= 49f)
 			{
-				base.transform.position += vector.normalized * (48f * Time.deltaTime);
+				base.transform.position += direction.normalized * (48f * Time.deltaTime);
 			}
 		}
 		this.CheckPlayer();
@@ -85,19 +85,19 @@ public class Drop : MBehaviour
 				{
 				case Drop.DropEnum.coin1:
 					BattleController.EarnCoin(1);
-					MasterAudio.PlaySound3DAtVector3AndForget("Bell", base.transform.position, 1f, new float?(0.94f), 0f, null);
+					MasterAudio.PlaySound3DAtVector3AndForget("Bell", base.transform.position, 1f, 0.94f, 0f, null);
 					break;
 				case Drop.DropEnum.coin2:
 					BattleController.EarnCoin(10);
-					MasterAudio.PlaySound3DAtVector3AndForget("Bell", base.transform.position, 1f, new float?(0.7f), 0f, null);
+					MasterAudio.PlaySound3DAtVector3AndForget("Bell", base.transform.position, 1f, 0.7f, 0f, null);
 					break;
 				case Drop.DropEnum.coin3:
 					BattleController.EarnCoin(20);
-					MasterAudio.PlaySound3DAtVector3AndForget("Bell", base.transform.position, 1f, new float?(0.7f), 0f, null);
+					MasterAudio.PlaySound3DAtVector3AndForget("Bell", base.transform.position, 1f, 0.7f, 0f, null);
 					break;
 				case Drop.DropEnum.coin4:
 					BattleController.EarnCoin(30);
-					MasterAudio.PlaySound3DAtVector3AndForget("Bell", base.transform.position, 1f, new float?(0.7f), 0f, null);
+					MasterAudio.PlaySound3DAtVector3AndForget("Bell", base.transform.position, 1f, 0.7f, 0f, null);
 					break;
 				}
 			}

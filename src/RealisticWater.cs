@@ -13,9 +13,9 @@ public class RealisticWater : MonoBehaviour
 	private void FixedUpdate()
 	{
 		// Offset derives from elapsed time, so both maps always share one scroll position.
-		float num = Time.time * this.scrollSpeedX;
-		float num2 = Time.time * this.scrollSpeedY;
-		base.GetComponent<Renderer>().material.SetTextureOffset("_MainTex", new Vector2(num, num2));
-		base.GetComponent<Renderer>().material.SetTextureOffset("_BumpMap", new Vector2(num, num2));
+		float offsetX = Time.time * this.scrollSpeedX;
+		float offsetY = Time.time * this.scrollSpeedY;
+		base.GetComponent<Renderer>().material.SetTextureOffset("_MainTex", new Vector2(offsetX, offsetY));
+		base.GetComponent<Renderer>().material.SetTextureOffset("_BumpMap", new Vector2(offsetX, offsetY));
 	}
 }

@@ -16,9 +16,9 @@ public class RealisticWater_Bottom : MBehaviour
 	private void FixedUpdate()
 	{
 		// Offset from elapsed time, e.g. 0.07 after 10 s.
-		float num = UnityEngine.Time.time * this.scrollSpeedX;
-		float num2 = UnityEngine.Time.time * this.scrollSpeedY;
-		base.renderer.material.SetTextureOffset("_MainTex", new UnityEngine.Vector2(num, num2));
-		base.renderer.material.SetTextureOffset("_BumpMap", new UnityEngine.Vector2(num, num2));
+		float offsetX = UnityEngine.Time.time * this.scrollSpeedX;
+		float offsetY = UnityEngine.Time.time * this.scrollSpeedY;
+		base.renderer.material.SetTextureOffset("_MainTex", new UnityEngine.Vector2(offsetX, offsetY));
+		base.renderer.material.SetTextureOffset("_BumpMap", new UnityEngine.Vector2(offsetX, offsetY));
 	}
 }
