@@ -5,10 +5,10 @@ using UnityEngine;
 public struct ClientReward {
 	public RewardType type;
 	public int rewardEnum, amount;
-	public ClientReward(RewardType t, int e, int a){
-		type = t;
-		rewardEnum = e;
-		amount = a;
+	public ClientReward(RewardType type, int rewardEnum, int amount){
+		this.type = type;
+		this.rewardEnum = rewardEnum;
+		this.amount = amount;
 	}
 	
 	public void collect(){

@@ -94,11 +94,11 @@ public class Dragoon : Actor
 			case Protagonist.Dragoon:
 				// Skill levels scale linearly. For example, skill[0] = 4 gives 4 * 0.25 = 1 extra
 				// second of charge attack.
-				this.chargeBonusTime = (float)DragoonSave.CurrentHero.skill[0] * 0.25f;
-				this.petUpBonusTime = (float)DragoonSave.CurrentHero.skill[1] * 0.7f;
-				Dragoon.powerUpDropUp = (float)DragoonSave.CurrentHero.skill[3] * 0.005f;
-				Dragoon.chargeDropUp = (float)DragoonSave.CurrentHero.skill[4] * 0.001f;
-				Dragoon.gemDropUp = (float)DragoonSave.CurrentHero.skill[5] * 0.005f;
+				this.chargeBonusTime = DragoonSave.CurrentHero.skill[0] * 0.25f;
+				this.petUpBonusTime = DragoonSave.CurrentHero.skill[1] * 0.7f;
+				Dragoon.powerUpDropUp = DragoonSave.CurrentHero.skill[3] * 0.005f;
+				Dragoon.chargeDropUp = DragoonSave.CurrentHero.skill[4] * 0.001f;
+				Dragoon.gemDropUp = DragoonSave.CurrentHero.skill[5] * 0.005f;
 				this.dblAtkBonusTime = 0f;
 				this.wpnUpBonusPower = 0f;
 				Dragoon.dblAtkDropUp = 0f;
@@ -113,12 +113,12 @@ public class Dragoon : Actor
 				Dragoon.petFireUp = 0f;
 				break;
 			case Protagonist.Pimm:
-				this.dblAtkBonusTime = (float)DragoonSave.CurrentHero.skill[0] * 0.7f;
-				this.wpnUpBonusPower = (float)DragoonSave.CurrentHero.skill[1] * 0.03f;
-				Dragoon.dblAtkDropUp = (float)DragoonSave.CurrentHero.skill[2] * 0.001f;
-				Dragoon.wpnUpDropUp = (float)DragoonSave.CurrentHero.skill[3] * 0.001f;
-				Dragoon.petUpDropUp = (float)DragoonSave.CurrentHero.skill[4] * 0.001f;
-				this.bombBonusTime = (float)DragoonSave.CurrentHero.skill[5] * 0.2f;
+				this.dblAtkBonusTime = DragoonSave.CurrentHero.skill[0] * 0.7f;
+				this.wpnUpBonusPower = DragoonSave.CurrentHero.skill[1] * 0.03f;
+				Dragoon.dblAtkDropUp = DragoonSave.CurrentHero.skill[2] * 0.001f;
+				Dragoon.wpnUpDropUp = DragoonSave.CurrentHero.skill[3] * 0.001f;
+				Dragoon.petUpDropUp = DragoonSave.CurrentHero.skill[4] * 0.001f;
+				this.bombBonusTime = DragoonSave.CurrentHero.skill[5] * 0.2f;
 				this.magnetBonusTime = 0f;
 				this.shieldBonusTime = 0f;
 				Dragoon.dblCoinChance = 0f;
@@ -132,12 +132,12 @@ public class Dragoon : Actor
 				Dragoon.gemDropUp = 0f;
 				break;
 			case Protagonist.Marcus:
-				this.magnetBonusTime = (float)DragoonSave.CurrentHero.skill[0] * 0.7f;
-				this.shieldBonusTime = (float)DragoonSave.CurrentHero.skill[1] * 3f;
-				Dragoon.dblCoinChance = (float)DragoonSave.CurrentHero.skill[2] * 0.05f;
-				Dragoon.magnetDropUp = (float)DragoonSave.CurrentHero.skill[3] * 0.001f;
-				Dragoon.shieldDropUp = (float)DragoonSave.CurrentHero.skill[4] * 0.001f;
-				Dragoon.petFireUp = (float)DragoonSave.CurrentHero.skill[5] * 0.05f;
+				this.magnetBonusTime = DragoonSave.CurrentHero.skill[0] * 0.7f;
+				this.shieldBonusTime = DragoonSave.CurrentHero.skill[1] * 3f;
+				Dragoon.dblCoinChance = DragoonSave.CurrentHero.skill[2] * 0.05f;
+				Dragoon.magnetDropUp = DragoonSave.CurrentHero.skill[3] * 0.001f;
+				Dragoon.shieldDropUp = DragoonSave.CurrentHero.skill[4] * 0.001f;
+				Dragoon.petFireUp = DragoonSave.CurrentHero.skill[5] * 0.05f;
 				this.chargeBonusTime = 0f;
 				this.petUpBonusTime = 0f;
 				Dragoon.powerUpDropUp = 0f;
@@ -344,7 +344,7 @@ public class Dragoon : Actor
 	public Damage bombDamage(DamageType element)
 	{
 		Damage result = default(Damage);
-		float num = 0f;
+		float weight = 0f;
 		switch (element)
 		{
 		case DamageType.fire:
@@ -353,20 +353,20 @@ public class Dragoon : Actor
 				switch (this.fireBullets[i].bullet[this.fireBullets[i].bullet.Length - 1])
 				{
 				case '1':
-					num += 1f;
+					weight += 1f;
 					break;
 				case '2':
-					num += 2.5f;
+					weight += 2.5f;
 					break;
 				case '3':
-					num += 6f;
+					weight += 6f;
 					break;
 				}
 			}
 			result.type = DamageType.fire;
 			// Example: two '2' bullets with element 1.2, rate 2 give 5 * 1.2 * 2 * 20 = 240, then
 			// 432 after the 1.8 factor. Water uses 24 and wind 16 instead of 20.
-			result.amount = num * this.actualElement[0] * this.bulletRate[0] * 20f;
+			result.amount = weight * this.actualElement[0] * this.bulletRate[0] * 20f;
 			break;
 		case DamageType.water:
 			for (int j = 0; j < this.waterBullets.Length; j++)
@@ -374,18 +374,18 @@ public class Dragoon : Actor
 				switch (this.waterBullets[j].bullet[this.waterBullets[j].bullet.Length - 1])
 				{
 				case '1':
-					num += 1f;
+					weight += 1f;
 					break;
 				case '2':
-					num += 2.5f;
+					weight += 2.5f;
 					break;
 				case '3':
-					num += 6f;
+					weight += 6f;
 					break;
 				}
 			}
 			result.type = DamageType.water;
-			result.amount = num * this.actualElement[1] * this.bulletRate[1] * 24f;
+			result.amount = weight * this.actualElement[1] * this.bulletRate[1] * 24f;
 			break;
 		case DamageType.wind:
 			for (int k = 0; k < this.windBullets.Length; k++)
@@ -393,18 +393,18 @@ public class Dragoon : Actor
 				switch (this.windBullets[k].bullet[this.windBullets[k].bullet.Length - 1])
 				{
 				case '1':
-					num += 1f;
+					weight += 1f;
 					break;
 				case '2':
-					num += 2.5f;
+					weight += 2.5f;
 					break;
 				case '3':
-					num += 6f;
+					weight += 6f;
 					break;
 				}
 			}
 			result.type = DamageType.wind;
-			result.amount = num * this.actualElement[2] * this.bulletRate[2] * 16f;
+			result.amount = weight * this.actualElement[2] * this.bulletRate[2] * 16f;
 			break;
 		}
 		// DragoonBomb multiplies this amount by deltaTime each physics step, so it acts as damage
@@ -428,7 +428,7 @@ public class Dragoon : Actor
 	{
 		// DropFX is indexed from powerUp1 = 5, so powerUp1..powerUp6 use slots 0..5. Die and
 		// Update hard-code slots 0..3.
-		BattleController.instance.DropFX[(int)drop - 5].SetActive(true);
+		BattleController.instance.DropFX[drop - Drop.DropEnum.powerUp1].SetActive(true);
 		switch (drop)
 		{
 			case Drop.DropEnum.powerUp1:
@@ -457,26 +457,26 @@ public class Dragoon : Actor
 				// power-up, chosen uniformly from five.
 				if (Random.value < this.wpnUpBonusPower)
 				{
-					int num = Random.Range(0, 5);
+					int bonus = Random.Range(0, 5);
 					// The bonus shows its indicator as a picked-up power-up does (powerUp6 is slot 5).
-					BattleController.instance.DropFX[(num == 4) ? 5 : num].SetActive(true);
-					if (num == 0)
+					BattleController.instance.DropFX[(bonus == 4) ? 5 : bonus].SetActive(true);
+					if (bonus == 0)
 					{
 						goto case Drop.DropEnum.powerUp1;
 					}
-					if (num == 1)
+					if (bonus == 1)
 					{
 						goto case Drop.DropEnum.powerUp2;
 					}
-					if (num == 2)
+					if (bonus == 2)
 					{
 						goto case Drop.DropEnum.powerUp3;
 					}
-					if (num == 3)
+					if (bonus == 3)
 					{
 						goto case Drop.DropEnum.powerUp4;
 					}
-					if (num == 4)
+					if (bonus == 4)
 					{
 						goto case Drop.DropEnum.powerUp6;
 					}
@@ -492,16 +492,16 @@ public class Dragoon : Actor
 	{
 		// Swipe up cycles backward and swipe down cycles forward through the three cannons,
 		// wrapping around. For example, fire (0) going up becomes wind (2).
-		int num = (int)this.cannon + ((!up) ? 1 : -1);
-		if (num > 2)
+		int next = (int)this.cannon + ((!up) ? 1 : -1);
+		if (next > 2)
 		{
-			num -= 3;
+			next -= 3;
 		}
-		if (num < 0)
+		if (next < 0)
 		{
-			num += 3;
+			next += 3;
 		}
-		this.cannon = (CannonEnum)num;
+		this.cannon = (CannonEnum)next;
 		this.reloadTime = 0.2f / this.bulletRate[(int)this.cannon];
 		BattleController.instance.UpdateCannon();
 	}

@@ -29,7 +29,7 @@ public class EggBuyButton : MonoBehaviour {
 	/// </summary>
 	void checkTicket () {
 		if (type == EggEnum.gem10) {
-			if ((int)DragoonSave.instance.ticketG > 0) {
+			if (DragoonSave.instance.ticketG > 0) {
 				useTicket = true;
 				myLabel.text = TextLocalization.Language.text("useTicket");
 				couponCount.text = TextLocalization.Language.text("tickG") + "：" + DragoonSave.instance.ticketG.ToString();
@@ -39,7 +39,7 @@ public class EggBuyButton : MonoBehaviour {
 				couponCount.text = string.Empty;
 			}
 		} else if (type == EggEnum.coin2500) {
-			if ((int)DragoonSave.instance.ticketC > 0) {
+			if (DragoonSave.instance.ticketC > 0) {
 				useTicket = true;
 				myLabel.text = TextLocalization.Language.text("useTicket");
 				couponCount.text = TextLocalization.Language.text("tickC") + "：" + DragoonSave.instance.ticketC.ToString();
@@ -134,11 +134,11 @@ public class EggBuyButton : MonoBehaviour {
 	private IEnumerator EggSequence () {
 		// Sprite index is twice the two digits after the first character of the pet type, plus one
 		// when the fifth character is 2; e.g. digits 07 and variant 2 give index 15.
-		int petID = 2 * int.Parse (PlayerProfile.LastPet.type.Substring (1, 2));
+		int spriteIndex = 2 * int.Parse (PlayerProfile.LastPet.type.Substring (1, 2));
 		if (int.Parse (PlayerProfile.LastPet.type.Substring (4, 1)) == 2) {
-			petID++;
+			spriteIndex++;
 		}
-		petSprite.sprite = EggTab.instance.petSprites [petID];
+		petSprite.sprite = EggTab.instance.petSprites [spriteIndex];
 		
 		eggAnim.SetTrigger ("open");
 		yield return new WaitForSeconds (1f);

@@ -326,17 +326,17 @@ public class Hatchling : Actor
 	{
 		get
 		{
-			float value;
-			float current = 65536;
+			float sqrDistance;
+			float closestSqrDistance = 65536;
 			Mob closest = null;
 			for(int i = 0; i < BattleController.instance.ActiveMob.Count; i ++)
 			{
 				if(BattleController.instance.ActiveMob[i].Center.y < -10)
 					continue;
-				value = (Center - BattleController.instance.ActiveMob[i].Center).sqrMagnitude;
-				if(value < current)
+				sqrDistance = (Center - BattleController.instance.ActiveMob[i].Center).sqrMagnitude;
+				if(sqrDistance < closestSqrDistance)
 				{
-					current = value;
+					closestSqrDistance = sqrDistance;
 					closest = BattleController.instance.ActiveMob[i];
 				}
 			}

@@ -14,13 +14,13 @@ public class PetButton : MonoBehaviour {
 		// Characters 1 to 2 of the type string give a number that is doubled to index the gallery.
 		// When the digit at position 4 is 2, the next (odd) entry is used. So a type with "03" in
 		// those characters and 2 at position 4 maps to gallery entry 7.
-		int type = 2 * int.Parse(pet.type.Substring(1,2));
+		int galleryIndex = 2 * int.Parse(pet.type.Substring(1,2));
 		if(int.Parse(pet.type.Substring(4,1)) ==2)
-			type++;
-		itemSprite.sprite2D = PetTab.instance.gallery.buttons[type].itemSprite.sprite2D;
-		itemSprite.width = PetTab.instance.gallery.buttons[type].itemSprite.width;
-		itemSprite.height = PetTab.instance.gallery.buttons[type].itemSprite.height;
-		itemSprite.transform.localPosition = PetTab.instance.gallery.buttons[type].itemSprite.transform.localPosition;
+			galleryIndex++;
+		itemSprite.sprite2D = PetTab.instance.gallery.buttons[galleryIndex].itemSprite.sprite2D;
+		itemSprite.width = PetTab.instance.gallery.buttons[galleryIndex].itemSprite.width;
+		itemSprite.height = PetTab.instance.gallery.buttons[galleryIndex].itemSprite.height;
+		itemSprite.transform.localPosition = PetTab.instance.gallery.buttons[galleryIndex].itemSprite.transform.localPosition;
 
 		// L and R reflect the pet slots of the first deck only.
 		if(ZallaDexLogin.PlayerProfile.DeckList[0].pets[0] == pet.id)

@@ -91,8 +91,8 @@ public class PetTab : MonoBehaviour {
 		
 		// The digit at position 4 of the type selects a level cap of 20 when it is 2, and 10
 		// otherwise.
-		int maxLvl = int.Parse(pet.type.Substring(4,1));
-		xpBar.fillAmount = XpFill(pet.xp, pet.level, (maxLvl==2)?20:10);
+		int variant = int.Parse(pet.type.Substring(4,1));
+		xpBar.fillAmount = XpFill(pet.xp, pet.level, (variant==2)?20:10);
 	}
 	
 	public void Left()

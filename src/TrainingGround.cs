@@ -26,7 +26,7 @@ public class TrainingGround : MonoBehaviour {
 		// Writes to indices 3 to 8, so elementSprite must hold at least 9 entries even though the
 		// default array holds 3.
 		for(int i = 0; i < 6; i++){
-			elementSprite[i+3].spriteName = "C" + ((int)DragoonSave.instance.selectedChar + 1).ToString() + 'S' + DragoonSave.instance.selectedChar.ToString() + i.ToString();
+			elementSprite[i+3].spriteName = "C" + (DragoonSave.instance.selectedChar + 1).ToString() + 'S' + DragoonSave.instance.selectedChar.ToString() + i.ToString();
 		}
 		
 		for(int i = 0; i < elementSprite.Length; i++){
@@ -45,7 +45,7 @@ public class TrainingGround : MonoBehaviour {
 			desLabel.text = TextLocalization.Language.text("bulletWindDes");
 			break;
 		default:
-			desLabel.text = TextLocalization.Language.text('C'+((int)DragoonSave.instance.selectedChar+1).ToString()+'S'+DragoonSave.instance.selectedChar.ToString()+(selectedElement-3).ToString()+DragoonSave.CurrentHero.skill[selectedElement-3].ToString());
+			desLabel.text = TextLocalization.Language.text('C'+(DragoonSave.instance.selectedChar+1).ToString()+'S'+DragoonSave.instance.selectedChar.ToString()+(selectedElement-3).ToString()+DragoonSave.CurrentHero.skill[selectedElement-3].ToString());
 			break;
 		}
 		
@@ -60,7 +60,7 @@ public class TrainingGround : MonoBehaviour {
 			buyButton.color = Color.gray;
 			buyButtonLabel.text = TextLocalization.Language.text("maxRank");
 			priceLabel.text = "--";
-		}else if(selectedElement > 2 || (int)DragoonSave.instance.level >= DragoonSave.CurrentHero.stats[selectedElement]){
+		}else if(selectedElement > 2 || DragoonSave.instance.level >= DragoonSave.CurrentHero.stats[selectedElement]){
 			if(DragoonSave.canAfford(upgradePrice)){
 				buyButton.collider.enabled = true;
 				buyButton.color = Color.white;
