@@ -16,10 +16,10 @@ public class BuyGemBut : MonoBehaviour
 	void Start()
 	{
 		mySprite = GetComponent<UISprite>();
-		string temp = ZalladexIAP.IapController.instance.getPriceString(sku);
-		if(temp.Length > 1)
+		string price = ZalladexIAP.IapController.instance.getPriceString(sku);
+		if(price.Length > 1)
 		{
-			priceString = temp;
+			priceString = price;
 		}
 	}
 	void OnPress(bool pressed)

@@ -15,10 +15,10 @@ public class BuyGemTab : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
-		string temp = ZalladexIAP.IapController.instance.getPriceString(sku);
-		if(temp.Length > 1)
+		string price = ZalladexIAP.IapController.instance.getPriceString(sku);
+		if(price.Length > 1)
 		{
-			priceLabel.text = temp;
+			priceLabel.text = price;
 		}
 
 	}

@@ -63,7 +63,7 @@ public class BuyItemTab : MonoBehaviour
 		}
 		else
 		{
-			ownQty.text = (string)PlayerProfile.ItemList[chosenItem];
+			ownQty.text = PlayerProfile.ItemList[chosenItem];
 		}
 		
 		priceLabel.text = price.amount.ToString("N0");

@@ -6,8 +6,8 @@ using UnityEngine;
 public struct ItemCost{
 	public InGameCurrency currency;
 	public int amount;
-	public ItemCost(InGameCurrency c, int a){
-		currency = c;
-		amount = a;
+	public ItemCost(InGameCurrency currency, int amount){
+		this.currency = currency;
+		this.amount = amount;
 	}
 }

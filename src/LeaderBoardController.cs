@@ -31,14 +31,14 @@ public class LeaderBoardController : MonoBehaviour {
 			// rows[0] is the template itself.
 			rows = new LeaderBoardRow[rowCount];
 			rows[0] = rowTemplate.GetComponent<LeaderBoardRow>();
-			Vector3 trans = rowTemplate.transform.localPosition;
+			Vector3 localPos = rowTemplate.transform.localPosition;
 			Transform parent = rowTemplate.transform.parent;
 			for( int i = 1; i < rows.Length; ++i)
 			{
 				rows[i]                   = ((GameObject)Instantiate(rowTemplate)).GetComponent<LeaderBoardRow>();
 		        Transform t               = rows[i].transform;
 		        t.parent                  = parent;
-		        t.localPosition           = trans;
+		        t.localPosition           = localPos;
 		        t.localScale              = Vector3.one;
 		        // Each clone sits rowHeight below the one before it, so with 30f row 3 ends up 90
 		        // units under the template.

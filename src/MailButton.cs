@@ -15,7 +15,7 @@ public class MailButton : MonoBehaviour {
 		mySprite = GetComponent<UISprite>();
 	}
 	
-	public void setup(string subject, bool read, int mid)
+	public void setup(string subject, bool read, int index)
 	{
 		// Subjects over 12 characters are cut to 10 and an ellipsis is added. Subjects of 11 or 12
 		// characters stay whole.
@@ -28,7 +28,7 @@ public class MailButton : MonoBehaviour {
 			subjectLabel.text = subject;
 		}
 		readLabel.enabled = !read;
-		mailIndex = mid;
+		mailIndex = index;
 		gameObject.SetActive(true);
 	}
 	

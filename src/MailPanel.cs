@@ -26,10 +26,10 @@ public class MailPanel : MBehaviour {
 		delButton.SetActive(false);
 	}
 	
-	public void setup(int mid)
+	public void setup(int index)
 	{
-		mailID = ZallaDexLogin.PlayerProfile.Mail[mid].mid;
-		if(!ZallaDexLogin.PlayerProfile.Mail[mid].isRead)
+		mailID = ZallaDexLogin.PlayerProfile.Mail[index].mid;
+		if(!ZallaDexLogin.PlayerProfile.Mail[index].isRead)
 		{
 			// The read flag is sent to the server and the reply is ignored, so the body is shown
 			// no matter what the update returns.
@@ -37,23 +37,23 @@ public class MailPanel : MBehaviour {
 		}
 		collecting = false;
 		System.Text.StringBuilder str = new System.Text.StringBuilder();
-		str.Append(TextLocalization.Language.text("sender")).Append(": ").Append(ZallaDexLogin.PlayerProfile.Mail[mid].sender).Append('\n');
-		str.Append(TextLocalization.Language.text("subject")).Append(": ").Append(ZallaDexLogin.PlayerProfile.Mail[mid].subject).Append('\n');
+		str.Append(TextLocalization.Language.text("sender")).Append(": ").Append(ZallaDexLogin.PlayerProfile.Mail[index].sender).Append('\n');
+		str.Append(TextLocalization.Language.text("subject")).Append(": ").Append(ZallaDexLogin.PlayerProfile.Mail[index].subject).Append('\n');
 		// Only the first 10 characters of the date string are shown. The date must be at least
 		// that long or Substring throws.
-		str.Append(TextLocalization.Language.text("date")).Append(": ").Append(ZallaDexLogin.PlayerProfile.Mail[mid].date.Substring(0,10)).Append('\n').Append('\n');
-		str.Append(ZallaDexLogin.PlayerProfile.Mail[mid].message);
+		str.Append(TextLocalization.Language.text("date")).Append(": ").Append(ZallaDexLogin.PlayerProfile.Mail[index].date.Substring(0,10)).Append('\n').Append('\n');
+		str.Append(ZallaDexLogin.PlayerProfile.Mail[index].message);
 		mailbodyLabel.text = str.ToString();
 		// A negative reward type means there is no attachment. A URL button may be shown in its
 		// place.
-		if(ZallaDexLogin.PlayerProfile.Mail[mid].reward.rewardType < 0)
+		if(ZallaDexLogin.PlayerProfile.Mail[index].reward.rewardType < 0)
 		{
 			attachment.SetActive(false);
 			//URL
-			if( ZallaDexLogin.PlayerProfile.Mail[mid].url != null && ZallaDexLogin.PlayerProfile.Mail[mid].url.Length > 0)
+			if( ZallaDexLogin.PlayerProfile.Mail[index].url != null && ZallaDexLogin.PlayerProfile.Mail[index].url.Length > 0)
 			{
 				urlButton.gameObject.SetActive(true);
-				urlButton.URL = ZallaDexLogin.PlayerProfile.Mail[mid].url;
+				urlButton.URL = ZallaDexLogin.PlayerProfile.Mail[index].url;
 			}
 			else
 			{
@@ -63,9 +63,9 @@ public class MailPanel : MBehaviour {
 		else
 		{
 			urlButton.gameObject.SetActive(false);
-			reward.type =(RewardType) ZallaDexLogin.PlayerProfile.Mail[mid].reward.rewardType;
-			reward.rewardEnum = ZallaDexLogin.PlayerProfile.Mail[mid].reward.rewardEnum;
-			reward.amount = ZallaDexLogin.PlayerProfile.Mail[mid].reward.amount;
+			reward.type =(RewardType) ZallaDexLogin.PlayerProfile.Mail[index].reward.rewardType;
+			reward.rewardEnum = ZallaDexLogin.PlayerProfile.Mail[index].reward.rewardEnum;
+			reward.amount = ZallaDexLogin.PlayerProfile.Mail[index].reward.amount;
 			str = new System.Text.StringBuilder();
 			str.Append(TextLocalization.Language.text("attach")).Append(":\n");
 			// Only item and currency rewards get text here. Other types show just the "attach"
@@ -81,7 +81,7 @@ public class MailPanel : MBehaviour {
 			}
 			attachmentLabel.text = str.ToString();
 
-			if(!ZallaDexLogin.PlayerProfile.Mail[mid].isCollected)
+			if(!ZallaDexLogin.PlayerProfile.Mail[index].isCollected)
 			{
 				collectButton.SetState(UIButtonColor.State.Normal,true);
 				collectButton.collider.enabled = true;

@@ -49,7 +49,7 @@ public class UseItemTab : BuyItemTab {
 		if(items.Contains(chosenItem))
 			return;
 		// The energy item is refused while erg1 is already at its maximum.
-		if(chosenItem == "CONSUM008C" && DragoonSave.instance.erg1 >= (int)DragoonSave.instance.erg1max){
+		if(chosenItem == "CONSUM008C" && DragoonSave.instance.erg1 >= DragoonSave.instance.erg1max){
 			TextEffect.Notice(TextLocalization.Language.text("ergFull"));
 			return;
 		}
@@ -81,7 +81,7 @@ public class UseItemTab : BuyItemTab {
 		Loading.Hide();
 		if(error == null){
 			// A successful use fills erg1 to its maximum.
-			DragoonSave.instance.erg1 = (int)DragoonSave.instance.erg1max;
+			DragoonSave.instance.erg1 = DragoonSave.instance.erg1max;
 			Refresh();
 		}
 	}
