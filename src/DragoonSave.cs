@@ -263,7 +263,7 @@ public class DragoonSave
 			}
 			else
 			{
-				instance.timeStamp = DateTime.ParseExact((string)data["timeStamp"], "MM-dd-yyyy HH:mm:ss", System.Globalization.DateTimeFormatInfo.CurrentInfo, System.Globalization.DateTimeStyles.None);
+				instance.timeStamp = DateTime.ParseExact(data["timeStamp"], "MM-dd-yyyy HH:mm:ss", System.Globalization.DateTimeFormatInfo.CurrentInfo, System.Globalization.DateTimeStyles.None);
 			}
 			
 			SettingData.instance.sfxVolume = data["sound"].AsFloat;
