@@ -30,7 +30,7 @@ public class BuyBuildingTab : MonoBehaviour
 		cost = new ItemCost((string)ZallaDexLogin.PlayerProfile.BuildReq["array"][BrIDX]["currency"]=="gem"?InGameCurrency.gem:InGameCurrency.coin, ZallaDexLogin.PlayerProfile.BuildReq["array"][BrIDX]["price"].AsInt);
 		priceLabel.text = ZallaDexLogin.PlayerProfile.BuildReq["array"][BrIDX]["price"].AsInt.ToString("N0");
 		timeLabel.text = Language.duration(ZallaDexLogin.PlayerProfile.BuildReq["array"][BrIDX]["buildSec"].AsInt);
-		itemDescription.text = Language.text("" + chosenItem + "des");
+		itemDescription.text = Language.text(chosenItem + "des");
 	}
 	
 	int GetBrIDX(string type)

@@ -445,8 +445,8 @@ public class SheepSpawner : MBehaviour {
 		
 		if(SaveData.instance.tutorialStage > 11) {
 			// Range with ints excludes 10, so the tip dialog is one of tut0 to tut9.
-			int i = UnityEngine.Random.Range(0, 10);
-			DialogWindow.Add(TextLocalization.Language.dialog("tut" + i, null));
+			int tip = UnityEngine.Random.Range(0, 10);
+			DialogWindow.Add(TextLocalization.Language.dialog("tut" + tip, null));
 		}
 		
 		// Saving last keeps the birth times, statuses, event state and item removals made above.

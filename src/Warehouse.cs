@@ -102,7 +102,7 @@ public class Warehouse : MonoBehaviour
 
                 // Item keys are a four-character product code followed by a rarity letter, A being
                 // the highest and E the lowest.
-                string thisItem = stacks[page * 8 + i].item.Substring(0, 4);
+                string productCode = stacks[page * 8 + i].item.Substring(0, 4);
 
                 // A rarity letter outside A-E keeps index 0, the E colour.
                 switch (stacks[page * 8 + i].item[4])
@@ -124,23 +124,23 @@ public class Warehouse : MonoBehaviour
                         break;
                 }
 
-                if (thisItem == "W001")
+                if (productCode == "W001")
                 {
                     itemIdx = 0;
                 }
-                else if (thisItem == "P101")
+                else if (productCode == "P101")
                 {
                     itemIdx = 1;
                 }
-                else if (thisItem == "W002")
+                else if (productCode == "W002")
                 {
                     itemIdx = 2;
                 }
-                else if (thisItem == "W003")
+                else if (productCode == "W003")
                 {
                     itemIdx = 3;
                 }
-                else if (thisItem == "P102")
+                else if (productCode == "P102")
                 {
                     itemIdx = 4;
                 }
