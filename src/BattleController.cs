@@ -383,10 +383,10 @@ public class BattleController : MonoBehaviour {
 				// asteroids.
 				if(Random.Range(0f, wave) < 8f)
 					continue;
-				int rock = RandomRock(wave);
+				int pattern = RandomRock(wave);
 				int count = RandomRock(wave) + 1;
 				
-				switch (rock){
+				switch (pattern){
 					case 0:
 						ObjectPool.instance.GetObj<AsteroidControl>("asteroid").Setup(Random.Range(-7f,7f), mobspeed * 2f, 2f, true, mobspeed * 0.2f);
 						break;

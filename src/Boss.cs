@@ -418,9 +418,9 @@ public class Boss : Mob
                         center = transform.position - Vector3.up * 5f; //fixed center of orbit, rotates around vertically (approx)
                         for (float timer = 0f; timer <= 1f; timer += Time.deltaTime * 1.0f)
                         {
-                            Vector3 vec = Vector3.up * 5f;
-                            vec = Quaternion.AngleAxis(Mathf.Lerp(0, 180, timer), Vector3.forward) * vec;
-                            transform.position = center + vec;
+                            Vector3 offset = Vector3.up * 5f;
+                            offset = Quaternion.AngleAxis(Mathf.Lerp(0, 180, timer), Vector3.forward) * offset;
+                            transform.position = center + offset;
                             yield return null;
                         }
                         stage = 1;
@@ -475,9 +475,9 @@ public class Boss : Mob
                         center = transform.position + Vector3.up * 5f; //Same here
                         for (float timer = 0f; timer <= 1f; timer += Time.deltaTime * 1.0f)
                         {
-                            Vector3 vec = Vector3.up * -5f;
-                            vec = Quaternion.AngleAxis(Mathf.Lerp(0, 180, timer), Vector3.forward) * vec;
-                            transform.position = center + vec;
+                            Vector3 offset = Vector3.up * -5f;
+                            offset = Quaternion.AngleAxis(Mathf.Lerp(0, 180, timer), Vector3.forward) * offset;
+                            transform.position = center + offset;
                             yield return null;
                         }
                         stage = 0;
@@ -537,12 +537,11 @@ public class Boss : Mob
             // bigger coin within the budget.
             for (int i = 0; i < 24; i++)
             {
-                float rand = Random.value;
                 // maxHitpoint is spent as a reward budget here. A coin4 cuts it to a third, and
                 // coin3 and coin2 to 0.8 and 0.9 of it. The 50 and 20 thresholds stop the big
                 // coins once the budget runs low. This runs after the HP bar was last drawn from
                 // maxHitpoint.
-                if (rand < 0.15f) { if (Random.value < 0.3f && maxHitpoint >= 50f) { ObjectPool.instance.GetObj<Drop>("coin4").Setup(Center, Random.Range(10f, 40f)); maxHitpoint *= 0.33f; } //Waaay much score
+                if (Random.value < 0.15f) { if (Random.value < 0.3f && maxHitpoint >= 50f) { ObjectPool.instance.GetObj<Drop>("coin4").Setup(Center, Random.Range(10f, 40f)); maxHitpoint *= 0.33f; } //Waaay much score
                     else if (Random.value < 0.3f && maxHitpoint >= 20f) { ObjectPool.instance.GetObj<Drop>("coin3").Setup(Center, Random.Range(10f, 40f)); maxHitpoint *= 0.8f; }
                     else { ObjectPool.instance.GetObj<Drop>("coin2").Setup(Center, Random.Range(10f, 40f)); maxHitpoint *= 0.9f; }}
                 else { ObjectPool.instance.GetObj<Drop>("coin1").Setup(Center, Random.Range(10f, 40f)); }

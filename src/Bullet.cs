@@ -72,14 +72,14 @@ public class Bullet : MBehaviour
 		}
 	}
 	
-	public virtual void Setup(Transform source, float up, float right, float angle, float _damage)
+	public virtual void Setup(Transform source, float up, float right, float angle, float damageScale)
 	{
 		if(gameObject.activeSelf) return;
 		transform.position = source.position + source.up * up + source.right * right;
 		transform.eulerAngles = new Vector3(0f, 0f, angle);
 		// The float overload scales the prefab's base damage; the Damage overload uses the value
 		// passed as is.
-		actualDamage = damage * _damage;
+		actualDamage = damage * damageScale;
 		gameObject.SetActive(true);
 	}
 	

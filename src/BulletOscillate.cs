@@ -42,7 +42,7 @@ public class BulletOscillate : Bullet
 		attack();
 	}
 	
-	public override void Setup(Transform source, float up, float right, float angle, float _damage)
+	public override void Setup(Transform source, float up, float right, float angle, float damageScale)
 	{
 		transform.position = source.position + source.up * up + source.right * right;
 		transform.eulerAngles = new Vector3(0f, 0f, angle);
@@ -55,7 +55,7 @@ public class BulletOscillate : Bullet
 		else
 		if(OscillateMagnitude<0) OscillateMagnitude = -OscillateMagnitude;
 		
-		actualDamage = damage * _damage;
+		actualDamage = damage * damageScale;
 		gameObject.SetActive(true);
 	}
 }

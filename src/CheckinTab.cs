@@ -23,10 +23,10 @@ public class CheckinTab : MonoBehaviour {
 	/// </summary>
 	static CheckinTab () {
 		currencySpriteInfo = new Dictionary<int, SpriteInfo> ();
-		currencySpriteInfo.Add (0, new SpriteInfo ("103", 94, 120));
-		currencySpriteInfo.Add (2, new SpriteInfo ("d2", 96, 96));
-		currencySpriteInfo.Add (3, new SpriteInfo ("GG01", 98, 110));
-		currencySpriteInfo.Add (5, new SpriteInfo ("GG01c", 98, 110));
+		currencySpriteInfo.Add ((int)InGameCurrency.coin, new SpriteInfo ("103", 94, 120));
+		currencySpriteInfo.Add ((int)InGameCurrency.gem, new SpriteInfo ("d2", 96, 96));
+		currencySpriteInfo.Add ((int)InGameCurrency.tickC, new SpriteInfo ("GG01", 98, 110));
+		currencySpriteInfo.Add ((int)InGameCurrency.tickG, new SpriteInfo ("GG01c", 98, 110));
 		itemSpriteInfo = new Dictionary<string, SpriteInfo> ();
 		itemSpriteInfo.Add("CONSUM001C", new SpriteInfo ("03", 110, 110));
 		itemSpriteInfo.Add ("CONSUM001A", new SpriteInfo ("01", 110, 110));
@@ -85,7 +85,7 @@ public class CheckinTab : MonoBehaviour {
 			} else {
 				buttons [i].qtyLabel.text = 'x' + PlayerProfile.CheckinList [i].amount.ToString ("N0");
 			}
-			if (PlayerProfile.CheckinList [i].rewardType == 0) {
+			if (PlayerProfile.CheckinList [i].rewardType == (int)RewardType.currency) {
 				NguiUtil.SetSprite (buttons [i].itemSprite, currencySpriteInfo[PlayerProfile.CheckinList [i].rewardEnum]);
 				buttons [i].Setup (currencyString [PlayerProfile.CheckinList [i].rewardEnum], i);
 			} else {
@@ -122,7 +122,7 @@ public class CheckinTab : MonoBehaviour {
 			// claimed.
 			Reward reward = PlayerProfile.CheckinList [day - 1];
 			MasterAudio.PlaySoundAndForget ("Get");
-			if (reward.rewardType == 0) {
+			if (reward.rewardType == (int)RewardType.currency) {
 				DragoonSave.earnCurrency ((InGameCurrency) reward.rewardEnum, reward.amount);
 				TextEffect.Notice (TextLocalization.Language.text ("earn") + ' ' + reward.amount.ToString ("N0") + ' ' + TextLocalization.Language.text(currencyString[reward.rewardEnum]));
 			} else {

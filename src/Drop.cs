@@ -20,8 +20,8 @@ public class Drop : MBehaviour
 			return;
 		}
 		base.transform.position = position;
-		Vector2 insideUnitCircle = Random.insideUnitCircle;
-		float lift = insideUnitCircle.y;
+		Vector2 launchDir = Random.insideUnitCircle;
+		float lift = launchDir.y;
 		if (lift < 0f)
 		{
 			lift = -lift;
@@ -32,7 +32,7 @@ public class Drop : MBehaviour
 		{
 			lift = 0.2f;
 		}
-		this.path = new Vector3(insideUnitCircle.x * 0.5f, lift, 0f) * force;
+		this.path = new Vector3(launchDir.x * 0.5f, lift, 0f) * force;
 		base.gameObject.SetActive(true);
 	}
 	

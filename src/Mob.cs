@@ -99,12 +99,12 @@ public class Mob : Actor
 		}
 		else
 		{
-			float value = damage.amount;
+			float amount = damage.amount;
 			if(damage.type != DamageType.basic)
 			{
 				if(element == DamageType.basic)
 				{
-					value *= 1.5f;
+					amount *= 1.5f;
 				}
 				else
 				{
@@ -113,13 +113,13 @@ public class Mob : Actor
 					// damage unchanged. Elemental damage on a basic mob is always x1.5.
 					int offset = ((int)element - (int)damage.type);
 					if(offset == -1 || offset == 2)
-						value *= 1.3f;
+						amount *= 1.3f;
 					else if(offset == 1 || offset == -2)
-						value *= 0.7f;
+						amount *= 0.7f;
 				}
 			}
 
-			hitpoint -= value;
+			hitpoint -= amount;
 		}
 		switch(damage.effect)
 		{

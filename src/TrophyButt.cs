@@ -27,7 +27,7 @@ public class TrophyButt : MonoBehaviour {
 			rewardSprite.qtyLabel.text = 'x' + PlayerProfile.Trophy[trophyIdx].reward.amount.ToString("N0");
 		// A rewardType of 0 is a currency, looked up by rewardEnum; any other type is an item,
 		// looked up by its item key.
-		if(PlayerProfile.Trophy[trophyIdx].reward.rewardType == 0){
+		if(PlayerProfile.Trophy[trophyIdx].reward.rewardType == (int)RewardType.currency){
 			NguiUtil.SetSprite(rewardSprite.itemSprite, CheckinTab.currencySpriteInfo[PlayerProfile.Trophy[trophyIdx].reward.rewardEnum]);
 			rewardSprite.Setup(CheckinTab.currencyString[PlayerProfile.Trophy[trophyIdx].reward.rewardEnum], -1);
 		}else{
@@ -67,7 +67,7 @@ public class TrophyButt : MonoBehaviour {
 		if(error == null){
 			Reward r = PlayerProfile.Trophy[idx].reward;
 			MasterAudio.PlaySoundAndForget("Get", 1);
-			if(r.rewardType == 0){
+			if(r.rewardType == (int)RewardType.currency){
 				// Only currency rewards are added locally; item rewards are just announced.
 				DragoonSave.earnCurrency((InGameCurrency)r.rewardEnum, r.amount);
 				TextEffect.Notice(TextLocalization.Language.text("earn") + ' ' + r.amount.ToString("N0") + ' ' + TextLocalization.Language.text(CheckinTab.currencyString[r.rewardEnum]));
